@@ -1,4 +1,5 @@
 using System;
+using Telbezo.Palplus.PalPlusApi.AutomatedActions;
 
 namespace Telbezo.Palplus.Integration.Driver
 {
@@ -48,6 +49,56 @@ namespace Telbezo.Palplus.Integration.Driver
         }
 
         public int Port
+        {
+            get;
+            private set;
+        }
+    }
+
+    /// <summary>
+    /// A notification from the robot, e.g. a signal that fired.
+    /// </summary>
+    public class NotificationEventArgs : EventArgs
+    {
+        public NotificationEventArgs (Uri address, PalPlusNotificationEvent eventType, bool? rawState, DateTime timeStamp)
+        {
+            Address = address;
+            EventType = eventType;
+            RawState = rawState;
+            TimeStamp = timeStamp;
+        }
+
+        /// <summary>
+        /// Gets the address of the machine object that notified.
+        /// </summary>
+        public Uri Address
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets the kind of notification.
+        /// </summary>
+        public PalPlusNotificationEvent EventType
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets the state the robot sent, or null when it sent none.
+        /// </summary>
+        public bool? RawState
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Gets when the notification arrived.
+        /// </summary>
+        public DateTime TimeStamp
         {
             get;
             private set;

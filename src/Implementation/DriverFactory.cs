@@ -5,7 +5,6 @@ using Telbezo.Palplus.Integration.Driver.Controls;
 using Telbezo.Palplus.Integration.Driver.Direct;
 using Telbezo.Palplus.Integration.Driver.Implementation.Apps;
 using Telbezo.Palplus.Integration.Driver.Implementation.Configuration;
-using Telbezo.Palplus.Integration.Driver.Implementation.Controls;
 using Telbezo.Palplus.Integration.Driver.Implementation.Direct;
 using Telbezo.Palplus.Integration.Driver.Implementation.Scheduler;
 using Telbezo.Palplus.Integration.Driver.Scheduled;

@@ -1,9 +1,7 @@
 using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.ParameterFramework;
 using Telbezo.Palplus.Integration.Driver.Exceptions;
-using Telbezo.Palplus.IO.Exceptions;
 using Telbezo.Palplus.PalPlusApi.Remote;
-using Telbezo.Palplus.Simulation;
 using NLog;
 using System;
 using System.Collections.Generic;

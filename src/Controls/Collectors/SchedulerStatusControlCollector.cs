@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Telbezo.Palplus.Base.Exceptions;
-using Telbezo.Palplus.Integration.Driver.Extensibility;
 using Telbezo.Palplus.Integration.Driver.Implementation;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Task;

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Windows.Media.Imaging;
 using Telbezo.Palplus.ActionCenter;
 using Telbezo.Palplus.Base;
-using Telbezo.Palplus.Integration.Driver.Actions;
 using Telbezo.Palplus.Integration.Driver.Controls;
 using Telbezo.Palplus.Integration.Driver.Settings;
 using Telbezo.Palplus.Resources;
-using Telbezo.Palplus.Resources.Images;
 using System.Waf.Applications;
 
 

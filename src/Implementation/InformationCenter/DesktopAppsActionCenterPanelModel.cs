@@ -3,7 +3,6 @@ using System.Waf.Applications;
 using Telbezo.Palplus.Integration.Driver.Apps;
 using Telbezo.Palplus.Integration.Driver.Implementation.Apps;
 using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter.WPF;
-using Telbezo.Palplus.Integration.Driver.Implementation.Utility;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Task;
 using Telbezo.Palplus.Resources;

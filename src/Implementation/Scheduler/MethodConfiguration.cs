@@ -1,8 +1,6 @@
 using System;
-using Telbezo.Palplus.Base.Linq;
 using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.SampleLibrary;
-using Telbezo.Palplus.Integration.Driver.Extensions;
 using Telbezo.Palplus.Integration.Driver.Scheduler;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler

@@ -1,0 +1,75 @@
+using System;
+
+namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
+{
+    /// <summary>
+    /// Collects data of a driver for a display. While active, every collected entry is raised
+    /// through <see cref="DataCollected" />.
+    /// </summary>
+    public abstract class ControlDataCollector
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ControlDataCollector" /> class.
+        /// </summary>
+        /// <param name="driver">The driver to collect from.</param>
+        protected ControlDataCollector(IPalPlusDriver driver)
+        {
+            if (driver == null)
+            {
+                throw new ArgumentNullException("driver");
+            }
+
+            Driver = driver;
+        }
+
+        /// <summary>
+        /// Raised for each entry collected while active.
+        /// </summary>
+        public event EventHandler<ControlDataEventArgs> DataCollected;
+
+        /// <summary>
+        /// Gets whether the collector is active.
+        /// </summary>
+        public bool IsActive { get; private set; }
+
+        /// <summary>
+        /// Gets the driver collected from.
+        /// </summary>
+        protected IPalPlusDriver Driver { get; private set; }
+
+        /// <summary>
+        /// Starts collecting.
+        /// </summary>
+        public virtual void Activate()
+        {
+            IsActive = true;
+        }
+
+        /// <summary>
+        /// Stops collecting.
+        /// </summary>
+        public virtual void Deactivate()
+        {
+            IsActive = false;
+        }
+
+        /// <summary>
+        /// Raises <see cref="DataCollected" /> with the entry; does nothing while inactive.
+        /// </summary>
+        /// <param name="key">What the value is about.</param>
+        /// <param name="value">The value.</param>
+        protected void Add(object key, object value)
+        {
+            if (!IsActive)
+            {
+                return;
+            }
+
+            var handler = DataCollected;
+            if (handler != null)
+            {
+                handler(this, new ControlDataEventArgs(key, value));
+            }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.IO;
+
+using NLog;
+
+using Telbezo.Palplus.Integration.Driver.Configuration;
+using Telbezo.Palplus.Integration.Driver.Exceptions;
+using Telbezo.Palplus.PalPlusApi;
+using Telbezo.Palplus.PalPlusApi.Offline;
+using Telbezo.Palplus.PalPlusApi.Remote;
+
+namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
+{
+    /// <summary>
+    /// A configuration service on its own offline machine, independent from the connected robot.
+    /// Its module cache is loaded when a configuration is loaded into that machine.
+    /// </summary>
+    internal class PalPlusOfflineConfigurationService : PalPlusConfigurationBaseService, IPalPlusOfflineConfigurationService
+    {
+        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// The offline machine that reads configurations.
+        /// </summary>
+        private readonly IMachineOfflineService offlineMachineService;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PalPlusOfflineConfigurationService"/> class.
+        /// </summary>
+        /// <param name="driver">The driver.</param>
+        /// <param name="machineRemoteService">The remote service of the offline machine.</param>
+        /// <param name="machineDataService">The data service of the offline machine.</param>
+        /// <param name="machineMaintenanceService">The maintenance service of the offline machine.</param>
+        /// <param name="offlineMachineService">The offline service of the offline machine.</param>
+        internal PalPlusOfflineConfigurationService(PalPlusDriver driver, IMachineRemoteService machineRemoteService, IMachineDataService machineDataService, IMachineMaintenanceService machineMaintenanceService, IMachineOfflineService offlineMachineService)
+            : base(driver, machineRemoteService, machineDataService, machineMaintenanceService)
+        {
+            this.offlineMachineService = offlineMachineService;
+        }
+
+        /// <summary>
+        /// Reads a configuration into the offline machine and loads its modules.
+        /// </summary>
+        /// <param name="configurationStream">The configuration; it stays open.</param>
+        public void LoadConfiguration(Stream configurationStream)
+        {
+            logger.Debug("Loading offline configuration");
+            OfflineControlConfiguration.LoadMachineDataFromStream(offlineMachineService, configurationStream);
+            InitService();
+        }
+
+        /// <summary>
+        /// An offline configuration has nothing to validate on a robot: gives no messages.
+        /// </summary>
+        public override IEnumerable<IValidationMessage> ValidateConfiguration()
+        {
+            return new List<IValidationMessage>(0);
+        }
+
+        /// <summary>
+        /// An offline configuration has nothing to validate on a robot: gives no messages.
+        /// </summary>
+        /// <param name="executePlausibilityChecks">Not used.</param>
+        public override IEnumerable<IValidationMessage> ValidateConfiguration(bool executePlausibilityChecks)
+        {
+            return new List<IValidationMessage>(0);
+        }
+
+        /// <summary>
+        /// Not possible for an offline configuration: throws a <see cref="DriverException"/>.
+        /// </summary>
+        /// <param name="comments">Not used.</param>
+        public override byte[] CreateBackup(string comments)
+        {
+            throw new DriverException("A backup cannot be created from an offline configuration.");
+        }
+    }
+}

@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Win32;
+using NLog;
+using Telbezo.Palplus.ActionCenter;
+using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter;
+using Telbezo.Palplus.Integration.Driver.Settings;
+using Telbezo.Palplus.PalPlusApi;
+using Telbezo.Palplus.PalPlusApi.Remote;
+
+namespace Telbezo.Palplus.Integration.Driver.Implementation
+{
+    /// <summary>
+    /// The driver: it holds the platform services it was created with, the driver services registered by the
+    /// <see cref="DriverFactory"/>, and the connection to the robot.
+    /// </summary>
+    internal class PalPlusDriver : IPalPlusDriver
+    {
+        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// The registry key under which the client ids are stored by instance name.
+        /// </summary>
+        private const string ClientIdsRegistryKey = @"Software\Telbezo\PalPlus\Driver\ClientIds";
+
+        private readonly IMachineRemoteService machineRemoteService;
+        private readonly SignalDispatcher signalDispatcher;
+        private readonly SignalProcessor signalProcessor;
+
+        internal PalPlusDriver(string description, IServiceFactory factory, DriverApiType type)
+        {
+            Description = description;
+            PalPlusServices = factory;
+            TypeAndMode = type;
+            machineRemoteService = factory.GetService<IMachineRemoteService>();
+            ServiceLocator = new ServiceLocator();
+            HostAddress = new PalRemoteAddress { Port = 64000, TransportProtocol = TransportProtocol.NetTcp };
+            Robot = new Helper.RobotHelper(this);
+            RobotInformationCenter = new RobotInformationCenter(this);
+
+            var machineStatusService = factory.GetService<IMachineStatusService>();
+            signalDispatcher = new SignalDispatcher(this, factory.GetService<IMachineDataService>(), machineStatusService);
+            signalProcessor = new SignalProcessor(this, machineStatusService);
+            ServiceLocator.RegisterService(typeof(ISignalProcessor), signalProcessor);
+            ServiceLocator.RegisterService(typeof(IPalPlusDriverSettings), new PalPlusDriverSettings(RobotInformationCenter));
+        }
+
+        /// <summary>
+        /// Occurs when the driver has connected, before the information center is told.
+        /// </summary>
+        internal event EventHandler<DriverConnectionEventArgs> ConnectDriver;
+
+        /// <summary>
+        /// Occurs when the driver disconnects, before the robot connection is closed.
+        /// </summary>
+        internal event EventHandler<DriverConnectionEventArgs> DisconnectDriver;
+
+        public event EventHandler<StatusMessageEventArgs> StatusMessageChanged;
+
+        public event EventHandler<NotificationEventArgs> NotificationReceived;
+
+        internal string Description { get; private set; }
+
+        public IServiceLocator Services
+        {
+            get { return ServiceLocator; }
+        }
+
+        internal ServiceLocator ServiceLocator { get; private set; }
+
+        /// <summary>
+        /// Gets the platform services the driver was created with.
+        /// </summary>
+        internal IServiceFactory PalPlusServices { get; private set; }
+
+        internal DriverApiType TypeAndMode { get; private set; }
+
+        internal ScriptApiLayer ScriptApi { get; set; }
+
+        internal DirectApiLayer DirectApi { get; set; }
+
+        /// <summary>
+        /// Gets the address of the robot; a client driver takes it from its server's packet.
+        /// </summary>
+        internal PalRemoteAddress HostAddress { get; private set; }
+
+        internal RobotInformationCenter RobotInformationCenter { get; private set; }
+
+        internal IRobotHelper Robot { get; private set; }
+
+        internal PalPlusRemoteService Remote
+        {
+            get { return (PalPlusRemoteService)ServiceLocator.GetService<IRemoteService>(); }
+        }
+
+        public string StatusMessageText { get; private set; }
+
+        internal bool IsOfflineSimulation
+        {
+            get { return VisibilityEnumFlagExtension.HasFlag(TypeAndMode, DriverApiType.Simulation); }
+        }
+
+        /// <summary>
+        /// Gets the state of the connection. An open simulated robot counts as a registered connection.
+        /// </summary>
+        internal ConnectionState ConnectionState
+        {
+            get
+            {
+                var state = machineRemoteService.ConnectionState;
+                return state == ConnectionState.Simulation ? ConnectionState.OpenRegistered : state;
+            }
+        }
+
+        internal bool IsConnected
+        {
+            get { return ConnectionState == ConnectionState.OpenNotRegistered || ConnectionState == ConnectionState.OpenRegistered; }
+        }
+
+        internal Guid ClientId
+        {
+            get { return machineRemoteService.ClientId; }
+        }
+
+        internal ProtocolFeatures Features
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        internal RemoteAddress GetHostAddress()
+        {
+            return new RemoteAddress(HostAddress);
+        }
+
+        internal bool PreConnect(Stream configurationStream)
+        {
+            throw new NotImplementedException();
+        }
+
+        internal bool PreConnect(string host)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Connects to the robot and raises <see cref="ConnectDriver"/> so that the services initialise.
+        /// </summary>
+        internal void Connect(string host, int port, string role)
+        {
+            machineRemoteService.Connect(host, port, role);
+            if (!IsOfflineSimulation)
+            {
+                HostAddress.Host = host;
+                HostAddress.Port = port;
+            }
+            if (ScriptApi != null)
+            {
+                ScriptApi.Locking.RoleName = role;
+            }
+            logger.Info("Connected [{0}] to {1} as {2}", Description, host, role);
+
+            ConnectDriver?.Invoke(this, new DriverConnectionEventArgs(false));
+            CallInformationCenter(center => center.Connect());
+        }
+
+        /// <summary>
+        /// Raises <see cref="DisconnectDriver"/>, then closes the connection to the robot.
+        /// </summary>
+        internal void Disconnect()
+        {
+            DisconnectDriver?.Invoke(this, new DriverConnectionEventArgs(false));
+            machineRemoteService.Disconnect();
+            signalProcessor.Close();
+            logger.Info("Disconnected [{0}]", Description);
+            CallInformationCenter(center => center.Disconnect());
+        }
+
+        /// <summary>
+        /// Gets the client id stored under the instance name, or Guid.Empty.
+        /// </summary>
+        internal Guid RecoverClientId(string instanceName)
+        {
+            using (var key = Registry.CurrentUser.OpenSubKey(ClientIdsRegistryKey))
+            {
+                Guid clientId;
+                var value = key?.GetValue(instanceName) as string;
+                return value != null && Guid.TryParse(value, out clientId) ? clientId : Guid.Empty;
+            }
+        }
+
+        internal void Recover(Guid clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        internal void StoreClientId(string instanceName)
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(ClientIdsRegistryKey))
+            {
+                key.SetValue(instanceName, ClientId.ToString());
+            }
+        }
+
+        internal void RemoveClientId(string instanceName)
+        {
+            if (instanceName == null)
+            {
+                return;
+            }
+            using (var key = Registry.CurrentUser.OpenSubKey(ClientIdsRegistryKey, true))
+            {
+                key?.DeleteValue(instanceName, false);
+            }
+        }
+
+        internal void FireNotificationReceived(NotificationEventArgs args)
+        {
+            NotificationReceived?.Invoke(this, args);
+        }
+
+        /// <summary>
+        /// Disposes the services in the reverse order of their registration, so that the remote service
+        /// disconnects before the configuration service goes, then the information center.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (var service in ServiceLocator.Services.Reverse().OfType<IDisposable>().ToList())
+            {
+                service.Dispose();
+            }
+            signalProcessor.Close();
+            CallInformationCenter(center => center.Dispose());
+        }
+
+        /// <summary>
+        /// Calls the information center; a failure there is logged and does not fail the driver.
+        /// </summary>
+        private void CallInformationCenter(Action<RobotInformationCenter> action)
+        {
+            try
+            {
+                action(RobotInformationCenter);
+            }
+            catch (Exception e)
+            {
+                logger.Error("RobotInformationCenter: " + e.Message);
+            }
+        }
+    }
+}

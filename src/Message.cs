@@ -1,0 +1,9 @@
+namespace Telbezo.Palplus.Integration.Driver
+{
+    /// <summary>
+    /// A message of the robot.
+    /// </summary>
+    public class Message
+    {
+    }
+}

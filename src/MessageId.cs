@@ -1,0 +1,9 @@
+namespace Telbezo.Palplus.Integration.Driver
+{
+    /// <summary>
+    /// The id of a robot message.
+    /// </summary>
+    public class MessageId
+    {
+    }
+}

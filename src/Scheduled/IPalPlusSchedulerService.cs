@@ -1,0 +1,45 @@
+using System;
+
+namespace Telbezo.Palplus.Integration.Driver.Scheduled
+{
+    /// <summary>
+    /// Runs jobs on the robot through its scheduler and reports their progress.
+    /// </summary>
+    public interface IPalPlusSchedulerService
+    {
+        /// <summary>
+        /// Raised when a batch of jobs starts.
+        /// </summary>
+        event EventHandler<JobBatchEventArgs> JobBatchStarted;
+
+        /// <summary>
+        /// Raised when a job changes.
+        /// </summary>
+        event EventHandler<JobEventArgs> JobUpdated;
+
+        /// <summary>
+        /// Raised when a batch of jobs has completed.
+        /// </summary>
+        event EventHandler<JobBatchEventArgs> JobBatchCompleted;
+
+        /// <summary>
+        /// Raised when the timing of a running batch changes.
+        /// </summary>
+        event EventHandler<JobBatchTimingUpdatedEventArgs> JobBatchTimingUpdated;
+
+        /// <summary>
+        /// Gets whether this driver holds the robot's scheduler lock.
+        /// </summary>
+        bool IsLocked { get; }
+
+        /// <summary>
+        /// Locks the robot's scheduler for this driver.
+        /// </summary>
+        void Lock();
+
+        /// <summary>
+        /// Releases the lock taken by <see cref="Lock" />.
+        /// </summary>
+        void Unlock();
+    }
+}

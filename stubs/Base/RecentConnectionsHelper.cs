@@ -1,0 +1,38 @@
+// Stand-in for the robot maker's platform: the list of recently connected robots.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Telbezo.Palplus.Base
+{
+    /// <summary>
+    /// Reads the file of recently connected hosts (one host per line).
+    /// </summary>
+    public static class RecentConnectionsHelper
+    {
+        /// <summary>
+        /// The path of the file with the recently connected hosts.
+        /// </summary>
+        public static string FileLocation
+        {
+            get
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                                    "Telbezo", "PalPlus", "RecentConnections.txt");
+            }
+        }
+
+        /// <summary>
+        /// Returns the hosts listed in the file; none when it does not exist.
+        /// </summary>
+        public static IEnumerable<string> GetRecentlyConnectedHosts()
+        {
+            if (!File.Exists(FileLocation))
+            {
+                return new string[0];
+            }
+            return File.ReadAllLines(FileLocation).Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+        }
+    }
+}

@@ -1,0 +1,236 @@
+// Stand-in for the robot: the in-memory robot that the simulated and remote services work on.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Telbezo.Palplus.Base;
+using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
+
+namespace Telbezo.Palplus.PalPlusApi.Simulation
+{
+    /// <summary>
+    /// The in-memory robot: its machine objects (id, name, description, capabilities, parent,
+    /// parameters), its system information, its resource locks and the events it raises. It reads
+    /// configuration files in the stand-in's XML format. Objects are handed out as copies. Events
+    /// are raised on the calling thread, outside the machine's lock.
+    /// </summary>
+    public class Machine
+    {
+        private readonly object sync = new object();
+        private readonly Dictionary<RobotResources, Guid> locks = new Dictionary<RobotResources, Guid>();
+        private List<MachineObject> objects = new List<MachineObject>();
+        private MachineSystemInformation systemInformation;
+        private AccessMode reservationMode = AccessMode.SharedAccess;
+
+        /// <summary>
+        /// Occurs when an object is created or removed.
+        /// </summary>
+        public event EventHandler<MachineObjectEventArgs> MachineObjectChanged;
+
+        /// <summary>
+        /// Occurs when the robot logs a change of an object's parameter.
+        /// </summary>
+        public event EventHandler<DataLogMachineObjectEventArgs> DataLogReceived;
+
+        /// <summary>
+        /// Occurs when the robot logs a data packet (signals, positions, parameters).
+        /// </summary>
+        public event EventHandler<DataLoggingPacket> PacketLogged;
+
+        /// <summary>
+        /// The system information; null until a configuration is read.
+        /// </summary>
+        public MachineSystemInformation SystemInformation
+        {
+            get { lock (sync) { return systemInformation; } }
+        }
+
+        /// <summary>
+        /// How clients share the robot.
+        /// </summary>
+        public AccessMode ReservationMode
+        {
+            get { lock (sync) { return reservationMode; } }
+            set { lock (sync) { reservationMode = value; } }
+        }
+
+        /// <summary>
+        /// Reads a configuration and replaces the objects and the system information. Raises no events.
+        /// </summary>
+        /// <exception cref="InvalidDataException">The content is not a valid configuration.</exception>
+        public void ReadConfiguration(Stream stream)
+        {
+            if (stream == null)
+            {
+                throw new ArgumentNullException("stream");
+            }
+            var read = MachineConfigurationReader.Read(stream, out MachineSystemInformation information);
+            lock (sync)
+            {
+                objects = read;
+                systemInformation = information;
+            }
+        }
+
+        /// <summary>
+        /// Returns all objects, parents before children, in configuration order.
+        /// </summary>
+        public IList<IMachineObjectData> GetObjects()
+        {
+            lock (sync)
+            {
+                return objects.Select(o => (IMachineObjectData)o.Copy()).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Returns the object with the id, or null.
+        /// </summary>
+        public IMachineObjectData GetObject(Guid objectId)
+        {
+            lock (sync)
+            {
+                return objects.FirstOrDefault(o => o.ObjectId == objectId)?.Copy();
+            }
+        }
+
+        /// <summary>
+        /// Returns the object with the name, or null.
+        /// </summary>
+        public IMachineObjectData GetObject(string name)
+        {
+            lock (sync)
+            {
+                return objects.FirstOrDefault(o => o.Name == name)?.Copy();
+            }
+        }
+
+        /// <summary>
+        /// Adds an object (id derived from the name) below the parent (Guid.Empty for top level)
+        /// and raises <see cref="MachineObjectChanged"/> with Created.
+        /// </summary>
+        /// <exception cref="ArgumentException">The name is in use or the parent does not exist.</exception>
+        public IMachineObjectData AddObject(string name, string descriptionName, IEnumerable<string> capabilities,
+                                            Guid parentId, IDictionary<string, object> parameters)
+        {
+            MachineObject added;
+            lock (sync)
+            {
+                if (string.IsNullOrEmpty(name) || objects.Any(o => o.Name == name))
+                {
+                    throw new ArgumentException("The object name is empty or in use.", "name");
+                }
+                Uri parentAddress = MachineConfigurationReader.RobotAddress;
+                if (parentId != Guid.Empty)
+                {
+                    var parent = objects.FirstOrDefault(o => o.ObjectId == parentId);
+                    if (parent == null)
+                    {
+                        throw new ArgumentException("The parent object does not exist.", "parentId");
+                    }
+                    parentAddress = parent.Address;
+                }
+                added = new MachineObject(MachineConfigurationReader.IdFromName(name), name, descriptionName,
+                                          capabilities ?? new string[0], parentId,
+                                          MachineConfigurationReader.AddressBelow(parentAddress, name),
+                                          parameters ?? new Dictionary<string, object>());
+                objects.Add(added);
+                added = added.Copy();
+            }
+            MachineObjectChanged?.Invoke(this, new MachineObjectEventArgs(added, MachineObjectChangedType.Created));
+            return added;
+        }
+
+        /// <summary>
+        /// Removes the object and its descendants and raises <see cref="MachineObjectChanged"/> with
+        /// Removed for each, descendants first. Does nothing for an unknown id.
+        /// </summary>
+        public void RemoveObject(Guid objectId)
+        {
+            var removed = new List<MachineObject>();
+            lock (sync)
+            {
+                var ids = new HashSet<Guid> { objectId };
+                // Parents come before children, so one pass finds all descendants.
+                foreach (var machineObject in objects)
+                {
+                    if (ids.Contains(machineObject.ObjectId) || ids.Contains(machineObject.ParentId))
+                    {
+                        ids.Add(machineObject.ObjectId);
+                        removed.Add(machineObject);
+                    }
+                }
+                objects = objects.Except(removed).ToList();
+            }
+            removed.Reverse();
+            foreach (var machineObject in removed)
+            {
+                MachineObjectChanged?.Invoke(this, new MachineObjectEventArgs(machineObject, MachineObjectChangedType.Removed));
+            }
+        }
+
+        /// <summary>
+        /// Sets a parameter of an object, then raises <see cref="DataLogReceived"/> (Modified, topic
+        /// Parameter) and logs a Parameter packet.
+        /// </summary>
+        /// <exception cref="ArgumentException">The object does not exist.</exception>
+        public void SetParameter(Guid objectId, string parameterName, object value)
+        {
+            MachineObject changed;
+            lock (sync)
+            {
+                var machineObject = objects.FirstOrDefault(o => o.ObjectId == objectId);
+                if (machineObject == null)
+                {
+                    throw new ArgumentException("The object does not exist.", "objectId");
+                }
+                machineObject.Parameters[parameterName] = value;
+                changed = machineObject.Copy();
+            }
+            DataLogReceived?.Invoke(this, new DataLogMachineObjectEventArgs(changed, MachineObjectChangedType.Modified,
+                                                                           parameterName, value, SubscriptionTopics.Parameter));
+            LogPacket(new DataLoggingPacket(objectId, DateTime.Now, parameterName, SubscriptionTopics.Parameter, value));
+        }
+
+        /// <summary>
+        /// Logs a data packet: raises <see cref="PacketLogged"/>. A signal is a packet with topic
+        /// SignalsOnly and a bool as data.
+        /// </summary>
+        public void LogPacket(DataLoggingPacket packet)
+        {
+            PacketLogged?.Invoke(this, packet);
+        }
+
+        /// <summary>
+        /// Locks the resource for the client; false when another client holds it.
+        /// </summary>
+        public bool LockResource(Guid clientId, RobotResources resource)
+        {
+            lock (sync)
+            {
+                if (locks.TryGetValue(resource, out Guid holder) && holder != clientId)
+                {
+                    return false;
+                }
+                locks[resource] = clientId;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Unlocks the resource; false when the client does not hold it.
+        /// </summary>
+        public bool UnlockResource(Guid clientId, RobotResources resource)
+        {
+            lock (sync)
+            {
+                if (!locks.TryGetValue(resource, out Guid holder) || holder != clientId)
+                {
+                    return false;
+                }
+                locks.Remove(resource);
+                return true;
+            }
+        }
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for the robot: the reader of the stand-in's configuration files.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Base.Units;
+
+namespace Telbezo.Palplus.PalPlusApi.Simulation
+{
+    /// <summary>
+    /// Reads a configuration file in the stand-in's XML format: a Robot element (name,
+    /// productVersion, softwareVersion) with nested Object elements (name, description,
+    /// capabilities, id) and their Parameter elements (name with value and unit, or ref).
+    /// Unknown elements are ignored.
+    /// </summary>
+    internal static class MachineConfigurationReader
+    {
+        /// <summary>
+        /// The address of the robot; object addresses are below it.
+        /// </summary>
+        internal static readonly Uri RobotAddress = new Uri("pal://robot/");
+
+        /// <summary>
+        /// Reads the objects (parents before children, in file order) and the system information.
+        /// </summary>
+        /// <exception cref="InvalidDataException">The content is not a valid configuration.</exception>
+        internal static List<MachineObject> Read(Stream stream, out MachineSystemInformation systemInformation)
+        {
+            XDocument document;
+            try
+            {
+                document = XDocument.Load(stream);
+            }
+            catch (XmlException ex)
+            {
+                throw new InvalidDataException("The configuration is not valid XML: " + ex.Message, ex);
+            }
+
+            XElement robot = document.Root;
+            if (robot.Name.LocalName != "Robot")
+            {
+                throw new InvalidDataException("The configuration's root element must be Robot.");
+            }
+            systemInformation = new MachineSystemInformation((string)robot.Attribute("name"),
+                                                             (string)robot.Attribute("productVersion"),
+                                                             (string)robot.Attribute("softwareVersion"));
+
+            var elements = new List<XElement>();
+            var objects = new List<MachineObject>();
+            ReadObjects(robot, Guid.Empty, RobotAddress, elements, objects);
+
+            // References are resolved once all objects are known.
+            var byName = objects.ToDictionary(o => o.Name);
+            for (int i = 0; i < objects.Count; i++)
+            {
+                foreach (var parameter in elements[i].Elements("Parameter"))
+                {
+                    string name = Required(parameter, "name");
+                    objects[i].Parameters[name] = ParameterValue(parameter, byName);
+                }
+            }
+            return objects;
+        }
+
+        /// <summary>
+        /// The id of an object without an id attribute: the MD5 hash of its UTF-8 name.
+        /// </summary>
+        internal static Guid IdFromName(string name)
+        {
+            using (var md5 = MD5.Create())
+            {
+                return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name)));
+            }
+        }
+
+        /// <summary>
+        /// The address of an object below its parent's address.
+        /// </summary>
+        internal static Uri AddressBelow(Uri parentAddress, string name)
+        {
+            return new Uri(parentAddress.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(name));
+        }
+
+        private static void ReadObjects(XElement parent, Guid parentId, Uri parentAddress, List<XElement> elements, List<MachineObject> objects)
+        {
+            foreach (var element in parent.Elements("Object"))
+            {
+                string name = Required(element, "name");
+                if (objects.Any(o => o.Name == name))
+                {
+                    throw new InvalidDataException("The object name " + name + " is used twice.");
+                }
+                Guid id = IdFromName(name);
+                string idText = (string)element.Attribute("id");
+                if (idText != null && !Guid.TryParse(idText, out id))
+                {
+                    throw new InvalidDataException("The id of object " + name + " is not a Guid.");
+                }
+                string capabilities = (string)element.Attribute("capabilities") ?? string.Empty;
+                var machineObject = new MachineObject(id, name, Required(element, "description"),
+                    capabilities.Split(',').Select(c => c.Trim()).Where(c => c.Length > 0),
+                    parentId, AddressBelow(parentAddress, name), new Dictionary<string, object>());
+                elements.Add(element);
+                objects.Add(machineObject);
+                ReadObjects(element, id, machineObject.Address, elements, objects);
+            }
+        }
+
+        private static object ParameterValue(XElement parameter, Dictionary<string, MachineObject> byName)
+        {
+            string reference = (string)parameter.Attribute("ref");
+            if (reference != null)
+            {
+                if (!byName.TryGetValue(reference, out MachineObject target))
+                {
+                    throw new InvalidDataException("The parameter refers to the unknown object " + reference + ".");
+                }
+                return target.GetReference();
+            }
+
+            string value = Required(parameter, "value");
+            string unit = (string)parameter.Attribute("unit");
+            if (unit != null)
+            {
+                if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
+                {
+                    throw new InvalidDataException("The value " + value + " with unit " + unit + " is not a number.");
+                }
+                return new Quantity(number, unit);
+            }
+            if (value == "true" || value == "false")
+            {
+                return value == "true";
+            }
+            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int integer))
+            {
+                return integer;
+            }
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double real))
+            {
+                return real;
+            }
+            return value;
+        }
+
+        private static string Required(XElement element, string attribute)
+        {
+            string value = (string)element.Attribute(attribute);
+            if (string.IsNullOrEmpty(value))
+            {
+                throw new InvalidDataException("The " + element.Name.LocalName + " element lacks the attribute " + attribute + ".");
+            }
+            return value;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for the robot maker's platform: the service factory over one in-memory robot.
+using System;
+using System.Collections.Generic;
+using Telbezo.Palplus.PalPlusApi.Offline;
+using Telbezo.Palplus.PalPlusApi.Remote;
+
+namespace Telbezo.Palplus.PalPlusApi.Simulation
+{
+    /// <summary>
+    /// Gives the machine services of one <see cref="Machine"/>. A simulated factory also gives
+    /// <see cref="IMachineOfflineService"/> and <see cref="ISimulationService"/>.
+    /// </summary>
+    internal class MachineServiceFactory : IServiceFactory
+    {
+        private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
+
+        /// <summary>
+        /// Creates the services over the machine.
+        /// </summary>
+        /// <param name="machine">The robot.</param>
+        /// <param name="clientId">The client id of the remote service.</param>
+        /// <param name="simulated">Whether the robot is simulated (else remote).</param>
+        /// <param name="activityExecutionSimulationDelayTime">Constant time an activity takes; null for none.</param>
+        /// <param name="enableSimulatedNotificationUpdates">Whether data logs and packets reach the clients.</param>
+        internal MachineServiceFactory(Machine machine, Guid clientId, bool simulated,
+                                       TimeSpan? activityExecutionSimulationDelayTime, bool enableSimulatedNotificationUpdates)
+        {
+            Machine = machine;
+            ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
+            services[typeof(IMachineRemoteService)] = new MachineRemoteService(clientId, simulated);
+            services[typeof(IMachineDataService)] = new MachineDataService(machine);
+            services[typeof(IMachineStatusService)] = new MachineStatusService(machine, enableSimulatedNotificationUpdates);
+            services[typeof(IMachineControlService)] = new MachineControlService(machine);
+            services[typeof(IMachineExecutionService)] = new MachineExecutionService();
+            services[typeof(IMachineMaintenanceService)] = new MachineMaintenanceService();
+            services[typeof(IDataLogsToEventsMediator)] = new DataLogsToEventsMediator(machine, enableSimulatedNotificationUpdates);
+            if (simulated)
+            {
+                services[typeof(IMachineOfflineService)] = new MachineOfflineService(machine);
+                services[typeof(ISimulationService)] = new SimulationService(machine);
+            }
+        }
+
+        /// <summary>
+        /// The robot the services work on.
+        /// </summary>
+        internal Machine Machine { get; }
+
+        /// <summary>
+        /// Constant time an activity takes in simulation; null for none.
+        /// </summary>
+        internal TimeSpan? ActivityExecutionSimulationDelayTime { get; }
+
+        /// <inheritdoc/>
+        public T GetService<T>()
+        {
+            return (T)GetService(typeof(T));
+        }
+
+        /// <inheritdoc/>
+        public object GetService(Type serviceType)
+        {
+            services.TryGetValue(serviceType, out object service);
+            return service;
+        }
+    }
+}
