@@ -9,6 +9,7 @@ using NLog;
 
 using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Entities;
+using Telbezo.Palplus.Integration.Driver.Implementation.Objects;
 using Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Offline;
@@ -208,7 +209,14 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// <param name="sampleIndex">The index of the position in the tray.</param>
         internal ISamplePosition GetVial(Uri trayAddress, int sampleIndex)
         {
-            throw new NotImplementedException();
+            var tray = QueryModules<TrayModule>().FirstOrDefault(t => t.DataObject.GetReference().Address == trayAddress);
+            var rows = tray?.Parameters.GetValue<int>("Rows") ?? 0;
+            var columns = tray?.Parameters.GetValue<int>("Columns") ?? 0;
+            if (sampleIndex < 1 || sampleIndex > rows * columns)
+            {
+                return null;
+            }
+            return new SamplePosition(trayAddress, sampleIndex, tray.Name + ":" + sampleIndex);
         }
 
         /// <summary>
