@@ -68,7 +68,7 @@ namespace Telbezo.Palplus.Integration.Driver
         {
             // The client shows the information center only on issues and takes its configuration
             // from the server packet rather than from a configuration name or stream.
-            var factory = new Implementation.DriverFactory (Implementation.DriverApiType.DirectApi, loggingIdentifyer);
+            var factory = new Implementation.DriverFactory (Implementation.DriverApiType.DirectApi | Implementation.DriverApiType.Simulation | Implementation.DriverApiType.ClientMode, loggingIdentifyer);
             factory.ShowDesktopInformationCenter = RobotInformationCenterIconMode.ShownOnIssueOnly;
             factory.HasAppsLauncherService = false;
             factory.Configuration = serverConfigurationPacket;

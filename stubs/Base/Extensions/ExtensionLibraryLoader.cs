@@ -15,27 +15,17 @@ namespace Telbezo.Palplus.Base.Extensions
         private static readonly List<string> directories = new List<string>();
 
         /// <summary>
-        /// Remembers the folders that <see cref="LoadExtensionLibraries{T}"/> searches.
+        /// Sets the folders that <see cref="LoadExtensionLibraries{T}"/> searches.
         /// </summary>
         public static void SearchExtensions(string[] directories)
         {
             lock (ExtensionLibraryLoader.directories)
             {
-                foreach (var directory in directories)
-                {
-                    if (!ExtensionLibraryLoader.directories.Contains(directory))
-                    {
-                        ExtensionLibraryLoader.directories.Add(directory);
-                    }
-                }
+                ExtensionLibraryLoader.directories.Clear();
+                ExtensionLibraryLoader.directories.AddRange(directories.Distinct());
             }
         }
 
-        /// <summary>
-        /// Loads each *.dll of the remembered folders (skipping files that fail to load) and adds one
-        /// instance of every public, non-abstract type assignable to <typeparamref name="T"/> that has
-        /// a public parameterless constructor, once per type.
-        /// </summary>
         public static void LoadExtensionLibraries<T>(List<T> extensions)
         {
             string[] folders;
