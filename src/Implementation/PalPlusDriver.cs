@@ -5,9 +5,11 @@ using Microsoft.Win32;
 using NLog;
 using Telbezo.Palplus.ActionCenter;
 using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Integration.Driver.Configuration;
 using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter;
 using Telbezo.Palplus.Integration.Driver.Settings;
 using Telbezo.Palplus.PalPlusApi;
+using Telbezo.Palplus.PalPlusApi.Offline;
 using Telbezo.Palplus.PalPlusApi.Remote;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation
@@ -134,14 +136,27 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             return new RemoteAddress(HostAddress);
         }
 
+        /// <summary>
+        /// Loads the configuration into the robot's machine without connecting and raises
+        /// <see cref="ConnectDriver"/> as a pre-connect run, so that the configuration can be browsed.
+        /// </summary>
         internal bool PreConnect(Stream configurationStream)
         {
-            throw new NotImplementedException();
+            OfflineControlConfiguration.LoadMachineDataFromStream(PalPlusServices.GetService<IMachineOfflineService>(), configurationStream);
+            logger.Info("Pre-connected [{0}]", Description);
+            ConnectDriver?.Invoke(this, new DriverConnectionEventArgs(true));
+            return true;
         }
 
+        /// <summary>
+        /// Pre-connects with the configuration of the robot at host, registering no role there.
+        /// </summary>
         internal bool PreConnect(string host)
         {
-            throw new NotImplementedException();
+            using (var stream = machineRemoteService.GetConfiguration(host, HostAddress.Port))
+            {
+                return PreConnect(stream);
+            }
         }
 
         /// <summary>
@@ -190,9 +205,16 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
         }
 
+        /// <summary>
+        /// Hands the robot the client id of an earlier connection of the same instance; Guid.Empty for none.
+        /// </summary>
         internal void Recover(Guid clientId)
         {
-            throw new NotImplementedException();
+            if (clientId != Guid.Empty)
+            {
+                machineRemoteService.Recover(clientId);
+                logger.Info("Recovered [{0}] client {1}", Description, clientId);
+            }
         }
 
         internal void StoreClientId(string instanceName)

@@ -7,7 +7,7 @@ using System.Linq;
 namespace Telbezo.Palplus.Base
 {
     /// <summary>
-    /// Reads the file of recently connected hosts (one host per line).
+    /// Keeps the file of recently connected hosts (one host per line, the latest first).
     /// </summary>
     public static class RecentConnectionsHelper
     {
@@ -33,6 +33,16 @@ namespace Telbezo.Palplus.Base
                 return new string[0];
             }
             return File.ReadAllLines(FileLocation).Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+        }
+
+        /// <summary>
+        /// Puts the host first in the file.
+        /// </summary>
+        public static void AddHost(string host)
+        {
+            var hosts = new[] { host }.Concat(GetRecentlyConnectedHosts().Where(h => h != host)).ToList();
+            Directory.CreateDirectory(Path.GetDirectoryName(FileLocation));
+            File.WriteAllLines(FileLocation, hosts);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the robot maker's platform: the connection to a robot.
 using System;
+using System.IO;
 
 namespace Telbezo.Palplus.PalPlusApi.Remote
 {
@@ -45,5 +46,15 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
         /// Asks the robot at host and port whether the role is available.
         /// </summary>
         ClientCheckResult CheckAvailability(string host, int port, string role, out string information);
+
+        /// <summary>
+        /// Hands the robot the id of an earlier client of this instance; the robot drops that client's registration.
+        /// </summary>
+        void Recover(Guid clientId);
+
+        /// <summary>
+        /// Reads the configuration of the robot at host and port without registering a client.
+        /// </summary>
+        Stream GetConfiguration(string host, int port);
     }
 }

@@ -7,8 +7,8 @@ using Telbezo.Palplus.PalPlusApi.Remote;
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// Gives the machine services of one <see cref="Machine"/>. A simulated factory also gives
-    /// <see cref="IMachineOfflineService"/> and <see cref="ISimulationService"/>.
+    /// Gives the machine services of one <see cref="Machine"/>, with <see cref="IMachineOfflineService"/>.
+    /// A simulated factory also gives <see cref="ISimulationService"/>.
     /// </summary>
     internal class MachineServiceFactory : IServiceFactory
     {
@@ -27,16 +27,16 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         {
             Machine = machine;
             ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
-            services[typeof(IMachineRemoteService)] = new MachineRemoteService(clientId, simulated);
+            services[typeof(IMachineRemoteService)] = new MachineRemoteService(machine, clientId, simulated);
             services[typeof(IMachineDataService)] = new MachineDataService(machine);
             services[typeof(IMachineStatusService)] = new MachineStatusService(machine, enableSimulatedNotificationUpdates);
             services[typeof(IMachineControlService)] = new MachineControlService(machine);
             services[typeof(IMachineExecutionService)] = new MachineExecutionService();
             services[typeof(IMachineMaintenanceService)] = new MachineMaintenanceService();
             services[typeof(IDataLogsToEventsMediator)] = new DataLogsToEventsMediator(machine, enableSimulatedNotificationUpdates);
+            services[typeof(IMachineOfflineService)] = new MachineOfflineService(machine);
             if (simulated)
             {
-                services[typeof(IMachineOfflineService)] = new MachineOfflineService(machine);
                 services[typeof(ISimulationService)] = new SimulationService(machine);
             }
         }

@@ -1,12 +1,11 @@
 // Stand-in for the robot: the program of the stand-in robot server.
 using System;
-using System.IO;
+using System.Threading;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// The stand-in robot server: loads one configuration file into a <see cref="Machine"/>.
-    /// Serving it over TCP comes with a later issue.
+    /// The stand-in robot server: serves one configuration file with a <see cref="RobotServer"/>.
     /// </summary>
     internal static class Program
     {
@@ -16,12 +15,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         internal const int DefaultPort = 64000;
 
         /// <summary>
-        /// The machine the server serves.
-        /// </summary>
-        internal static Machine Machine { get; private set; }
-
-        /// <summary>
-        /// Loads the configuration file given as first argument.
+        /// Serves the configuration file given as first argument until the process ends.
         /// </summary>
         private static void Main(string[] args)
         {
@@ -31,14 +25,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 Environment.ExitCode = 1;
                 return;
             }
-            var machine = new Machine();
-            using (var stream = File.OpenRead(args[0]))
+            using (var server = new RobotServer(args[0], DefaultPort))
             {
-                machine.ReadConfiguration(stream);
+                Console.WriteLine(server.Machine.SystemInformation.Name);
+                Console.WriteLine("listening on port " + DefaultPort);
+                Thread.Sleep(Timeout.Infinite);
             }
-            Machine = machine;
-            Console.WriteLine(machine.SystemInformation.Name);
-            Console.WriteLine("listening on port " + DefaultPort + " (not yet served)");
         }
     }
 }
