@@ -142,7 +142,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         }
 
         [Fact]
-        public void DisconnectReleasesTheSubscriptions()
+        public void DisconnectReleasesTheSubscriptionsAndAPreConnectMakesNone()
         {
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
@@ -154,7 +154,13 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.True(waiter.Wait(TimeSpan.FromSeconds(5)));
                 received.Clear();
 
-                driver.Services.GetService<IRemoteService>().Disconnect();
+                var remote = driver.Services.GetService<IRemoteService>();
+                remote.Disconnect();
+                Fire(machine, "Ready");
+                using (var stream = File.OpenRead(SignalRobotFile))
+                {
+                    Assert.True(remote.PreConnect(stream));
+                }
                 Fire(machine, "Ready");
                 Assert.Empty(received);
                 waiter = WaitFor(driver, machine, "Ready");
