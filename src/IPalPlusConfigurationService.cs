@@ -37,6 +37,11 @@ namespace Telbezo.Palplus.Integration.Driver
         event EventHandler<SwitchValveStatusChangedEventArgs> SwitchValveStatusChanged;
 
         /// <summary>
+        /// Occurs when a container, tray or slot of the tray system changed.
+        /// </summary>
+        event EventHandler<TraySystemChangeEventArgs> TraySystemChanged;
+
+        /// <summary>
         /// Gets the network information of the robot.
         /// </summary>
         INetworkInformation NetworkInformation { get; }

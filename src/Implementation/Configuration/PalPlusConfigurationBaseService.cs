@@ -92,6 +92,11 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         public event EventHandler<SwitchValveStatusChangedEventArgs> SwitchValveStatusChanged;
 
         /// <summary>
+        /// Occurs when a container, tray or slot of the tray system changed.
+        /// </summary>
+        public event EventHandler<TraySystemChangeEventArgs> TraySystemChanged;
+
+        /// <summary>
         /// Gets the module definitions of this service's modules.
         /// </summary>
         internal DefinitionsManager DefinitionsManager { get; private set; }
@@ -100,6 +105,11 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// Gets or sets whether parameters are fetched in advance by default.
         /// </summary>
         internal bool PrefetchParametersDefault { get; set; }
+
+        /// <summary>
+        /// Gets the tray system of the module cache; null until the service was first initialised.
+        /// </summary>
+        protected TrayConfiguration TrayConfiguration { get; private set; }
 
         /// <summary>
         /// Gets the network information of the robot.
@@ -230,6 +240,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                 var manager = new ModuleManager(DefinitionsManager);
                 manager.Load(machineDataService.GetMachineObjects(ModelFields.All));
                 moduleManager = manager;
+                TrayConfiguration = new TrayConfiguration(manager);
                 logger.Debug("Module cache built with {0} modules", manager.Modules.Count);
 
                 FillSystemInformation(machineDataService.GetSystemInformation());
@@ -307,6 +318,15 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         protected void OnSelectorValvePortChanged(SelectorValvePortChangedEventArgs args)
         {
             SelectorValvePortChanged?.Invoke(this, args);
+        }
+
+        /// <summary>
+        /// Raises TraySystemChanged.
+        /// </summary>
+        /// <param name="args">The event arguments.</param>
+        protected void OnTraySystemChanged(TraySystemChangeEventArgs args)
+        {
+            TraySystemChanged?.Invoke(this, args);
         }
 
         /// <summary>

@@ -174,6 +174,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                 var args = new ModuleDataUpdateEventArgs(e.ChangedType) {Module = changedModule, ObjectId = changedModule.ObjectId };
                 FireModuleDataUpdated(args);
             }
+            if (trayEvent != null)
+            {
+                OnTraySystemChanged(trayEvent);
+            }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules;
 using Telbezo.Palplus.Integration.Driver.Modules;
 using Telbezo.Palplus.PalPlusApi;
@@ -6,9 +7,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
 {
     /// <summary>
     /// Recognises changes of the tray system (containers, trays, slots) among the machine object
-    /// changes.
+    /// changes, and keeps the trays of a module cache up to date.
     /// </summary>
-    internal static class TrayConfiguration
+    internal class TrayConfiguration
     {
         /// <summary>
         /// The capability of a container of trays.
@@ -25,17 +26,29 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
         /// </summary>
         internal const string SlotCapability = "ISlot";
 
+        private readonly ModuleManager moduleManager;
+
         /// <summary>
-        /// Looks at a machine object change before the module cache does. For a container, tray
-        /// or slot object it describes the change in <paramref name="trayEvent"/>: the object's
-        /// name as container name, its "SlotIndex" parameter (0 if absent) as slot index, the
-        /// affected part and, for a tray, a <see cref="TrayModule"/> of the object; for any other
-        /// object <paramref name="trayEvent"/> is null.
+        /// Initializes a new instance of the <see cref="TrayConfiguration"/> class.
+        /// </summary>
+        /// <param name="moduleManager">The module cache the trays are kept in.</param>
+        internal TrayConfiguration(ModuleManager moduleManager)
+        {
+            this.moduleManager = moduleManager;
+        }
+
+        /// <summary>
+        /// Looks at a machine object change. For a container, tray or slot object it describes the
+        /// change in <paramref name="trayEvent"/>: the container (the object itself, else its nearest
+        /// cached ancestor with capability IContainer), the object's "SlotIndex" parameter (0 if
+        /// absent) as slot index and the affected part; a tray is created, refreshed or deleted in the
+        /// module cache here and handed on as the cached module. For any other object
+        /// <paramref name="trayEvent"/> is null.
         /// </summary>
         /// <param name="e">The change.</param>
         /// <param name="trayEvent">The tray system change, or null.</param>
         /// <returns>true: the change is passed on.</returns>
-        internal static bool HandleMachineObjectChanged(MachineObjectEventArgs e, out TraySystemChangeEventArgs trayEvent)
+        internal bool HandleMachineObjectChanged(MachineObjectEventArgs e, out TraySystemChangeEventArgs trayEvent)
         {
             trayEvent = null;
 
@@ -46,12 +59,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
                 return true;
             }
 
-            ITray tray = null;
             TraySystemAffectedPart part;
             if (description.HasCapability(TrayCapability))
             {
                 part = TraySystemAffectedPart.Tray;
-                tray = new TrayModule(machineObject, null);
             }
             else if (description.HasCapability(SlotCapability))
             {
@@ -66,6 +77,30 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
                 return true;
             }
 
+            string containerName = machineObject.Name;
+            if (part != TraySystemAffectedPart.Container)
+            {
+                IModule container = moduleManager.GetCachedModule(machineObject.ParentId);
+                while (container != null && (container.Definition == null || !container.Definition.HasCapability(ContainerCapability)))
+                {
+                    container = container.ParentObject;
+                }
+                containerName = container == null ? null : container.Name;
+            }
+
+            Module tray = null;
+            if (part == TraySystemAffectedPart.Tray)
+            {
+                if (e.ChangedType == MachineObjectChangedType.Deleted)
+                {
+                    moduleManager.DeleteModule(machineObject, out tray);
+                }
+                else
+                {
+                    tray = moduleManager.UpdateModule(machineObject);
+                }
+            }
+
             object slotIndex = null;
             if (machineObject.Parameters != null)
             {
@@ -74,8 +109,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
 
             trayEvent = new TraySystemChangeEventArgs(e.ChangedType, part)
             {
-                ContainerName = machineObject.Name,
-                Tray = tray,
+                ContainerName = containerName,
+                Tray = tray as ITray,
                 SlotIndex = slotIndex is int ? (int)slotIndex : 0,
             };
             return true;

@@ -23,7 +23,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private AccessMode reservationMode = AccessMode.SharedAccess;
 
         /// <summary>
-        /// Occurs when an object is created or removed.
+        /// Occurs when an object is created, moved or removed.
         /// </summary>
         public event EventHandler<MachineObjectEventArgs> MachineObjectChanged;
 
@@ -190,6 +190,54 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             DataLogReceived?.Invoke(this, new DataLogMachineObjectEventArgs(changed, MachineObjectChangedType.Modified,
                                                                            parameterName, value, SubscriptionTopics.Parameter));
             LogPacket(new DataLoggingPacket(objectId, DateTime.Now, parameterName, SubscriptionTopics.Parameter, value));
+        }
+
+        /// <summary>
+        /// Moves a tool, with the objects below it, below a park slot or a tool controller, as a tool
+        /// change of the robot does, and sets the target's "Tool" parameter to the tool's reference.
+        /// Raises <see cref="MachineObjectChanged"/> (Modified) for the tool, then
+        /// <see cref="DataLogReceived"/> with a tool handling data log about the target (Modified,
+        /// topic Parameter, parameter "Tool", the tool as child).
+        /// </summary>
+        /// <exception cref="ArgumentException">An object does not exist or the target is below the tool.</exception>
+        public void MoveTool(Guid toolId, Guid targetId, ToolHandlingTypes toolHandling)
+        {
+            MachineObject tool, target;
+            lock (sync)
+            {
+                target = objects.FirstOrDefault(o => o.ObjectId == targetId);
+                // The new addresses of the tool and the objects below it.
+                var addresses = new Dictionary<Guid, Uri>();
+                var moved = new List<MachineObject>();
+                foreach (var machineObject in objects)
+                {
+                    if (machineObject.ObjectId == toolId && target != null)
+                    {
+                        addresses[toolId] = MachineConfigurationReader.AddressBelow(target.Address, machineObject.Name);
+                    }
+                    else if (addresses.ContainsKey(machineObject.ParentId))
+                    {
+                        addresses[machineObject.ObjectId] = MachineConfigurationReader.AddressBelow(addresses[machineObject.ParentId], machineObject.Name);
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                    moved.Add(machineObject);
+                }
+                if (!addresses.ContainsKey(toolId) || addresses.ContainsKey(targetId))
+                {
+                    throw new ArgumentException("The tool or the target does not exist, or the target is below the tool.");
+                }
+                // Moved objects go to the end, so parents still come before children.
+                objects = objects.Except(moved).Concat(moved.Select(o => o.Copy(o.ObjectId == toolId ? targetId : o.ParentId, addresses[o.ObjectId]))).ToList();
+                tool = objects.First(o => o.ObjectId == toolId).Copy();
+                target.Parameters["Tool"] = tool.GetReference();
+                target = target.Copy();
+            }
+            MachineObjectChanged?.Invoke(this, new MachineObjectEventArgs(tool, MachineObjectChangedType.Modified));
+            DataLogReceived?.Invoke(this, new DataLogToolHandlingMachineObjectEventArgs(target, MachineObjectChangedType.Modified, "Tool", tool.GetReference(),
+                                                                                       SubscriptionTopics.Parameter, tool, toolHandling));
         }
 
         /// <summary>

@@ -86,6 +86,14 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         }
 
         /// <summary>
+        /// Returns a copy below another parent, at the given address.
+        /// </summary>
+        internal MachineObject Copy(Guid parentId, Uri address)
+        {
+            return new MachineObject(ObjectId, Name, DescriptionName, capabilities, parentId, address, Parameters);
+        }
+
+        /// <summary>
         /// Returns the name.
         /// </summary>
         public override string ToString()
