@@ -134,7 +134,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         }
 
         [Fact]
-        public void ToolHandlingRaisesParkStationAndHeadChanges()
+        public void ToolHandlingRaisesParkStationAndHeadChangesBelowAnArm()
         {
             var parked = Collect<ParkStationToolChangeEventArgs>(h => configuration.ToolOnParkStationChanged += h);
             var onHead = Collect<HeadToolChangeEventArgs>(h => configuration.ToolOnHeadChanged += h);
@@ -149,15 +149,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             Assert.Equal(PalPlusResourceType.Left, onHead.Single().Head);
             Assert.Same(Cached("Tool1"), onHead.Single().Tool);
             Assert.Equal(Id("Controller1"), onHead.Single().ObjectId);
-        }
 
-        [Fact]
-        public void AControllerWithoutAnArmRaisesNoHeadChange()
-        {
-            var onHead = Collect<HeadToolChangeEventArgs>(h => configuration.ToolOnHeadChanged += h);
+            // Controller2 is below no arm: no head change, and no parameter update either.
+            updates.Clear();
             machine.MoveTool(Id("Tool2"), Id("Controller2"), ToolHandlingTypes.AttachedToController);
-
-            Assert.Empty(onHead);
+            Assert.Single(onHead);
             Assert.Equal(new string[] { null }, updates.Select(u => u.ParameterName));
             Assert.Same(Cached("Tool2"), Cached("Controller2").Children.Single());
         }
