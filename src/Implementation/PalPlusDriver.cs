@@ -126,9 +126,18 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             get { return machineRemoteService.ClientId; }
         }
 
+        /// <summary>
+        /// Gets the robot's protocol features from its software version: host resource download from 2.4 on.
+        /// </summary>
         internal ProtocolFeatures Features
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                var softwareVersion = PalPlusServices.GetService<IMachineDataService>().GetSystemInformation()?.SoftwareVersion;
+                return !string.IsNullOrEmpty(softwareVersion) && Version.Parse(softwareVersion) >= new Version(2, 4)
+                    ? new ProtocolFeatures(ProtocolFeatures.HostResourceDownload)
+                    : new ProtocolFeatures();
+            }
         }
 
         internal RemoteAddress GetHostAddress()

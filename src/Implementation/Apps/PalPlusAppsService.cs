@@ -337,7 +337,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
           logModel.StatusMessage = string.Format(ControlsResources.PalPlusAppsService_DownloadAppsInstalled, RobotProductVersion);
 
         }
-        else if (exitCode == 0)
+        else
         {
           logModel.StatusMessage = ControlsResources.PalPlusAppsService_DownloadAppsInstallCanceled;
         }

@@ -5,7 +5,8 @@ using System.Threading;
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// The stand-in robot server: serves one configuration file with a <see cref="RobotServer"/>.
+    /// The stand-in robot server: serves one configuration file with a <see cref="RobotServer"/> and,
+    /// when given, a folder of host resources with a <see cref="HostResourceServer"/>.
     /// </summary>
     internal static class Program
     {
@@ -15,17 +16,19 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         internal const int DefaultPort = 64000;
 
         /// <summary>
-        /// Serves the configuration file given as first argument until the process ends.
+        /// Serves the configuration file given as first argument, and the host resources folder given as
+        /// second, until the process ends.
         /// </summary>
         private static void Main(string[] args)
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: RobotStandIn.exe <configuration.xml>");
+                Console.Error.WriteLine("Usage: RobotStandIn.exe <configuration.xml> [<host resources folder>]");
                 Environment.ExitCode = 1;
                 return;
             }
             using (var server = new RobotServer(args[0], DefaultPort))
+            using (args.Length > 1 ? new HostResourceServer(args[1], "+") : null)
             {
                 Console.WriteLine(server.Machine.SystemInformation.Name);
                 Console.WriteLine("listening on port " + DefaultPort);
