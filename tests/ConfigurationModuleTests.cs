@@ -20,7 +20,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
     /// </summary>
     public class ConfigurationModuleTests : IDisposable
     {
-        private static readonly string ModuleRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "ModuleRobot.xml");
+        internal static readonly string ModuleRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "ModuleRobot.xml");
 
         private readonly IPalPlusDriver driver = DirectFactory.CreateSimpleSimulationDriver(ModuleRobotFile, null);
         private readonly IPalPlusConfigurationService configuration;

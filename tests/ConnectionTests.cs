@@ -1,13 +1,18 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using Telbezo.Palplus.Integration.Driver.Apps;
 using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Implementation;
 using Telbezo.Palplus.Integration.Driver.Implementation.Apps;
+using Telbezo.Palplus.PalPlusApi;
+using Telbezo.Palplus.PalPlusApi.AutomatedActions;
 using Telbezo.Palplus.PalPlusApi.Simulation;
 using Xunit;
+using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
@@ -18,6 +23,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
     public class ConnectionTests
     {
         private const string Host = "localhost";
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
         private static RobotServer StartRobot()
         {
@@ -180,6 +186,50 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
 
                 remote.AutoReconnect = true;
                 Assert.True(remote.AutoReconnect);
+            }
+        }
+
+        [Fact]
+        public void ChangesOnTheRobotReachAConnectedDriversModuleDataUpdated()
+        {
+            using (var robot = new RobotServer(ConfigurationModuleTests.ModuleRobotFile, 64000))
+            using (var driver = DirectFactory.CreateDriver())
+            {
+                var updates = new BlockingCollection<ModuleDataUpdateEventArgs>();
+                driver.Services.GetConfigurationService().ModuleDataUpdated += (sender, e) => updates.Add(e);
+                driver.Services.GetService<IRemoteService>().Connect(Host);
+                var machine = robot.Machine;
+                machine.AddObject("Wash2", "StandardWashDescription", new[] { "IWashStation" }, machine.GetObject("Rack1").ObjectId, null);
+                machine.MoveTool(machine.GetObject("Tool2").ObjectId, machine.GetObject("Controller2").ObjectId, ToolHandlingTypes.AttachedToController);
+                machine.SetParameter(machine.GetObject("Agitator1").ObjectId, "ActualTemperature", new PalQuantity(45.5, "°C"));
+
+                var changes = new List<ModuleDataUpdateEventArgs>();
+                while (changes.Count < 4 && updates.TryTake(out var update, Wait))
+                {
+                    changes.Add(update);
+                }
+                Assert.Equal(new[] { "Created Wash2", "Modified Tool2", "Modified Controller2", "Modified Agitator1" },
+                             changes.Select(u => u.ChangeType + " " + u.Module.Name));
+                Assert.Equal("Rack1", changes[0].Module.ParentObject.Name);
+                Assert.Equal("ActualTemperature", changes[3].ParameterName);
+                Assert.Equal("45.5 °C", ((Entities.Quantity)changes[3].NewValue).QuantityObject.ToString());
+            }
+        }
+
+        [Fact]
+        public void ASignalPacketOnTheRobotReachesAConnectedDriversNotifications()
+        {
+            using (var robot = new RobotServer(SignalTests.SignalRobotFile, 64000))
+            using (var driver = DirectFactory.CreateDriver())
+            {
+                var received = new BlockingCollection<NotificationEventArgs>();
+                ((PalPlusDriver)driver).NotificationReceived += (sender, e) => received.Add(e);
+                driver.Services.GetService<IRemoteService>().Connect(Host);
+                robot.Machine.LogPacket(new DataLoggingPacket(robot.Machine.GetObject("GC1Inject").ObjectId, DateTime.Now, "GC1Inject", SubscriptionTopics.SignalsOnly, true));
+
+                Assert.True(received.TryTake(out var notification, Wait));
+                Assert.Equal(PalPlusNotificationEvent.InjectSignalRaised, notification.EventType);
+                Assert.Equal(new Uri("pal://robot/GC1Inject"), notification.Address);
             }
         }
     }

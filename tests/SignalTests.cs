@@ -18,7 +18,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
     /// </summary>
     public class SignalTests
     {
-        private static readonly string SignalRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "SignalRobot.xml");
+        internal static readonly string SignalRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "SignalRobot.xml");
         private static readonly TimeSpan Short = TimeSpan.FromMilliseconds(200);
 
         private static Machine MachineOf(IPalPlusDriver driver)

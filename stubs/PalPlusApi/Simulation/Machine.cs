@@ -176,6 +176,16 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// <exception cref="ArgumentException">The object does not exist.</exception>
         public void SetParameter(Guid objectId, string parameterName, object value)
         {
+            ApplyParameter(objectId, parameterName, value);
+            LogPacket(new DataLoggingPacket(objectId, DateTime.Now, parameterName, SubscriptionTopics.Parameter, value));
+        }
+
+        /// <summary>
+        /// Sets a parameter of an object and raises <see cref="DataLogReceived"/>, without logging a packet.
+        /// </summary>
+        /// <exception cref="ArgumentException">The object does not exist.</exception>
+        internal void ApplyParameter(Guid objectId, string parameterName, object value)
+        {
             MachineObject changed;
             lock (sync)
             {
@@ -189,7 +199,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
             DataLogReceived?.Invoke(this, new DataLogMachineObjectEventArgs(changed, MachineObjectChangedType.Modified,
                                                                            parameterName, value, SubscriptionTopics.Parameter));
-            LogPacket(new DataLoggingPacket(objectId, DateTime.Now, parameterName, SubscriptionTopics.Parameter, value));
         }
 
         /// <summary>

@@ -51,6 +51,14 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         }
 
         /// <summary>
+        /// The object's capabilities.
+        /// </summary>
+        internal IEnumerable<string> Capabilities
+        {
+            get { return capabilities; }
+        }
+
+        /// <summary>
         /// The object's address on the robot.
         /// </summary>
         internal Uri Address { get; }

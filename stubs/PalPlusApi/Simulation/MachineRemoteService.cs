@@ -1,8 +1,11 @@
 // Stand-in for the robot maker's platform: the connection service of a client.
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Threading;
 using Telbezo.Palplus.Base;
 using Telbezo.Palplus.PalPlusApi.Remote;
 
@@ -10,7 +13,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
     /// The connection of a client. Simulated, Connect only sets the states; remote, it talks to a
-    /// <see cref="RobotServer"/> and loads the configuration it sends into the client's machine.
+    /// <see cref="RobotServer"/>, loads the configuration it sends into the client's machine and applies
+    /// the changes the robot sends to it on a background thread.
     /// </summary>
     internal class MachineRemoteService : IMachineRemoteService
     {
@@ -19,6 +23,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private TcpClient client;
         private StreamReader reader;
         private StreamWriter writer;
+        private BlockingCollection<string> answers;
 
         internal MachineRemoteService(Machine machine, Guid clientId, bool simulated)
         {
@@ -66,7 +71,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             {
                 reader = new StreamReader(connection.GetStream(), RobotServer.Utf8);
                 writer = new StreamWriter(connection.GetStream(), RobotServer.Utf8) { AutoFlush = true, NewLine = "\n" };
-                var configuration = Request(reader, writer, "CONNECT " + ClientId + " " + role);
+                var configuration = Request(reader.ReadLine, writer, "CONNECT " + ClientId + " " + role);
                 machine.ReadConfiguration(new MemoryStream(Convert.FromBase64String(configuration)));
             }
             catch
@@ -77,6 +82,10 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 throw;
             }
             client = connection;
+            connection.ReceiveTimeout = 0;
+            var lines = reader;
+            var received = answers = new BlockingCollection<string>();
+            new Thread(() => Listen(lines, received)) { IsBackground = true, Name = "MachineRemoteService" }.Start();
             ConnectionState = string.IsNullOrEmpty(role) ? ConnectionState.OpenNotRegistered : ConnectionState.OpenRegistered;
             ChannelState = ChannelState.Opened;
             IsConnected = true;
@@ -91,7 +100,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             {
                 try
                 {
-                    Request(reader, writer, "BYE");
+                    Request(Answer, writer, "BYE");
                 }
                 catch (CommunicationException)
                 {
@@ -101,6 +110,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 client = null;
                 reader = null;
                 writer = null;
+                answers = null;
             }
             ConnectionState = ConnectionState.Closed;
             ChannelState = ChannelState.NotConnected;
@@ -126,7 +136,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         {
             if (client != null)
             {
-                Request(reader, writer, "RECOVER " + clientId);
+                Request(Answer, writer, "RECOVER " + clientId);
             }
         }
 
@@ -157,7 +167,83 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             using (var connection = Open(host, port))
             {
                 var stream = connection.GetStream();
-                return Request(new StreamReader(stream, RobotServer.Utf8), new StreamWriter(stream, RobotServer.Utf8) { AutoFlush = true, NewLine = "\n" }, command);
+                return Request(new StreamReader(stream, RobotServer.Utf8).ReadLine, new StreamWriter(stream, RobotServer.Utf8) { AutoFlush = true, NewLine = "\n" }, command);
+            }
+        }
+
+        private string Answer()
+        {
+            return answers.TryTake(out string line, 10000) ? line : null;
+        }
+
+        /// <summary>
+        /// Reads the connection's lines until it closes: applies the robot's changes to the machine and
+        /// queues the answers.
+        /// </summary>
+        private void Listen(StreamReader lines, BlockingCollection<string> received)
+        {
+            try
+            {
+                string line;
+                while ((line = lines.ReadLine()) != null)
+                {
+                    if (!Apply(line.Split(' ')))
+                    {
+                        received.Add(line);
+                    }
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            finally
+            {
+                received.CompleteAdding();
+            }
+        }
+
+        /// <summary>
+        /// Applies a change line of the robot (see <see cref="RobotServer"/>); false for another line.
+        /// </summary>
+        private bool Apply(string[] words)
+        {
+            Func<int, Guid> id = i => Guid.Parse(words[i]);
+            Func<int, string> text = i => Uri.UnescapeDataString(words[i]);
+            try
+            {
+                switch (words[0])
+                {
+                    case "CREATED":
+                        var parameters = new Dictionary<string, object>();
+                        for (int i = 5; i < words.Length; i += 2)
+                        {
+                            parameters[text(i)] = RobotServer.Decode(words[i + 1], machine);
+                        }
+                        machine.AddObject(text(1), text(2), text(3).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), id(4), parameters);
+                        return true;
+                    case "REMOVED":
+                        machine.RemoveObject(id(1));
+                        return true;
+                    case "PARAMETER":
+                        machine.ApplyParameter(id(1), text(2), RobotServer.Decode(words[3], machine));
+                        return true;
+                    case "TOOL":
+                        machine.MoveTool(id(1), id(2), (ToolHandlingTypes)Enum.Parse(typeof(ToolHandlingTypes), words[3]));
+                        return true;
+                    case "PACKET":
+                        machine.LogPacket(new DataLoggingPacket(id(1), DateTime.FromBinary(long.Parse(words[2])), text(3),
+                                                                (SubscriptionTopics)int.Parse(words[4]), RobotServer.Decode(words[5], machine)));
+                        return true;
+                }
+                return false;
+            }
+            catch (Exception)
+            {
+                // A change this copy cannot apply, or a failing event handler, must not end the connection.
+                return true;
             }
         }
 
@@ -165,13 +251,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// Sends the command and returns the text after "OK"; progress lines on the way are raised as
         /// <see cref="ConnectionProgressUpdated"/>.
         /// </summary>
-        private string Request(StreamReader lines, StreamWriter commands, string command)
+        private string Request(Func<string> nextLine, StreamWriter commands, string command)
         {
             try
             {
                 commands.WriteLine(command);
                 string line;
-                while ((line = lines.ReadLine()) != null)
+                while ((line = nextLine()) != null)
                 {
                     var parts = line.Split(new[] { ' ' }, 4);
                     if (parts[0] == "PROGRESS" && parts.Length == 4)

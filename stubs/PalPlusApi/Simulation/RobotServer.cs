@@ -1,11 +1,14 @@
 // Stand-in for the robot: the stand-in robot server that serves one configuration over TCP.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Base.Units;
 using Telbezo.Palplus.PalPlusApi.Remote;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
@@ -16,13 +19,15 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     /// answers "PROGRESS &lt;done&gt; &lt;total&gt; &lt;text&gt;" lines, then "OK &lt;configuration in base64&gt;";
     /// "CONFIG" answers the configuration without registering; "CHECK &lt;role&gt;" answers
     /// "OK &lt;ClientCheckResult&gt; &lt;information&gt;"; "RECOVER &lt;clientId&gt;" drops that client's registration.
+    /// After "OK", a registered client also gets a line per change of <see cref="Machine"/>: CREATED, REMOVED,
+    /// PARAMETER, TOOL or PACKET with the arguments of the machine method that repeats it (texts URI-escaped).
     /// </summary>
     public class RobotServer : IDisposable
     {
         internal static readonly Encoding Utf8 = new UTF8Encoding(false);
         private readonly string configuration;
         private readonly TcpListener listener;
-        private readonly Dictionary<Guid, Tuple<string, TcpClient>> clients = new Dictionary<Guid, Tuple<string, TcpClient>>();
+        private readonly Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>> clients = new Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>>();
 
         /// <summary>
         /// Reads the configuration file and starts listening on the port.
@@ -33,6 +38,10 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             var content = File.ReadAllBytes(configurationFile);
             Machine = new Machine();
             Machine.ReadConfiguration(new MemoryStream(content));
+            Machine.MachineObjectChanged += (sender, e) => Forward(ObjectChange(e));
+            Machine.DataLogReceived += (sender, e) => Forward(DataLog(e));
+            Machine.PacketLogged += (sender, p) => Forward(string.Join(" ", "PACKET", p.ObjectId, p.TimeStamp.ToBinary(),
+                                                                       Uri.EscapeDataString(p.Name), (int)p.Topic, Encode(p.Data)));
             configuration = Convert.ToBase64String(content);
             listener = TcpListener.Create(port);
             listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -58,6 +67,81 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                     client.Item2.Close();
                 }
                 clients.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Encodes a value as "type:text": a Quantity, a reference (by object id), null or a value of a System type.
+        /// </summary>
+        internal static string Encode(object value)
+        {
+            var quantity = value as Quantity;
+            var reference = value as MachineObjectReference;
+            return quantity != null ? "Quantity:" + Uri.EscapeDataString(quantity.Unit) + ":" + quantity.Value.ToString("R", CultureInfo.InvariantCulture)
+                : reference != null ? "Reference:" + reference.ObjectId
+                : value == null ? "null"
+                : value.GetType().Name + ":" + Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Decodes a value of <see cref="Encode"/>; references are resolved in the machine.
+        /// </summary>
+        internal static object Decode(string text, Machine machine)
+        {
+            var parts = text.Split(':');
+            return parts[0] == "Quantity" ? new Quantity(double.Parse(parts[2], CultureInfo.InvariantCulture), Uri.UnescapeDataString(parts[1]))
+                : parts[0] == "Reference" ? machine.GetObject(Guid.Parse(parts[1]))?.GetReference()
+                : parts[0] == "null" ? null
+                : Convert.ChangeType(Uri.UnescapeDataString(parts[1]), Type.GetType("System." + parts[0], true), CultureInfo.InvariantCulture);
+        }
+
+        private static string ObjectChange(MachineObjectEventArgs e)
+        {
+            var changed = e.ModifiedMachineObject;
+            switch (e.ChangedType)
+            {
+                case MachineObjectChangedType.Created:
+                    return string.Join(" ", new[] { "CREATED", Uri.EscapeDataString(changed.Name), Uri.EscapeDataString(changed.DescriptionName),
+                                                    Uri.EscapeDataString(string.Join(",", ((MachineObject)changed).Capabilities)), changed.ParentId.ToString() }
+                                            .Concat(changed.Parameters.SelectMany(p => new[] { Uri.EscapeDataString(p.Key), Encode(p.Value) })));
+                case MachineObjectChangedType.Removed:
+                    return "REMOVED " + changed.ObjectId;
+            }
+            // A tool move goes as its tool handling data log.
+            return null;
+        }
+
+        private static string DataLog(DataLogMachineObjectEventArgs e)
+        {
+            return e is DataLogToolHandlingMachineObjectEventArgs tool
+                ? string.Join(" ", "TOOL", tool.Child.ObjectId, tool.ModifiedMachineObject.ObjectId, tool.ToolHandling)
+                : string.Join(" ", "PARAMETER", e.ModifiedMachineObject.ObjectId, Uri.EscapeDataString(e.ParameterName), Encode(e.Value));
+        }
+
+        private void Forward(string line)
+        {
+            if (line == null)
+            {
+                return;
+            }
+            List<StreamWriter> writers;
+            lock (clients)
+            {
+                writers = clients.Values.Select(c => c.Item3).ToList();
+            }
+            foreach (var writer in writers)
+            {
+                try
+                {
+                    lock (writer)
+                    {
+                        writer.WriteLine(line);
+                    }
+                }
+                catch (Exception)
+                {
+                    // A broken connection ends in its Serve loop.
+                }
             }
         }
 
@@ -87,6 +171,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 var stream = connection.GetStream();
                 var reader = new StreamReader(stream, Utf8);
                 var writer = new StreamWriter(stream, Utf8) { AutoFlush = true, NewLine = "\n" };
+                Action<string> send = text =>
+                {
+                    lock (writer)
+                    {
+                        writer.WriteLine(text);
+                    }
+                };
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
@@ -97,16 +188,20 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                         case "CONNECT":
                             var words = argument.Split(new[] { ' ' }, 2);
                             clientId = Guid.Parse(words[0]);
-                            writer.WriteLine("PROGRESS 1 2 Registering the client.");
-                            lock (clients)
+                            send("PROGRESS 1 2 Registering the client.");
+                            // Changes go out only after the answer.
+                            lock (writer)
                             {
-                                clients[clientId] = Tuple.Create(words.Length > 1 ? words[1] : string.Empty, connection);
+                                lock (clients)
+                                {
+                                    clients[clientId] = Tuple.Create(words.Length > 1 ? words[1] : string.Empty, connection, writer);
+                                }
+                                writer.WriteLine("PROGRESS 2 2 Sending the configuration.");
+                                writer.WriteLine("OK " + configuration);
                             }
-                            writer.WriteLine("PROGRESS 2 2 Sending the configuration.");
-                            writer.WriteLine("OK " + configuration);
                             break;
                         case "CONFIG":
-                            writer.WriteLine("OK " + configuration);
+                            send("OK " + configuration);
                             break;
                         case "CHECK":
                             int holders;
@@ -114,7 +209,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                             {
                                 holders = clients.Values.Count(c => c.Item1 == argument);
                             }
-                            writer.WriteLine(holders > 0
+                            send(holders > 0
                                 ? string.Format("OK {0} {1} client(s) hold the role {2}.", ClientCheckResult.InUseSameRole, holders, argument)
                                 : string.Format("OK {0} No client holds the role {1}.", ClientCheckResult.Available, argument));
                             break;
@@ -128,14 +223,14 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                                     stale.Item2.Close();
                                 }
                             }
-                            writer.WriteLine("OK");
+                            send("OK");
                             break;
                         case "BYE":
                             Release(clientId, connection);
-                            writer.WriteLine("OK");
+                            send("OK");
                             return;
                         default:
-                            writer.WriteLine("ERROR Unknown command " + parts[0]);
+                            send("ERROR Unknown command " + parts[0]);
                             break;
                     }
                 }
