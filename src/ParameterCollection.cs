@@ -132,6 +132,20 @@ namespace Telbezo.Palplus.Integration.Driver
         }
 
         /// <summary>
+        /// Gets the values as the robot takes them: <see cref="Entities.Quantity"/> as its quantity.
+        /// </summary>
+        internal Dictionary<string, object> ToPalPlusDictionaryValues()
+        {
+            var palPlusValues = new Dictionary<string, object>();
+            foreach (var pair in values)
+            {
+                var quantity = pair.Value as Entities.Quantity;
+                palPlusValues[pair.Key] = quantity != null ? quantity.QuantityObject : pair.Value;
+            }
+            return palPlusValues;
+        }
+
+        /// <summary>
         /// Adds or replaces values as the robot reports them; quantities are wrapped in
         /// <see cref="Entities.Quantity"/>.
         /// </summary>

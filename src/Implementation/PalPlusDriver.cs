@@ -215,6 +215,15 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
         }
 
+        /// <summary>
+        /// Sets the status text and raises <see cref="StatusMessageChanged"/>.
+        /// </summary>
+        internal void SetStatusMessage(string text)
+        {
+            StatusMessageText = text;
+            StatusMessageChanged?.Invoke(this, new StatusMessageEventArgs(text));
+        }
+
         internal void FireNotificationReceived(NotificationEventArgs args)
         {
             NotificationReceived?.Invoke(this, args);

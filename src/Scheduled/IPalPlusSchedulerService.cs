@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Telbezo.Palplus.Integration.Driver.Scheduled
 {
@@ -26,6 +27,14 @@ namespace Telbezo.Palplus.Integration.Driver.Scheduled
         /// Raised when the timing of a running batch changes.
         /// </summary>
         event EventHandler<JobBatchTimingUpdatedEventArgs> JobBatchTimingUpdated;
+
+        /// <summary>
+        /// Runs one job of the method (by name, among the methods the robot offers) per sample as
+        /// one batch; each sample's parameters carry its location (<see cref="ParamaterCollectionConfigurationServiceExtension.SetLocation"/>).
+        /// The jobs follow through <see cref="JobUpdated"/> until <see cref="JobBatchCompleted"/>.
+        /// </summary>
+        /// <returns>The jobs, in the order of the samples.</returns>
+        IList<IJobInfo> RunJobs(string methodName, IEnumerable<ParameterCollection> samples);
 
         /// <summary>
         /// Gets whether this driver holds the robot's scheduler lock.

@@ -1,5 +1,6 @@
 using System;
 using Telbezo.Palplus.SampleLibrary;
+using Telbezo.Palplus.Scheduler;
 
 namespace Telbezo.Palplus.Integration.Driver.Scheduler
 {
@@ -8,12 +9,24 @@ namespace Telbezo.Palplus.Integration.Driver.Scheduler
     /// </summary>
     public class MethodDefinition
     {
+        private readonly string name;
+        private readonly ISampleCreationService creationService;
+
         /// <summary>
-        /// Creates a builder for samples of this method. Not delivered yet.
+        /// Initializes a new instance for the method of the robot's scheduler.
+        /// </summary>
+        internal MethodDefinition(string name, ISampleCreationService creationService)
+        {
+            this.name = name;
+            this.creationService = creationService;
+        }
+
+        /// <summary>
+        /// Creates a builder for samples of this method.
         /// </summary>
         public ISampleBuilder CreateBuilder()
         {
-            throw new NotImplementedException();
+            return creationService.CreateSampleBuilder(name);
         }
     }
 }

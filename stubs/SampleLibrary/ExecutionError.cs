@@ -9,7 +9,7 @@ namespace Telbezo.Palplus.SampleLibrary
         /// <summary>
         /// Initializes a new instance.
         /// </summary>
-        internal ExecutionError(int code, string localizationKey, object[] localizationArguments)
+        public ExecutionError(int code, string localizationKey, object[] localizationArguments)
         {
             Code = code;
             LocalizationKey = localizationKey;

@@ -1,5 +1,6 @@
 // Stand-in for the robot maker's platform: the execution part of the scheduler.
 using System;
+using System.Collections.Generic;
 using Telbezo.Palplus.SampleLibrary;
 using Telbezo.Palplus.Scheduler.Implementation.V2.Sequences;
 
@@ -18,6 +19,19 @@ namespace Telbezo.Palplus.Scheduler
 
         /// <summary>Occurs when the state of a sample changed.</summary>
         event EventHandler<SampleStateChangedEventArgs> SampleStateChanged;
+
+        /// <summary>Occurs when the robot's status text changed.</summary>
+        event EventHandler StatusTextChanged;
+
+        /// <summary>
+        /// Gets the robot's status text.
+        /// </summary>
+        string StatusText { get; }
+
+        /// <summary>
+        /// Queues the samples as one sequence and runs it; the states follow through <see cref="SampleStateChanged"/>.
+        /// </summary>
+        void StartSamples(IEnumerable<ISample> samples);
 
         /// <summary>
         /// Returns the whole schedule.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 {
@@ -7,13 +8,48 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
     /// </summary>
     internal class JobProcessor
     {
+        private readonly Dictionary<string, DateTime> jobEnds = new Dictionary<string, DateTime>();
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="JobProcessor" /> class.
+        /// </summary>
+        /// <param name="palOffset">How far the local clock is ahead of the robot's clock.</param>
+        internal JobProcessor(TimeSpan palOffset)
+        {
+            PalOffset = palOffset;
+        }
+
+        /// <summary>
+        /// Gets how far the local clock is ahead of the robot's clock.
+        /// </summary>
+        internal TimeSpan PalOffset { get; private set; }
+
+        /// <summary>
+        /// Sets the expected end of a job in the robot's clock.
+        /// </summary>
+        internal void SetJobEnd(string jobId, DateTime end)
+        {
+            lock (jobEnds)
+            {
+                jobEnds[jobId] = end;
+            }
+        }
+
         /// <summary>
         /// Gets the estimated remaining time of a job; zero for a job it does not know.
         /// </summary>
         /// <param name="jobId">The id of the job.</param>
         internal TimeSpan GetJobRemainingTime(string jobId)
         {
-            return TimeSpan.Zero;
+            DateTime end;
+            lock (jobEnds)
+            {
+                if (!jobEnds.TryGetValue(jobId, out end))
+                {
+                    return TimeSpan.Zero;
+                }
+            }
+            return new JobEndTimeCaclulator(PalOffset, end).RemainingTime;
         }
     }
 }

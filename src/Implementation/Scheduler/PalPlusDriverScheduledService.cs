@@ -1,16 +1,26 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using NLog;
 using Telbezo.Palplus.Integration.Driver.Scheduled;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Remote;
+using Telbezo.Palplus.SampleLibrary;
 using Telbezo.Palplus.Scheduler;
+using Telbezo.Palplus.Scheduler.Implementation.V2.Sequences;
+using DriverMethodDefinition = Telbezo.Palplus.Integration.Driver.Scheduler.MethodDefinition;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 {
     /// <summary>
-    /// The driver's scheduler service: runs jobs through the robot's scheduler services.
+    /// The driver's scheduler service: runs jobs through the robot's scheduler services and
+    /// follows the robot's sample states and status text.
     /// </summary>
     internal class PalPlusDriverScheduledService : ServiceBase, IPalPlusSchedulerService, IDisposable
     {
+        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+
+        private readonly Dictionary<ISample, JobInfo> runningJobs = new Dictionary<ISample, JobInfo>();
         private readonly ISchedulerAdministrationService adminService;
         private readonly ISampleCreationService creationService;
         private readonly ISampleExecutionService executionService;
@@ -41,6 +51,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
             this.machineDataService = machineDataService;
             this.machineControlService = machineControlService;
             this.machineStatusService = machineStatusService;
+            executionService.SampleStateChanged += OnSampleStateChanged;
+            executionService.ScheduleExecutionEvent += OnScheduleExecutionEvent;
+            executionService.StatusTextChanged += OnStatusTextChanged;
         }
 
         public event EventHandler<JobBatchEventArgs> JobBatchStarted;
@@ -50,6 +63,28 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         public event EventHandler<JobBatchEventArgs> JobBatchCompleted;
 
         public event EventHandler<JobBatchTimingUpdatedEventArgs> JobBatchTimingUpdated;
+
+        public IList<IJobInfo> RunJobs(string methodName, IEnumerable<ParameterCollection> samples)
+        {
+            CheckConnected();
+            var maintenanceService = Driver.PalPlusServices.GetService<IMachineMaintenanceService>();
+            var batch = new JobInfoBatch(new JobProcessor(DateTime.Now - (maintenanceService?.GetDateTime() ?? DateTime.Now)));
+            var configuration = new MethodConfiguration(new DriverMethodDefinition(methodName, creationService));
+            foreach (var parameters in samples)
+            {
+                configuration.Parameters = parameters;
+                var sample = configuration.Builder.Build(configuration.Parameters.ToPalPlusDictionaryValues());
+                batch.Jobs.Add(new JobInfo(Guid.NewGuid().ToString(), sample, configuration.Parameters.SampleLocation, batch.Processor, batch));
+            }
+            lock (runningJobs)
+            {
+                batch.Jobs.ForEach(job => runningJobs[job.JobObject] = job);
+            }
+            logger.Info("Starting batch {0}: {1} jobs of {2}", batch.BatchId, batch.Jobs.Count, methodName);
+            JobBatchStarted?.Invoke(this, new JobBatchEventArgs(batch));
+            executionService.StartSamples(batch.Jobs.Select(job => job.JobObject).ToList());
+            return batch.Jobs.ToList<IJobInfo>();
+        }
 
         /// <summary>
         /// Gets whether this driver holds the scheduler lock. False until <see cref="Lock" /> is
@@ -74,10 +109,66 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         }
 
         /// <summary>
-        /// Drops the event subscribers.
+        /// Takes the robot's report on a job's sample; the batch completes with its last job.
+        /// </summary>
+        private void OnSampleStateChanged(object sender, SampleStateChangedEventArgs e)
+        {
+            JobInfo job;
+            lock (runningJobs)
+            {
+                if (!runningJobs.TryGetValue(e.Sample, out job))
+                {
+                    return;
+                }
+            }
+            var batch = (JobInfoBatch)job.Batch;
+            job.ValidationError = e.ValidationError;
+            job.SetExecutionLog(e.LogData);
+            batch.Processor.SetJobEnd(job.JobId, e.ExpectedEnd);
+            job.JobState = (PalPlusSampleState)Enum.Parse(typeof(PalPlusSampleState), e.State.ToString());
+            JobUpdated?.Invoke(this, new JobEventArgs(job));
+            if (!job.HasCompleted)
+            {
+                return;
+            }
+            lock (runningJobs)
+            {
+                runningJobs.Remove(e.Sample);
+            }
+            if (batch.Jobs.All(j => j.HasCompleted))
+            {
+                logger.Info("Completed batch {0}", batch.BatchId);
+                JobBatchCompleted?.Invoke(this, new JobBatchEventArgs(batch));
+            }
+        }
+
+        private void OnScheduleExecutionEvent(object sender, ScheduleEventArgs e)
+        {
+            JobInfo job;
+            lock (runningJobs)
+            {
+                if (!runningJobs.TryGetValue(e.Sample, out job))
+                {
+                    return;
+                }
+            }
+            var status = new BatchTimingStatus(((JobInfoBatch)job.Batch).Processor.PalOffset, e.SequenceEnd, new JobTimingStatus(), new JobTimingStatus());
+            JobBatchTimingUpdated?.Invoke(this, new JobBatchTimingUpdatedEventArgs(status, new JobTimingStatus[0]));
+        }
+
+        private void OnStatusTextChanged(object sender, EventArgs e)
+        {
+            Driver.SetStatusMessage(executionService.StatusText);
+        }
+
+        /// <summary>
+        /// Stops following the robot and drops the event subscribers.
         /// </summary>
         public void Dispose()
         {
+            executionService.SampleStateChanged -= OnSampleStateChanged;
+            executionService.ScheduleExecutionEvent -= OnScheduleExecutionEvent;
+            executionService.StatusTextChanged -= OnStatusTextChanged;
             JobBatchStarted = null;
             JobUpdated = null;
             JobBatchCompleted = null;

@@ -10,7 +10,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
     /// The in-memory robot: its machine objects (id, name, description, capabilities, parent,
-    /// parameters), its system information, its resource locks and the events it raises. It reads
+    /// parameters), its system information, the methods it runs, its status text, its resource
+    /// locks and the events it raises. It reads
     /// configuration files in the stand-in's XML format. Objects are handed out as copies. Events
     /// are raised on the calling thread, outside the machine's lock.
     /// </summary>
@@ -21,6 +22,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private List<MachineObject> objects = new List<MachineObject>();
         private MachineSystemInformation systemInformation;
         private AccessMode reservationMode = AccessMode.SharedAccess;
+        private Dictionary<string, string[]> methods = new Dictionary<string, string[]>();
+        private string statusText = string.Empty;
 
         /// <summary>
         /// Occurs when an object is created or removed.
@@ -36,6 +39,37 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// Occurs when the robot logs a data packet (signals, positions, parameters).
         /// </summary>
         public event EventHandler<DataLoggingPacket> PacketLogged;
+
+        /// <summary>
+        /// Occurs when the status text changed.
+        /// </summary>
+        public event EventHandler StatusTextChanged;
+
+        /// <summary>
+        /// The methods the robot runs: name to parameter names. Replaced, never changed, on reading.
+        /// </summary>
+        public IReadOnlyDictionary<string, string[]> Methods
+        {
+            get { lock (sync) { return methods; } }
+        }
+
+        /// <summary>
+        /// The robot's status text; setting it raises <see cref="StatusTextChanged"/>.
+        /// </summary>
+        public string StatusText
+        {
+            get { lock (sync) { return statusText; } }
+            set
+            {
+                lock (sync) { statusText = value; }
+                StatusTextChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Constant time an activity (a sample run) takes in simulation; null for none.
+        /// </summary>
+        public TimeSpan? ActivityExecutionSimulationDelayTime { get; internal set; }
 
         /// <summary>
         /// The system information; null until a configuration is read.
@@ -64,11 +98,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             {
                 throw new ArgumentNullException("stream");
             }
-            var read = MachineConfigurationReader.Read(stream, out MachineSystemInformation information);
+            var read = MachineConfigurationReader.Read(stream, out MachineSystemInformation information, out var readMethods);
             lock (sync)
             {
                 objects = read;
                 systemInformation = information;
+                methods = readMethods;
             }
         }
 

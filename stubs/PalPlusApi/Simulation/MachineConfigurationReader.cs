@@ -16,8 +16,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     /// <summary>
     /// Reads a configuration file in the stand-in's XML format: a Robot element (name,
     /// productVersion, softwareVersion) with nested Object elements (name, description,
-    /// capabilities, id) and their Parameter elements (name with value and unit, or ref).
-    /// Unknown elements are ignored.
+    /// capabilities, id) and their Parameter elements (name with value and unit, or ref), and
+    /// Method elements (name, parameters: comma list). Unknown elements are ignored.
     /// </summary>
     internal static class MachineConfigurationReader
     {
@@ -27,10 +27,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         internal static readonly Uri RobotAddress = new Uri("pal://robot/");
 
         /// <summary>
-        /// Reads the objects (parents before children, in file order) and the system information.
+        /// Reads the objects (parents before children, in file order), the system information and
+        /// the methods (name to parameter names).
         /// </summary>
         /// <exception cref="InvalidDataException">The content is not a valid configuration.</exception>
-        internal static List<MachineObject> Read(Stream stream, out MachineSystemInformation systemInformation)
+        internal static List<MachineObject> Read(Stream stream, out MachineSystemInformation systemInformation,
+                                                 out Dictionary<string, string[]> methods)
         {
             XDocument document;
             try
@@ -50,6 +52,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             systemInformation = new MachineSystemInformation((string)robot.Attribute("name"),
                                                              (string)robot.Attribute("productVersion"),
                                                              (string)robot.Attribute("softwareVersion"));
+            methods = robot.Elements("Method").ToDictionary(m => Required(m, "name"),
+                m => ((string)m.Attribute("parameters") ?? string.Empty).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0).ToArray());
 
             var elements = new List<XElement>();
             var objects = new List<MachineObject>();

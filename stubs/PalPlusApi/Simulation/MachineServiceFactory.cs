@@ -27,6 +27,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         {
             Machine = machine;
             ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
+            machine.ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
             services[typeof(IMachineRemoteService)] = new MachineRemoteService(clientId, simulated);
             services[typeof(IMachineDataService)] = new MachineDataService(machine);
             services[typeof(IMachineStatusService)] = new MachineStatusService(machine, enableSimulatedNotificationUpdates);

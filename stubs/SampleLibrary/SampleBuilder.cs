@@ -1,0 +1,31 @@
+// Stand-in for the robot maker's platform: the builder of samples of one method.
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Telbezo.Palplus.Base.Units;
+
+namespace Telbezo.Palplus.SampleLibrary
+{
+    /// <summary>
+    /// Builds samples of one method; a <see cref="Quantity"/> becomes a parameter with unit.
+    /// </summary>
+    internal class SampleBuilder : ISampleBuilder
+    {
+        private readonly string methodName;
+        private int count;
+
+        internal SampleBuilder(string methodName)
+        {
+            this.methodName = methodName;
+        }
+
+        /// <inheritdoc/>
+        public ISample Build(IDictionary<string, object> parameters)
+        {
+            var listParameters = parameters.Select(p => p.Value is Quantity quantity
+                ? new SampleListParameter(p.Key, quantity.Value, quantity.Unit)
+                : new SampleListParameter(p.Key, p.Value, null)).ToList();
+            return new Sample(new SampleScript(methodName, listParameters), methodName + " " + Interlocked.Increment(ref count));
+        }
+    }
+}

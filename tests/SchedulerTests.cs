@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Telbezo.Palplus.Integration.Controls.TrayControls.ViewModel;
+using Telbezo.Palplus.Integration.Driver.Controls.Collectors;
+using Telbezo.Palplus.Integration.Driver.Implementation;
+using Telbezo.Palplus.Integration.Driver.Implementation.Objects;
+using Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules;
+using Telbezo.Palplus.Integration.Driver.Implementation.Scheduler;
+using Telbezo.Palplus.Integration.Driver.Scheduled;
+using Telbezo.Palplus.SampleLibrary;
+using Xunit;
+using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
+
+namespace Telbezo.Palplus.Integration.Driver.Tests
+{
+    /// <summary>
+    /// Jobs run through the scheduler service of script simulation drivers on the stand-in robot.
+    /// </summary>
+    public class SchedulerTests
+    {
+        [Fact]
+        public void AJobRunsThroughItsStatesAndReportsItsResult()
+        {
+            using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SimulationDriverTests.TestRobotFile))
+            {
+                var scheduler = driver.Services.GetSchedulerService();
+                var events = new List<string>();
+                var statusTexts = new List<string>();
+                scheduler.JobBatchStarted += (s, e) => events.Add("Started " + e.Batch.BatchId);
+                scheduler.JobUpdated += (s, e) => events.Add(e.JobInfo.JobId + " " + e.JobInfo.JobState);
+                scheduler.JobBatchTimingUpdated += (s, e) => events.Add("Timing " + e.BatchTimingStatus.RemainingTime);
+                driver.StatusMessageChanged += (s, e) => statusTexts.Add(e.Message);
+
+                var jobs = Run(driver, "Inject", Sample(driver, 3), Sample(driver, 4));
+
+                var batchId = jobs[0].Batch.BatchId;
+                Assert.Equal(new[] { "Started " + batchId, jobs[0].JobId + " Queued", jobs[1].JobId + " Queued",
+                                     "Timing 00:00:00", jobs[0].JobId + " Running", jobs[0].JobId + " Done",
+                                     "Timing 00:00:00", jobs[1].JobId + " Running", jobs[1].JobId + " Done" }, events);
+                Assert.Same(jobs[0].Batch, jobs[1].Batch);
+                var job = jobs[0];
+                Assert.Equal(PalPlusSampleResult.Success, job.JobResult);
+                Assert.False(job.HasError);
+                Assert.Equal("Inject", job.MethodName);
+                Assert.Equal("Tray1:3", job.SampleLocation.Location);
+                Assert.Equal("Inject@Tray1:3", job.RetrieveResult());
+                Assert.Equal("Inject at Tray1:3: Volume=2.5 uL, Depth=10", job.GetExecutionLog());
+                Assert.Equal("2.5 uL", job.SampleParameters.GetValue<Entities.Quantity>("Volume").ToString());
+                Assert.Equal(10, job.SampleParameters.GetValue<int>("Depth"));
+                Assert.Equal(TimeSpan.Zero, job.RemainingTime);
+                Assert.Equal(new[] { "Running Inject at Tray1:3 (1/2)", "Running Inject at Tray1:4 (2/2)", "Ready" }, statusTexts);
+                Assert.Equal("Ready", driver.StatusMessageText);
+            }
+        }
+
+        [Fact]
+        public void TheSimulatedDelayPacesTheJobsAndTheirRemainingTime()
+        {
+            var factory = new DriverFactory(DriverApiType.DirectApi | DriverApiType.ScriptApi | DriverApiType.Simulation, "test")
+            {
+                Configuration = SimulationDriverTests.TestRobotFile,
+                ActivityExecutionSimulationDelayTime = TimeSpan.FromMilliseconds(200)
+            };
+            using (var driver = factory.Create())
+            {
+                driver.Services.GetService<IRemoteService>().Connect("localhost", ClientRole.Client);
+                var remaining = new List<TimeSpan>();
+                driver.Services.GetSchedulerService().JobBatchTimingUpdated += (s, e) => remaining.Add(e.BatchTimingStatus.RemainingTime);
+                driver.Services.GetSchedulerService().JobUpdated += (s, e) =>
+                {
+                    if (e.JobInfo.JobState == PalPlusSampleState.Queued)
+                    {
+                        remaining.Add(e.JobInfo.RemainingTime);
+                    }
+                };
+                var started = DateTime.Now;
+
+                Run(driver, "Inject", Sample(driver, 1), Sample(driver, 2));
+
+                Assert.True(DateTime.Now - started >= TimeSpan.FromMilliseconds(400));
+                Assert.Equal(4, remaining.Count);
+                Assert.InRange(remaining[0].TotalMilliseconds, 100, 200);
+                Assert.InRange(remaining[1].TotalMilliseconds, 300, 400);
+                Assert.InRange(remaining[2].TotalMilliseconds, 300, 400);
+                Assert.InRange(remaining[3].TotalMilliseconds, 100, 200);
+            }
+        }
+
+        [Fact]
+        public void TheRobotReportsUnknownMethodsParametersAndVials()
+        {
+            using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SimulationDriverTests.TestRobotFile))
+            {
+                var unknownMethod = Run(driver, "Shake", Sample(driver, 1)).Single();
+                var withSpeed = Sample(driver, 1);
+                withSpeed.SetValue("Speed", 3);
+                var noVial = Sample(driver, 1);
+                var tray = driver.Services.GetConfigurationService().QueryModules<TrayModule>().Single();
+                noVial.SetLocation(new SamplePosition(tray.DataObject.GetReference().Address, 55, "Tray1:55"));
+                var jobs = Run(driver, "Inject", withSpeed, noVial, Sample(driver, 2));
+
+                Assert.Equal(PalPlusSampleState.Refused, unknownMethod.JobState);
+                Assert.Equal("Unknown method Shake.", unknownMethod.ValidationError);
+                Assert.Equal(PalPlusSampleState.Refused, jobs[0].JobState);
+                Assert.Equal("The method Inject has no parameter Speed.", jobs[0].ErrorMessage);
+                Assert.Equal(PalPlusSampleState.Aborted, jobs[1].JobState);
+                Assert.Equal("No vial at pal://robot/TrayHolder1/Tray1:55.", jobs[1].RuntimeError);
+                Assert.Equal("No vial at pal://robot/TrayHolder1/Tray1:55. (Error 1)", jobs[1].Errors.Single().ToString());
+                Assert.Null(jobs[1].RetrieveResult());
+                Assert.All(new[] { unknownMethod, jobs[0], jobs[1] }, job =>
+                {
+                    Assert.True(job.HasError);
+                    Assert.Equal(PalPlusSampleResult.Failed, job.JobResult);
+                });
+                Assert.Equal(PalPlusSampleResult.Success, jobs[2].JobResult);
+            }
+        }
+
+        [Fact]
+        public void JobInfoRules()
+        {
+            var job = new JobInfo("1");
+            job.ProcessingError = "processing";
+            Assert.Equal("processing", job.ErrorMessage);
+            job.ValidationError = "validation";
+            Assert.Equal("validation", job.ErrorMessage);
+            job.SetExecutionLog(Log(false, -5));
+            Assert.Equal("error -5", job.ErrorMessage);
+            Assert.Empty(job.Errors);
+
+            job.JobState = PalPlusSampleState.Running;
+            Assert.True(job.HasError);
+            Assert.Equal(PalPlusSampleResult.Unknown, job.JobResult);
+            job.JobState = PalPlusSampleState.Done;
+            Assert.Equal(PalPlusSampleResult.Failed, job.JobResult);
+            job.SetExecutionLog(Log(true, 7));
+            Assert.Equal(PalPlusSampleResult.FakeInjected, job.JobResult);
+
+            var refused = new JobInfo("2") { JobState = PalPlusSampleState.Refused };
+            Assert.True(refused.HasError);
+            Assert.Equal(PalPlusSampleResult.Failed, refused.JobResult);
+            Assert.Equal(PalPlusSampleResult.Success, new JobInfo("3") { JobState = PalPlusSampleState.Done }.JobResult);
+        }
+
+        [Fact]
+        public void CollectorsFollowARunningBatch()
+        {
+            using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SimulationDriverTests.TestRobotFile))
+            {
+                var scheduleEntries = new List<ControlDataEventArgs>();
+                var trayEntries = new List<ControlDataEventArgs>();
+                var schedule = new SchedulerStatusControlCollector(driver);
+                var tray = new TrayStatusControlCollector(driver);
+                schedule.DataCollected += (s, e) => { lock (scheduleEntries) { scheduleEntries.Add(e); } };
+                tray.DataCollected += (s, e) => trayEntries.Add(e);
+                schedule.Activate();
+                tray.Activate();
+
+                var job = Run(driver, "Inject", Sample(driver, 5)).Single();
+
+                var keys = new[] { "InitSchedule", "OnScheduleUpdated", "OnScheduleExecutionEvent", "OnSampleStateChanged", "StatusMessageChanged" };
+                for (int i = 0; i < 100 && keys.Except(Keys(scheduleEntries)).Any(); i++)
+                {
+                    Thread.Sleep(50);
+                }
+                Assert.Empty(keys.Except(Keys(scheduleEntries)));
+                var history = trayEntries.Where(e => "Tray1:5".Equals(e.Key)).Select(e => (SamplePositionHistory)e.Value).ToList();
+                Assert.Equal(new[] { VialStates.Waiting, VialStates.Running, VialStates.Success }, history.Select(h => h.State).ToArray());
+                Assert.All(history, h => Assert.Equal(job.JobId, h.JobId));
+                Assert.Equal("Inject@Tray1:5", history.Last().ResultText);
+                Assert.Equal(job.GetExecutionLog(), history.Last().ExecutionLog);
+                Assert.Contains(trayEntries, e => "StatusMessageChanged".Equals(e.Key) && "Ready".Equals(e.Value));
+                Assert.Equal(job.Batch.BatchId, trayEntries.Last().Value);
+                Assert.Equal("JobBatchCompleted", trayEntries.Last().Key);
+                schedule.Deactivate();
+                tray.Deactivate();
+            }
+        }
+
+        /// <summary>
+        /// Runs the jobs and waits for their batch to complete.
+        /// </summary>
+        private static IList<IJobInfo> Run(IPalPlusDriver driver, string methodName, params ParameterCollection[] samples)
+        {
+            var scheduler = driver.Services.GetSchedulerService();
+            using (var completed = new ManualResetEventSlim())
+            {
+                EventHandler<JobBatchEventArgs> handler = (s, e) => completed.Set();
+                scheduler.JobBatchCompleted += handler;
+                var jobs = scheduler.RunJobs(methodName, samples);
+                Assert.True(completed.Wait(5000));
+                scheduler.JobBatchCompleted -= handler;
+                return jobs;
+            }
+        }
+
+        /// <summary>
+        /// Inject parameters at the vial of Tray1, located as a caller locates it.
+        /// </summary>
+        private static ParameterCollection Sample(IPalPlusDriver driver, int vial)
+        {
+            var configuration = driver.Services.GetConfigurationService();
+            var location = new ParameterCollection();
+            location.SetValue("sampleRack", configuration.QueryModules<TrayModule>().Single().DataObject.GetReference().Address);
+            location.SetValue("sampleIndex", vial);
+            var parameters = new ParameterCollection();
+            parameters.SetValue("Volume", new PalQuantity(2.5, "uL"));
+            parameters.SetValue("Depth", 10);
+            parameters.SetLocation(location.GetLocation(configuration));
+            return parameters;
+        }
+
+        private static IExecutionLogData Log(bool fakeInjection, int errorCode)
+        {
+            return new ExecutionLogData("log", null, new[] { new ExecutionError(errorCode, "error {0}", new object[] { errorCode }) }, fakeInjection);
+        }
+
+        private static IEnumerable<object> Keys(List<ControlDataEventArgs> entries)
+        {
+            lock (entries)
+            {
+                return entries.Select(e => e.Key).ToList();
+            }
+        }
+    }
+}
