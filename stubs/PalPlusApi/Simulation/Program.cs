@@ -1,12 +1,12 @@
 // Stand-in for the robot: the program of the stand-in robot server.
 using System;
-using System.IO;
+using System.Threading;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// The stand-in robot server: loads one configuration file into a <see cref="Machine"/>.
-    /// Serving it over TCP comes with a later issue.
+    /// The stand-in robot server: serves one configuration file with a <see cref="RobotServer"/> and,
+    /// when given, a folder of host resources with a <see cref="HostResourceServer"/>.
     /// </summary>
     internal static class Program
     {
@@ -16,29 +16,24 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         internal const int DefaultPort = 64000;
 
         /// <summary>
-        /// The machine the server serves.
-        /// </summary>
-        internal static Machine Machine { get; private set; }
-
-        /// <summary>
-        /// Loads the configuration file given as first argument.
+        /// Serves the configuration file given as first argument, and the host resources folder given as
+        /// second, until the process ends.
         /// </summary>
         private static void Main(string[] args)
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: RobotStandIn.exe <configuration.xml>");
+                Console.Error.WriteLine("Usage: RobotStandIn.exe <configuration.xml> [<host resources folder>]");
                 Environment.ExitCode = 1;
                 return;
             }
-            var machine = new Machine();
-            using (var stream = File.OpenRead(args[0]))
+            using (var server = new RobotServer(args[0], DefaultPort))
+            using (args.Length > 1 ? new HostResourceServer(args[1], "+") : null)
             {
-                machine.ReadConfiguration(stream);
+                Console.WriteLine(server.Machine.SystemInformation.Name);
+                Console.WriteLine("listening on port " + DefaultPort);
+                Thread.Sleep(Timeout.Infinite);
             }
-            Machine = machine;
-            Console.WriteLine(machine.SystemInformation.Name);
-            Console.WriteLine("listening on port " + DefaultPort + " (not yet served)");
         }
     }
 }
