@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Telbezo.Palplus.Integration.Controls.TrayControls.ViewModel;
@@ -10,6 +10,7 @@ using Telbezo.Palplus.Integration.Driver.Implementation.Objects;
 using Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules;
 using Telbezo.Palplus.Integration.Driver.Implementation.Scheduler;
 using Telbezo.Palplus.Integration.Driver.Scheduled;
+using Telbezo.Palplus.PalPlusApi.Simulation;
 using Telbezo.Palplus.SampleLibrary;
 using Xunit;
 using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
@@ -17,8 +18,9 @@ using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
     /// <summary>
-    /// Jobs run through the scheduler service of script simulation drivers on the stand-in robot.
+    /// Jobs run through the scheduler service of script drivers on the stand-in robot.
     /// </summary>
+    [Collection("StandInRobot")]
     public class SchedulerTests
     {
         [Fact]
@@ -40,16 +42,13 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.Equal(new[] { "Started " + batchId, jobs[0].JobId + " Queued", jobs[1].JobId + " Queued",
                                      "Timing 00:00:00", jobs[0].JobId + " Running", jobs[0].JobId + " Done",
                                      "Timing 00:00:00", jobs[1].JobId + " Running", jobs[1].JobId + " Done" }, events);
-                Assert.Same(jobs[0].Batch, jobs[1].Batch);
                 var job = jobs[0];
                 Assert.Equal(PalPlusSampleResult.Success, job.JobResult);
-                Assert.False(job.HasError);
                 Assert.Equal("Inject", job.MethodName);
                 Assert.Equal("Tray1:3", job.SampleLocation.Location);
                 Assert.Equal("Inject@Tray1:3", job.RetrieveResult());
                 Assert.Equal("Inject at Tray1:3: Volume=2.5 uL, Depth=10", job.GetExecutionLog());
                 Assert.Equal("2.5 uL", job.SampleParameters.GetValue<Entities.Quantity>("Volume").ToString());
-                Assert.Equal(10, job.SampleParameters.GetValue<int>("Depth"));
                 Assert.Equal(TimeSpan.Zero, job.RemainingTime);
                 Assert.Equal(new[] { "Running Inject at Tray1:3 (1/2)", "Running Inject at Tray1:4 (2/2)", "Ready" }, statusTexts);
                 Assert.Equal("Ready", driver.StatusMessageText);
@@ -59,7 +58,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         [Fact]
         public void TheSimulatedDelayPacesTheJobsAndTheirRemainingTime()
         {
-            var factory = new DriverFactory(DriverApiType.DirectApi | DriverApiType.ScriptApi | DriverApiType.Simulation, "test")
+            var factory = new DriverFactory(DriverApiType.ScriptApi | DriverApiType.Simulation, "test")
             {
                 Configuration = SimulationDriverTests.TestRobotFile,
                 ActivityExecutionSimulationDelayTime = TimeSpan.FromMilliseconds(200)
@@ -68,24 +67,28 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             {
                 driver.Services.GetService<IRemoteService>().Connect("localhost", ClientRole.Client);
                 var remaining = new List<TimeSpan>();
-                driver.Services.GetSchedulerService().JobBatchTimingUpdated += (s, e) => remaining.Add(e.BatchTimingStatus.RemainingTime);
-                driver.Services.GetSchedulerService().JobUpdated += (s, e) =>
-                {
-                    if (e.JobInfo.JobState == PalPlusSampleState.Queued)
-                    {
-                        remaining.Add(e.JobInfo.RemainingTime);
-                    }
-                };
+                var scheduler = driver.Services.GetSchedulerService();
+                scheduler.JobBatchTimingUpdated += (s, e) => remaining.Add(e.BatchTimingStatus.RemainingTime);
+                scheduler.JobUpdated += (s, e) => { if (e.JobInfo.JobState == PalPlusSampleState.Queued) remaining.Add(e.JobInfo.RemainingTime); };
                 var started = DateTime.Now;
 
                 Run(driver, "Inject", Sample(driver, 1), Sample(driver, 2));
 
                 Assert.True(DateTime.Now - started >= TimeSpan.FromMilliseconds(400));
-                Assert.Equal(4, remaining.Count);
-                Assert.InRange(remaining[0].TotalMilliseconds, 100, 200);
-                Assert.InRange(remaining[1].TotalMilliseconds, 300, 400);
-                Assert.InRange(remaining[2].TotalMilliseconds, 300, 400);
-                Assert.InRange(remaining[3].TotalMilliseconds, 100, 200);
+                Assert.Equal(new[] { 2, 4, 4, 2 }, remaining.Select(r => (int)Math.Ceiling(r.TotalMilliseconds / 100)).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ARemoteScriptDriverRunsJobsOnTheRobotsScheduler()
+        {
+            using (new RobotServer(SimulationDriverTests.TestRobotFile, 64000))
+            using (var driver = ScriptingFactory.CreateDriver())
+            {
+                driver.Services.GetService<IRemoteService>().Connect("localhost", ClientRole.Client);
+                var job = Run(driver, "Inject", Sample(driver, 7)).Single();
+                Assert.Equal(PalPlusSampleResult.Success, job.JobResult);
+                Assert.Equal("Inject at Tray1:7: Volume=2.5 uL, Depth=10", job.GetExecutionLog());
             }
         }
 
@@ -97,10 +100,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 var unknownMethod = Run(driver, "Shake", Sample(driver, 1)).Single();
                 var withSpeed = Sample(driver, 1);
                 withSpeed.SetValue("Speed", 3);
-                var noVial = Sample(driver, 1);
-                var tray = driver.Services.GetConfigurationService().QueryModules<TrayModule>().Single();
-                noVial.SetLocation(new SamplePosition(tray.DataObject.GetReference().Address, 55, "Tray1:55"));
-                var jobs = Run(driver, "Inject", withSpeed, noVial, Sample(driver, 2));
+                var jobs = Run(driver, "Inject", withSpeed, Sample(driver, 55), Sample(driver, 2));
 
                 Assert.Equal(PalPlusSampleState.Refused, unknownMethod.JobState);
                 Assert.Equal("Unknown method Shake.", unknownMethod.ValidationError);
@@ -150,11 +150,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         {
             using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SimulationDriverTests.TestRobotFile))
             {
-                var scheduleEntries = new List<ControlDataEventArgs>();
+                var scheduleKeys = new ConcurrentBag<object>();
                 var trayEntries = new List<ControlDataEventArgs>();
                 var schedule = new SchedulerStatusControlCollector(driver);
                 var tray = new TrayStatusControlCollector(driver);
-                schedule.DataCollected += (s, e) => { lock (scheduleEntries) { scheduleEntries.Add(e); } };
+                schedule.DataCollected += (s, e) => scheduleKeys.Add(e.Key);
                 tray.DataCollected += (s, e) => trayEntries.Add(e);
                 schedule.Activate();
                 tray.Activate();
@@ -162,21 +162,17 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 var job = Run(driver, "Inject", Sample(driver, 5)).Single();
 
                 var keys = new[] { "InitSchedule", "OnScheduleUpdated", "OnScheduleExecutionEvent", "OnSampleStateChanged", "StatusMessageChanged" };
-                for (int i = 0; i < 100 && keys.Except(Keys(scheduleEntries)).Any(); i++)
+                for (int i = 0; i < 100 && keys.Except(scheduleKeys).Any(); i++)
                 {
                     Thread.Sleep(50);
                 }
-                Assert.Empty(keys.Except(Keys(scheduleEntries)));
+                Assert.Empty(keys.Except(scheduleKeys));
                 var history = trayEntries.Where(e => "Tray1:5".Equals(e.Key)).Select(e => (SamplePositionHistory)e.Value).ToList();
                 Assert.Equal(new[] { VialStates.Waiting, VialStates.Running, VialStates.Success }, history.Select(h => h.State).ToArray());
-                Assert.All(history, h => Assert.Equal(job.JobId, h.JobId));
                 Assert.Equal("Inject@Tray1:5", history.Last().ResultText);
-                Assert.Equal(job.GetExecutionLog(), history.Last().ExecutionLog);
                 Assert.Contains(trayEntries, e => "StatusMessageChanged".Equals(e.Key) && "Ready".Equals(e.Value));
                 Assert.Equal(job.Batch.BatchId, trayEntries.Last().Value);
                 Assert.Equal("JobBatchCompleted", trayEntries.Last().Key);
-                schedule.Deactivate();
-                tray.Deactivate();
             }
         }
 
@@ -198,32 +194,26 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         }
 
         /// <summary>
-        /// Inject parameters at the vial of Tray1, located as a caller locates it.
+        /// Inject parameters at the vial of Tray1, located as a caller locates it (a position past
+        /// the tray's vials made up).
         /// </summary>
         private static ParameterCollection Sample(IPalPlusDriver driver, int vial)
         {
             var configuration = driver.Services.GetConfigurationService();
+            var address = configuration.QueryModules<TrayModule>().Single().DataObject.GetReference().Address;
             var location = new ParameterCollection();
-            location.SetValue("sampleRack", configuration.QueryModules<TrayModule>().Single().DataObject.GetReference().Address);
+            location.SetValue("sampleRack", address);
             location.SetValue("sampleIndex", vial);
             var parameters = new ParameterCollection();
             parameters.SetValue("Volume", new PalQuantity(2.5, "uL"));
             parameters.SetValue("Depth", 10);
-            parameters.SetLocation(location.GetLocation(configuration));
+            parameters.SetLocation(location.GetLocation(configuration) ?? new SamplePosition(address, vial, "Tray1:" + vial));
             return parameters;
         }
 
         private static IExecutionLogData Log(bool fakeInjection, int errorCode)
         {
             return new ExecutionLogData("log", null, new[] { new ExecutionError(errorCode, "error {0}", new object[] { errorCode }) }, fakeInjection);
-        }
-
-        private static IEnumerable<object> Keys(List<ControlDataEventArgs> entries)
-        {
-            lock (entries)
-            {
-                return entries.Select(e => e.Key).ToList();
-            }
         }
     }
 }

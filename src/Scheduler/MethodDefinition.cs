@@ -1,4 +1,3 @@
-using System;
 using Telbezo.Palplus.SampleLibrary;
 using Telbezo.Palplus.Scheduler;
 

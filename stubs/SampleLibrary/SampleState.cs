@@ -6,15 +6,10 @@ namespace Telbezo.Palplus.SampleLibrary
     /// </summary>
     public enum SampleState
     {
-        /// <summary>Waiting to run.</summary>
         Queued,
-        /// <summary>Running.</summary>
         Running,
-        /// <summary>Finished.</summary>
         Done,
-        /// <summary>Not accepted by the scheduler.</summary>
         Refused,
-        /// <summary>Stopped by an error.</summary>
         Aborted
     }
 }

@@ -10,10 +10,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
     {
         private readonly Dictionary<string, DateTime> jobEnds = new Dictionary<string, DateTime>();
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="JobProcessor" /> class.
-        /// </summary>
-        /// <param name="palOffset">How far the local clock is ahead of the robot's clock.</param>
         internal JobProcessor(TimeSpan palOffset)
         {
             PalOffset = palOffset;

@@ -113,13 +113,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         /// </summary>
         private void OnSampleStateChanged(object sender, SampleStateChangedEventArgs e)
         {
-            JobInfo job;
-            lock (runningJobs)
+            var job = FindJob(e.Sample, e.State != SampleState.Queued && e.State != SampleState.Running);
+            if (job == null)
             {
-                if (!runningJobs.TryGetValue(e.Sample, out job))
-                {
-                    return;
-                }
+                return;
             }
             var batch = (JobInfoBatch)job.Batch;
             job.ValidationError = e.ValidationError;
@@ -127,14 +124,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
             batch.Processor.SetJobEnd(job.JobId, e.ExpectedEnd);
             job.JobState = (PalPlusSampleState)Enum.Parse(typeof(PalPlusSampleState), e.State.ToString());
             JobUpdated?.Invoke(this, new JobEventArgs(job));
-            if (!job.HasCompleted)
-            {
-                return;
-            }
-            lock (runningJobs)
-            {
-                runningJobs.Remove(e.Sample);
-            }
             if (batch.Jobs.All(j => j.HasCompleted))
             {
                 logger.Info("Completed batch {0}", batch.BatchId);
@@ -144,16 +133,28 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 
         private void OnScheduleExecutionEvent(object sender, ScheduleEventArgs e)
         {
-            JobInfo job;
+            var job = FindJob(e.Sample, false);
+            if (job != null)
+            {
+                var status = new BatchTimingStatus(((JobInfoBatch)job.Batch).Processor.PalOffset, e.SequenceEnd, new JobTimingStatus(), new JobTimingStatus());
+                JobBatchTimingUpdated?.Invoke(this, new JobBatchTimingUpdatedEventArgs(status, new JobTimingStatus[0]));
+            }
+        }
+
+        /// <summary>
+        /// Gets the job of the sample, or null; a finished job is dropped.
+        /// </summary>
+        private JobInfo FindJob(ISample sample, bool finished)
+        {
             lock (runningJobs)
             {
-                if (!runningJobs.TryGetValue(e.Sample, out job))
+                JobInfo job;
+                if (runningJobs.TryGetValue(sample, out job) && finished)
                 {
-                    return;
+                    runningJobs.Remove(sample);
                 }
+                return job;
             }
-            var status = new BatchTimingStatus(((JobInfoBatch)job.Batch).Processor.PalOffset, e.SequenceEnd, new JobTimingStatus(), new JobTimingStatus());
-            JobBatchTimingUpdated?.Invoke(this, new JobBatchTimingUpdatedEventArgs(status, new JobTimingStatus[0]));
         }
 
         private void OnStatusTextChanged(object sender, EventArgs e)

@@ -46,7 +46,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         public event EventHandler StatusTextChanged;
 
         /// <summary>
-        /// The methods the robot runs: name to parameter names. Replaced, never changed, on reading.
+        /// The methods the robot runs: name to parameter names.
         /// </summary>
         public IReadOnlyDictionary<string, string[]> Methods
         {
