@@ -259,7 +259,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         /// <summary>
         /// Calls the information center; a failure there is logged and does not fail the driver.
         /// </summary>
-        private void CallInformationCenter(Action<RobotInformationCenter> action)
+        internal void CallInformationCenter(Action<RobotInformationCenter> action)
         {
             try
             {

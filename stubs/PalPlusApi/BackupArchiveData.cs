@@ -17,6 +17,15 @@ namespace Telbezo.Palplus.PalPlusApi
             UserBackup
         }
 
+        /// <summary>
+        /// Initializes a new instance.
+        /// </summary>
+        internal BackupArchiveData(DateTime created, BackupTypes backupType)
+        {
+            Created = created;
+            BackupType = backupType;
+        }
+
         /// <summary>When the backup was made.</summary>
         public DateTime Created { get; }
 

@@ -40,5 +40,10 @@ namespace Telbezo.Palplus.PalPlusApi
         /// Returns the system information of the robot.
         /// </summary>
         MachineSystemInformation GetSystemInformation();
+
+        /// <summary>
+        /// Returns the network settings of the robot; null if it has none.
+        /// </summary>
+        MachineNetworkSettings GetNetworkSettings();
     }
 }

@@ -7,6 +7,10 @@ namespace Telbezo.Palplus.PalPlusApi
     public enum RobotResources
     {
         /// <summary>Maintenance (backups, restores).</summary>
-        Maintenance
+        Maintenance,
+        /// <summary>Direct execution of activities.</summary>
+        DirectControl,
+        /// <summary>The scheduler.</summary>
+        Scheduler
     }
 }

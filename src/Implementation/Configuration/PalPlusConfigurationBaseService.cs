@@ -106,7 +106,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// </summary>
         public INetworkInformation NetworkInformation
         {
-            get { throw new NotImplementedException(); }
+            get { return new NetworkInformation(machineDataService); }
         }
 
         /// <summary>
@@ -327,6 +327,19 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                 systemInformation.AutosamplerSoftwareVersion = string.IsNullOrEmpty(machineInformation.SoftwareVersion)
                     ? null
                     : Version.Parse(machineInformation.SoftwareVersion);
+                systemInformation.AutosamplerEdition = machineInformation.Edition;
+                systemInformation.AutosamplerEncryprion = machineInformation.Encryption;
+                systemInformation.AutosamplerProtocolVersion = string.IsNullOrEmpty(machineInformation.ProtocolVersion)
+                    ? null
+                    : Version.Parse(machineInformation.ProtocolVersion);
+                systemInformation.ToolHandlingBehaviorLeft = machineInformation.ToolHandlingLeft;
+                systemInformation.ToolHandlingBehaviorRight = machineInformation.ToolHandlingRight;
+                systemInformation.HeadFeaturesLeft = machineInformation.HeadFeaturesLeft;
+                systemInformation.HeadFeaturesRight = machineInformation.HeadFeaturesRight;
+                systemInformation.RobotType = machineInformation.RobotType;
+                systemInformation.Region = machineInformation.Region;
+                systemInformation.Language = machineInformation.Language;
+                systemInformation.TimeZone = machineInformation.TimeZone;
             }
         }
 

@@ -428,7 +428,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 
 				// Reached only when every step above completed; early returns and exceptions never
 				// call it.
-				Driver.RobotInformationCenter.PendingMessagesModel.SetValidationResult(matchingSession);
+				Driver.CallInformationCenter(center => center.PendingMessagesModel.SetValidationResult(matchingSession));
 
 				return matchingSession;
 			}

@@ -1,5 +1,8 @@
 using System;
+using System.ServiceModel;
+using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Direct;
+using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Implementation.Configuration;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Remote;
@@ -35,25 +38,56 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
         }
 
         /// <summary>
-        /// Gets whether this driver holds the direct execution lock. False until
-        /// <see cref="Lock" /> is delivered.
+        /// Gets whether this driver holds the direct execution lock.
         /// </summary>
         public bool IsLocked { get; private set; }
 
         /// <summary>
-        /// Locks the robot's direct execution resource for the driver's client. Not delivered yet.
+        /// Locks the robot's direct execution resource for the driver's client.
         /// </summary>
+        /// <exception cref="DriverException">The driver is not connected.</exception>
+        /// <exception cref="DriverResourceNotAvaiableException">Another client holds the resource.</exception>
         public void Lock()
         {
-            throw new NotImplementedException();
+            CheckConnected();
+            try
+            {
+                if (!machineControlService.LockResource(Driver.ClientId, RobotResources.DirectControl))
+                {
+                    throw new DriverResourceNotAvaiableException("The direct execution is locked by another client.");
+                }
+                IsLocked = true;
+            }
+            catch (PalException e)
+            {
+                throw RaiseDriverException("Unable to lock the direct execution", e);
+            }
+            catch (CommunicationException e)
+            {
+                throw RaiseDriverCommunicationError(e);
+            }
         }
 
         /// <summary>
-        /// Releases the direct execution resource. Not delivered yet.
+        /// Releases the direct execution resource.
         /// </summary>
+        /// <exception cref="DriverException">The driver is not connected.</exception>
         public void Unlock()
         {
-            throw new NotImplementedException();
+            CheckConnected();
+            try
+            {
+                machineControlService.UnlockResource(Driver.ClientId, RobotResources.DirectControl);
+                IsLocked = false;
+            }
+            catch (PalException e)
+            {
+                throw RaiseDriverException("Unable to unlock the direct execution", e);
+            }
+            catch (CommunicationException e)
+            {
+                throw RaiseDriverCommunicationError(e);
+            }
         }
     }
 }

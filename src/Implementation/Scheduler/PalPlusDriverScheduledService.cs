@@ -1,4 +1,7 @@
 using System;
+using System.ServiceModel;
+using Telbezo.Palplus.Base.Exceptions;
+using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Scheduled;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Remote;
@@ -52,25 +55,56 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         public event EventHandler<JobBatchTimingUpdatedEventArgs> JobBatchTimingUpdated;
 
         /// <summary>
-        /// Gets whether this driver holds the scheduler lock. False until <see cref="Lock" /> is
-        /// delivered.
+        /// Gets whether this driver holds the scheduler lock.
         /// </summary>
         public bool IsLocked { get; private set; }
 
         /// <summary>
-        /// Locks the robot's scheduler resource for the driver's client. Not delivered yet.
+        /// Locks the robot's scheduler resource for the driver's client.
         /// </summary>
+        /// <exception cref="DriverException">The driver is not connected.</exception>
+        /// <exception cref="DriverResourceNotAvaiableException">Another client holds the resource.</exception>
         public void Lock()
         {
-            throw new NotImplementedException();
+            CheckConnected();
+            try
+            {
+                if (!machineControlService.LockResource(Driver.ClientId, RobotResources.Scheduler))
+                {
+                    throw new DriverResourceNotAvaiableException("The scheduler is locked by another client.");
+                }
+                IsLocked = true;
+            }
+            catch (PalException e)
+            {
+                throw RaiseDriverException("Unable to lock the scheduler", e);
+            }
+            catch (CommunicationException e)
+            {
+                throw RaiseDriverCommunicationError(e);
+            }
         }
 
         /// <summary>
-        /// Releases the scheduler resource. Not delivered yet.
+        /// Releases the scheduler resource.
         /// </summary>
+        /// <exception cref="DriverException">The driver is not connected.</exception>
         public void Unlock()
         {
-            throw new NotImplementedException();
+            CheckConnected();
+            try
+            {
+                machineControlService.UnlockResource(Driver.ClientId, RobotResources.Scheduler);
+                IsLocked = false;
+            }
+            catch (PalException e)
+            {
+                throw RaiseDriverException("Unable to unlock the scheduler", e);
+            }
+            catch (CommunicationException e)
+            {
+                throw RaiseDriverCommunicationError(e);
+            }
         }
 
         /// <summary>

@@ -3,16 +3,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Base.Messaging;
 using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
     /// The in-memory robot: its machine objects (id, name, description, capabilities, parent,
-    /// parameters), its system information, its resource locks and the events it raises. It reads
-    /// configuration files in the stand-in's XML format. Objects are handed out as copies. Events
-    /// are raised on the calling thread, outside the machine's lock.
+    /// parameters), its system and network information, clock, system messages, backups, its
+    /// resource locks and the events it raises. It reads configuration files in the stand-in's
+    /// XML format. Objects are handed out as copies. Events are raised on the calling thread,
+    /// outside the machine's lock.
     /// </summary>
     public class Machine
     {
@@ -21,6 +24,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private List<MachineObject> objects = new List<MachineObject>();
         private MachineSystemInformation systemInformation;
         private AccessMode reservationMode = AccessMode.SharedAccess;
+        private byte[] configuration = new byte[0];
+        private readonly List<Tuple<BackupArchiveData, byte[]>> backups = new List<Tuple<BackupArchiveData, byte[]>>();
 
         /// <summary>
         /// Occurs when an object is created or removed.
@@ -46,6 +51,30 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         }
 
         /// <summary>
+        /// The network settings; null when the configuration gives none.
+        /// </summary>
+        public MachineNetworkSettings NetworkSettings
+        {
+            get { lock (sync) { return systemInformation?.NetworkSettings; } }
+        }
+
+        /// <summary>
+        /// The robot's clock: this machine's time plus the configuration's clock offset.
+        /// </summary>
+        public DateTime Now
+        {
+            get { lock (sync) { return DateTime.Now + (systemInformation?.ClockOffset ?? TimeSpan.Zero); } }
+        }
+
+        /// <summary>
+        /// The system messages the configuration holds.
+        /// </summary>
+        public IList<ISystemMessage> SystemMessages
+        {
+            get { lock (sync) { return systemInformation?.Messages ?? new ISystemMessage[0]; } }
+        }
+
+        /// <summary>
         /// How clients share the robot.
         /// </summary>
         public AccessMode ReservationMode
@@ -64,9 +93,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             {
                 throw new ArgumentNullException("stream");
             }
-            var read = MachineConfigurationReader.Read(stream, out MachineSystemInformation information);
+            var content = new MemoryStream();
+            stream.CopyTo(content);
+            content.Position = 0;
+            var read = MachineConfigurationReader.Read(content, out MachineSystemInformation information);
             lock (sync)
             {
+                configuration = content.ToArray();
                 objects = read;
                 systemInformation = information;
             }
@@ -199,6 +232,72 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         public void LogPacket(DataLoggingPacket packet)
         {
             PacketLogged?.Invoke(this, packet);
+        }
+
+        /// <summary>
+        /// Returns the objects that lack a child of a description they require.
+        /// </summary>
+        public IList<MachineObjectReference> GetIncompleteComposites()
+        {
+            lock (sync)
+            {
+                return objects.Where(o => o.RequiredChildren.Except(objects.Where(c => c.ParentId == o.ObjectId)
+                                                                           .Select(c => c.DescriptionName)).Any())
+                              .Select(o => o.GetReference()).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Returns the objects the configuration marks as missing.
+        /// </summary>
+        public IList<MachineObjectReference> GetMissingDevices()
+        {
+            lock (sync)
+            {
+                return objects.Where(o => o.IsMissing).Select(o => o.GetReference()).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Makes a user backup: a line with the comments, then the configuration as read.
+        /// </summary>
+        public BackupArchiveData CreateUserBackup(string comments)
+        {
+            var archive = new BackupArchiveData(Now, BackupArchiveData.BackupTypes.UserBackup);
+            lock (sync)
+            {
+                var header = Encoding.UTF8.GetBytes("Comments: " + comments + "\n");
+                backups.Add(Tuple.Create(archive, header.Concat(configuration).ToArray()));
+            }
+            return archive;
+        }
+
+        /// <summary>
+        /// Returns the stored backups.
+        /// </summary>
+        public IList<BackupArchiveData> GetBackupArchives()
+        {
+            lock (sync)
+            {
+                return backups.Select(b => b.Item1).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Returns the content of a stored backup.
+        /// </summary>
+        /// <exception cref="ArgumentException">The archive is not stored on this robot.</exception>
+        public byte[] GetBackupContent(BackupArchiveData archive)
+        {
+            lock (sync)
+            {
+                var backup = backups.FirstOrDefault(b => b.Item1 == archive);
+                if (backup == null)
+                {
+                    throw new ArgumentException("The backup is not stored on the robot.", "archive");
+                }
+                return backup.Item2;
+            }
         }
 
         /// <summary>

@@ -9,15 +9,20 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using Telbezo.Palplus.Base;
+using Telbezo.Palplus.Base.Messaging;
 using Telbezo.Palplus.Base.Units;
+using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
+using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
     /// Reads a configuration file in the stand-in's XML format: a Robot element (name,
-    /// productVersion, softwareVersion) with nested Object elements (name, description,
-    /// capabilities, id) and their Parameter elements (name with value and unit, or ref).
-    /// Unknown elements are ignored.
+    /// productVersion, softwareVersion, edition, encryption, protocolVersion, robotType, region,
+    /// language, timeZone, clockOffset) with Head (side, toolHandling, features), Network and
+    /// Message (severity, text) elements and nested Object elements (name, description,
+    /// capabilities, id, requires: descriptions its children must include, missing) and their
+    /// Parameter elements (name with value and unit, or ref). Unknown elements are ignored.
     /// </summary>
     internal static class MachineConfigurationReader
     {
@@ -49,7 +54,50 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
             systemInformation = new MachineSystemInformation((string)robot.Attribute("name"),
                                                              (string)robot.Attribute("productVersion"),
-                                                             (string)robot.Attribute("softwareVersion"));
+                                                             (string)robot.Attribute("softwareVersion"))
+            {
+                Edition = (string)robot.Attribute("edition"),
+                Encryption = (string)robot.Attribute("encryption"),
+                ProtocolVersion = (string)robot.Attribute("protocolVersion"),
+                RobotType = EnumValue(robot, "robotType", PALRobotType.Unknown),
+                Region = (string)robot.Attribute("region"),
+                Language = (string)robot.Attribute("language"),
+                TimeZone = (string)robot.Attribute("timeZone"),
+                ClockOffset = TimeSpan.Parse((string)robot.Attribute("clockOffset") ?? "0", CultureInfo.InvariantCulture),
+                Messages = robot.Elements("Message").Select(m => (ISystemMessage)new SystemMessage(
+                    EnumValue(m, "severity", MessageSeverity.Warning), Required(m, "text"))).ToList()
+            };
+            foreach (var head in robot.Elements("Head"))
+            {
+                bool left = Required(head, "side") == "Left";
+                var toolHandling = EnumValue(head, "toolHandling", ToolHandlingBehavior.SatamNone);
+                var features = EnumValue(head, "features", HeadSpecialFetures.None);
+                if (left)
+                {
+                    systemInformation.ToolHandlingLeft = toolHandling;
+                    systemInformation.HeadFeaturesLeft = features;
+                }
+                else
+                {
+                    systemInformation.ToolHandlingRight = toolHandling;
+                    systemInformation.HeadFeaturesRight = features;
+                }
+            }
+            var network = robot.Element("Network");
+            if (network != null)
+            {
+                systemInformation.NetworkSettings = new MachineNetworkSettings
+                {
+                    UseDhcp = (bool?)network.Attribute("dhcp") ?? false,
+                    IPAddress = (string)network.Attribute("ipAddress"),
+                    SubnetMask = (string)network.Attribute("subnetMask"),
+                    DefaultGateway = (string)network.Attribute("gateway"),
+                    NameServer1 = (string)network.Attribute("nameServer1"),
+                    NameServer2 = (string)network.Attribute("nameServer2"),
+                    UseDynamicNameServers = (bool?)network.Attribute("dynamicNameServers") ?? false,
+                    MacAddress = (string)network.Attribute("macAddress")
+                };
+            }
 
             var elements = new List<XElement>();
             var objects = new List<MachineObject>();
@@ -105,7 +153,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 string capabilities = (string)element.Attribute("capabilities") ?? string.Empty;
                 var machineObject = new MachineObject(id, name, Required(element, "description"),
                     capabilities.Split(',').Select(c => c.Trim()).Where(c => c.Length > 0),
-                    parentId, AddressBelow(parentAddress, name), new Dictionary<string, object>());
+                    parentId, AddressBelow(parentAddress, name), new Dictionary<string, object>())
+                {
+                    RequiredChildren = ((string)element.Attribute("requires") ?? string.Empty).Split(',')
+                        .Select(c => c.Trim()).Where(c => c.Length > 0).ToArray(),
+                    IsMissing = (bool?)element.Attribute("missing") ?? false
+                };
                 elements.Add(element);
                 objects.Add(machineObject);
                 ReadObjects(element, id, machineObject.Address, elements, objects);
@@ -147,6 +200,20 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 return real;
             }
             return value;
+        }
+
+        private static T EnumValue<T>(XElement element, string attribute, T defaultValue) where T : struct
+        {
+            string value = (string)element.Attribute(attribute);
+            if (value == null)
+            {
+                return defaultValue;
+            }
+            if (!Enum.TryParse(value, out T result))
+            {
+                throw new InvalidDataException("The value " + value + " of " + attribute + " is not a " + typeof(T).Name + ".");
+            }
+            return result;
         }
 
         private static string Required(XElement element, string attribute)

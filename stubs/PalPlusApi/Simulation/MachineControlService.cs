@@ -7,8 +7,8 @@ using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// Resource locks and access modes of a <see cref="Machine"/>. The robot has no system
-    /// messages and is always in activity execution mode.
+    /// Resource locks, access modes and system messages of a <see cref="Machine"/>. The robot
+    /// has no operating modes: entering one does nothing.
     /// </summary>
     internal class MachineControlService : IMachineControlService
     {
@@ -22,13 +22,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// <inheritdoc/>
         public IEnumerable<ISystemMessage> GetSystemMessages()
         {
-            return new ISystemMessage[0];
+            return machine.SystemMessages;
         }
 
         /// <inheritdoc/>
         public void EnterBackupRestoreMode(Guid clientId)
         {
-            throw new NotImplementedException("Backups of the stand-in robot come with a later issue.");
         }
 
         /// <inheritdoc/>

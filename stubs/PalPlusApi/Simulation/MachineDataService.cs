@@ -60,5 +60,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         {
             return machine.SystemInformation;
         }
+
+        /// <inheritdoc/>
+        public MachineNetworkSettings GetNetworkSettings()
+        {
+            return machine.NetworkSettings;
+        }
     }
 }

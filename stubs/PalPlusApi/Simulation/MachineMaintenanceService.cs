@@ -1,55 +1,69 @@
 // Stand-in for the robot maker's platform: the maintenance service of the in-memory robot.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Telbezo.Palplus.Base;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
-    /// Maintenance functions of the in-memory robot: its objects are always complete and present.
+    /// Maintenance functions of the in-memory robot: its clock, configuration checks and user
+    /// backups, downloaded in chunks of <see cref="ChunkSize"/> bytes.
     /// </summary>
     internal class MachineMaintenanceService : IMachineMaintenanceService
     {
+        /// <summary>
+        /// The size of a backup chunk; the last chunk may be shorter.
+        /// </summary>
+        internal const int ChunkSize = 1024;
+
+        private readonly Machine machine;
+
+        internal MachineMaintenanceService(Machine machine)
+        {
+            this.machine = machine;
+        }
+
         /// <inheritdoc/>
         public DateTime GetDateTime()
         {
-            return DateTime.Now;
+            return machine.Now;
         }
 
         /// <inheritdoc/>
         public IEnumerable<MachineObjectReference> GetIncompleteComposites()
         {
-            return new MachineObjectReference[0];
+            return machine.GetIncompleteComposites();
         }
 
         /// <inheritdoc/>
         public IEnumerable<MachineObjectReference> GetMissingDevices()
         {
-            return new MachineObjectReference[0];
+            return machine.GetMissingDevices();
         }
 
         /// <inheritdoc/>
         public void CreateUserBackup(Guid clientId, string comments)
         {
-            throw new NotImplementedException("Backups of the stand-in robot come with a later issue.");
+            machine.CreateUserBackup(comments);
         }
 
         /// <inheritdoc/>
         public IEnumerable<BackupArchiveData> GetBackupArchives()
         {
-            throw new NotImplementedException("Backups of the stand-in robot come with a later issue.");
+            return machine.GetBackupArchives();
         }
 
         /// <inheritdoc/>
         public int GetNumberOfChunksForBackup(Guid clientId, BackupArchiveData archive)
         {
-            throw new NotImplementedException("Backups of the stand-in robot come with a later issue.");
+            return (machine.GetBackupContent(archive).Length + ChunkSize - 1) / ChunkSize;
         }
 
         /// <inheritdoc/>
         public byte[] GetBackup(Guid clientId, BackupArchiveData archive, int chunkIndex)
         {
-            throw new NotImplementedException("Backups of the stand-in robot come with a later issue.");
+            return machine.GetBackupContent(archive).Skip(chunkIndex * ChunkSize).Take(ChunkSize).ToArray();
         }
     }
 }

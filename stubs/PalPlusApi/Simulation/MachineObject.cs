@@ -55,6 +55,17 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// </summary>
         internal Uri Address { get; }
 
+        /// <summary>
+        /// The description names the object's children must include; the object is an
+        /// incomplete composite while one is lacking. Not copied.
+        /// </summary>
+        internal string[] RequiredChildren { get; set; } = new string[0];
+
+        /// <summary>
+        /// Whether the configured device is missing on the robot. Not copied.
+        /// </summary>
+        internal bool IsMissing { get; set; }
+
         /// <inheritdoc/>
         public MachineObjectReference GetReference()
         {

@@ -32,7 +32,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             services[typeof(IMachineStatusService)] = new MachineStatusService(machine, enableSimulatedNotificationUpdates);
             services[typeof(IMachineControlService)] = new MachineControlService(machine);
             services[typeof(IMachineExecutionService)] = new MachineExecutionService();
-            services[typeof(IMachineMaintenanceService)] = new MachineMaintenanceService();
+            services[typeof(IMachineMaintenanceService)] = new MachineMaintenanceService(machine);
             services[typeof(IDataLogsToEventsMediator)] = new DataLogsToEventsMediator(machine, enableSimulatedNotificationUpdates);
             services[typeof(IMachineOfflineService)] = new MachineOfflineService(machine);
             if (simulated)

@@ -1,0 +1,29 @@
+// Stand-in for the robot: a system message that the in-memory robot's configuration holds.
+using Telbezo.Palplus.Base.Messaging;
+using Telbezo.Palplus.Resources;
+
+namespace Telbezo.Palplus.PalPlusApi.Simulation
+{
+    /// <summary>
+    /// A system message of the in-memory robot.
+    /// </summary>
+    internal sealed class SystemMessage : ISystemMessage
+    {
+        private readonly string text;
+
+        internal SystemMessage(MessageSeverity severity, string text)
+        {
+            MessageSeverity = severity;
+            this.text = text;
+        }
+
+        /// <inheritdoc/>
+        public MessageSeverity MessageSeverity { get; }
+
+        /// <inheritdoc/>
+        public string GetLocalizedMessage()
+        {
+            return text;
+        }
+    }
+}
