@@ -234,9 +234,13 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
         }
 
+        /// <summary>
+        /// Removes the client id stored under the instance name. An offline simulation stores none, so it
+        /// leaves the ids of real connections under the same name alone.
+        /// </summary>
         internal void RemoveClientId(string instanceName)
         {
-            if (instanceName == null)
+            if (instanceName == null || IsOfflineSimulation)
             {
                 return;
             }
