@@ -197,6 +197,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             {
                 var updates = new BlockingCollection<ModuleDataUpdateEventArgs>();
                 driver.Services.GetConfigurationService().ModuleDataUpdated += (sender, e) => updates.Add(e);
+                Assert.True(driver.Services.GetService<IRemoteService>().PreConnect(Host));
                 driver.Services.GetService<IRemoteService>().Connect(Host);
                 var machine = robot.Machine;
                 machine.AddObject("Wash2", "StandardWashDescription", new[] { "IWashStation" }, machine.GetObject("Rack1").ObjectId, null);
@@ -213,6 +214,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.Equal("Rack1", changes[0].Module.ParentObject.Name);
                 Assert.Equal("ActualTemperature", changes[3].ParameterName);
                 Assert.Equal("45.5 °C", ((Entities.Quantity)changes[3].NewValue).QuantityObject.ToString());
+                Assert.False(updates.TryTake(out _, 200));
             }
         }
 

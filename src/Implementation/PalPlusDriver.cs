@@ -30,6 +30,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         private readonly IMachineRemoteService machineRemoteService;
         private readonly SignalDispatcher signalDispatcher;
         private readonly SignalProcessor signalProcessor;
+        private bool preConnected;
 
         internal PalPlusDriver(string description, IServiceFactory factory, DriverApiType type)
         {
@@ -153,7 +154,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         {
             OfflineControlConfiguration.LoadMachineDataFromStream(PalPlusServices.GetService<IMachineOfflineService>(), configurationStream);
             logger.Info("Pre-connected [{0}]", Description);
+            EndPreConnectRun();
             ConnectDriver?.Invoke(this, new DriverConnectionEventArgs(true));
+            preConnected = true;
             return true;
         }
 
@@ -185,8 +188,22 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
             logger.Info("Connected [{0}] to {1} as {2}", Description, host, role);
 
+            EndPreConnectRun();
             ConnectDriver?.Invoke(this, new DriverConnectionEventArgs(false));
             CallInformationCenter(center => center.Connect());
+        }
+
+        /// <summary>
+        /// Ends an earlier pre-connect run with <see cref="DisconnectDriver"/>, so that services which set
+        /// up on every <see cref="ConnectDriver"/> release before they set up again.
+        /// </summary>
+        private void EndPreConnectRun()
+        {
+            if (preConnected)
+            {
+                preConnected = false;
+                DisconnectDriver?.Invoke(this, new DriverConnectionEventArgs(true));
+            }
         }
 
         /// <summary>
