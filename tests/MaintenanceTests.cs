@@ -137,6 +137,25 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         }
 
         [Fact]
+        public void TheStandInRobotHoldsADriversDirectLockAgainstAnotherDriverUntilItDisconnects()
+        {
+            using (new RobotServer(MaintenanceRobotFile, 64000))
+            using (var first = DirectFactory.CreateDriver())
+            using (var second = DirectFactory.CreateDriver())
+            {
+                first.Services.GetService<IRemoteService>().Connect("localhost");
+                second.Services.GetService<IRemoteService>().Connect("localhost");
+                first.Services.GetDirectExecutionService().Lock();
+                var direct = second.Services.GetDirectExecutionService();
+                Assert.Throws<DriverResourceNotAvaiableException>(() => direct.Lock());
+
+                first.Services.GetService<IRemoteService>().Disconnect();
+                direct.Lock();
+                Assert.True(direct.IsLocked);
+            }
+        }
+
+        [Fact]
         public void SystemInformationComesFromTheRobotAndItsClock()
         {
             using (var driver = CreateSimulation())

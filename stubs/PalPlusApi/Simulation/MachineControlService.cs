@@ -8,15 +8,17 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
     /// <summary>
     /// Resource locks, access modes and system messages of a <see cref="Machine"/>. The robot
-    /// has no operating modes: entering one does nothing.
+    /// has no operating modes: entering one does nothing. Remote, the robot holds the resource locks.
     /// </summary>
     internal class MachineControlService : IMachineControlService
     {
         private readonly Machine machine;
+        private readonly MachineRemoteService remote;
 
-        internal MachineControlService(Machine machine)
+        internal MachineControlService(Machine machine, MachineRemoteService remote)
         {
             this.machine = machine;
+            this.remote = remote;
         }
 
         /// <inheritdoc/>
@@ -33,13 +35,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// <inheritdoc/>
         public bool LockResource(Guid clientId, RobotResources resource)
         {
-            return machine.LockResource(clientId, resource);
+            return remote == null ? machine.LockResource(clientId, resource) : bool.Parse(remote.Send(string.Join(" ", "LOCK", clientId, resource)));
         }
 
         /// <inheritdoc/>
         public bool UnlockResource(Guid clientId, RobotResources resource)
         {
-            return machine.UnlockResource(clientId, resource);
+            return remote == null ? machine.UnlockResource(clientId, resource) : bool.Parse(remote.Send(string.Join(" ", "UNLOCK", clientId, resource)));
         }
 
         /// <inheritdoc/>

@@ -146,6 +146,19 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return new MemoryStream(Convert.FromBase64String(Ask(host, port, "CONFIG")));
         }
 
+        /// <summary>
+        /// Sends a command over the connection and returns the text after "OK".
+        /// </summary>
+        /// <exception cref="CommunicationException">Not connected, or the robot does not answer "OK".</exception>
+        internal string Send(string command)
+        {
+            if (client == null)
+            {
+                throw new CommunicationException("The client is not connected to the robot.");
+            }
+            return Request(Answer, writer, command);
+        }
+
         private static TcpClient Open(string host, int port)
         {
             var connection = new TcpClient();

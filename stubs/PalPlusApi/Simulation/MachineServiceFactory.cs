@@ -28,10 +28,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             Machine = machine;
             ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
             machine.ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
-            services[typeof(IMachineRemoteService)] = new MachineRemoteService(machine, clientId, simulated);
+            var remote = new MachineRemoteService(machine, clientId, simulated);
+            services[typeof(IMachineRemoteService)] = remote;
             services[typeof(IMachineDataService)] = new MachineDataService(machine);
             services[typeof(IMachineStatusService)] = new MachineStatusService(machine, enableSimulatedNotificationUpdates);
-            services[typeof(IMachineControlService)] = new MachineControlService(machine);
+            services[typeof(IMachineControlService)] = new MachineControlService(machine, simulated ? null : remote);
             services[typeof(IMachineExecutionService)] = new MachineExecutionService();
             services[typeof(IMachineMaintenanceService)] = new MachineMaintenanceService(machine);
             services[typeof(IDataLogsToEventsMediator)] = new DataLogsToEventsMediator(machine, enableSimulatedNotificationUpdates);

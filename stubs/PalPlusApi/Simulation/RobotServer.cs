@@ -18,7 +18,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     /// "CONNECT &lt;clientId&gt; &lt;role&gt;" registers the client until "BYE" or the connection closes and
     /// answers "PROGRESS &lt;done&gt; &lt;total&gt; &lt;text&gt;" lines, then "OK &lt;configuration in base64&gt;";
     /// "CONFIG" answers the configuration without registering; "CHECK &lt;role&gt;" answers
-    /// "OK &lt;ClientCheckResult&gt; &lt;information&gt;"; "RECOVER &lt;clientId&gt;" drops that client's registration.
+    /// "OK &lt;ClientCheckResult&gt; &lt;information&gt;"; "RECOVER &lt;clientId&gt;" drops that client's registration;
+    /// "LOCK|UNLOCK &lt;clientId&gt; &lt;RobotResources&gt;" answers "OK True|False" (a client's locks go with its registration).
     /// After "OK", a registered client also gets a line per change of <see cref="Machine"/>: CREATED, REMOVED,
     /// PARAMETER, TOOL or PACKET with the arguments of the machine method that repeats it (texts URI-escaped).
     /// </summary>
@@ -225,6 +226,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                             }
                             send("OK");
                             break;
+                        case "LOCK":
+                        case "UNLOCK":
+                            var lockWords = argument.Split(' ');
+                            var holder = Guid.Parse(lockWords[0]);
+                            var resource = (RobotResources)Enum.Parse(typeof(RobotResources), lockWords[1]);
+                            send("OK " + (parts[0] == "LOCK" ? Machine.LockResource(holder, resource) : Machine.UnlockResource(holder, resource)));
+                            break;
                         case "BYE":
                             Release(clientId, connection);
                             send("OK");
@@ -254,6 +262,14 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 {
                     clients.Remove(clientId);
                 }
+                if (clients.ContainsKey(clientId))
+                {
+                    return;
+                }
+            }
+            foreach (RobotResources resource in Enum.GetValues(typeof(RobotResources)))
+            {
+                Machine.UnlockResource(clientId, resource);
             }
         }
     }
