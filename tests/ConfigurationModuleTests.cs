@@ -30,7 +30,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         public ConfigurationModuleTests()
         {
             configuration = driver.Services.GetConfigurationService();
-            machine = ((PalPlusDriver)driver).PalPlusServices.GetService<ISimulationService>().Machine;
+            machine = SimulationDriverTests.MachineOf(driver);
             configuration.ModuleDataUpdated += (sender, e) => updates.Add(e);
         }
 

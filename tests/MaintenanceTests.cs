@@ -33,11 +33,6 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             return ScriptingFactory.CreateSimpleSimulationDriver(new MemoryStream(Encoding.UTF8.GetBytes(configuration)));
         }
 
-        private static Machine MachineOf(IPalPlusDriver driver)
-        {
-            return ((PalPlusDriver)driver).PalPlusServices.GetService<ISimulationService>().Machine;
-        }
-
         [Fact]
         public void ValidationOnTheStandInRobotListsIncompleteCompositesMissingDevicesAndSystemMessages()
         {
@@ -83,7 +78,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.Equal("Comments: before the service\n" + File.ReadAllText(MaintenanceRobotFile), backup);
                 Assert.False(direct.IsLocked);
                 Assert.False(scheduler.IsLocked);
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 Assert.True(machine.LockResource(Guid.NewGuid(), RobotResources.Maintenance));
                 Assert.Equal(AccessMode.SharedAccess, machine.ReservationMode);
             }
@@ -97,7 +92,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 var configuration = driver.Services.GetConfigurationService();
                 Assert.Throws<ArgumentNullException>(() => configuration.CreateBackup(string.Empty));
 
-                MachineOf(driver).LockResource(Guid.NewGuid(), RobotResources.Maintenance);
+                SimulationDriverTests.MachineOf(driver).LockResource(Guid.NewGuid(), RobotResources.Maintenance);
                 Assert.Throws<PalInvalidResourceException>(() => configuration.CreateBackup("refused"));
 
                 driver.Services.GetService<IRemoteService>().Disconnect();
@@ -110,7 +105,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         {
             using (var driver = CreateSimulation())
             {
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 var other = Guid.NewGuid();
                 var direct = driver.Services.GetDirectExecutionService();
                 direct.Lock();

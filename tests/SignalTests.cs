@@ -21,11 +21,6 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         internal static readonly string SignalRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "SignalRobot.xml");
         private static readonly TimeSpan Short = TimeSpan.FromMilliseconds(200);
 
-        private static Machine MachineOf(IPalPlusDriver driver)
-        {
-            return ((PalPlusDriver)driver).PalPlusServices.GetService<ISimulationService>().Machine;
-        }
-
         private static void Fire(Machine machine, string signal, object data = null)
         {
             machine.LogPacket(new DataLoggingPacket(machine.GetObject(signal).ObjectId, DateTime.Now, signal, SubscriptionTopics.SignalsOnly, data ?? true));
@@ -50,7 +45,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         {
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 var waiter = WaitFor(driver, machine, "Ready");
                 Assert.False(waiter.Wait(Short));
                 Fire(machine, "GC1Inject");
@@ -71,7 +66,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
                 var received = Record(driver);
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 var before = DateTime.Now;
                 foreach (var signal in new[] { "GC1Inject", "LC1Inject1", "LC1Inject2", "LC1Inject3", "LC1Inject4" })
                 {
@@ -96,7 +91,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SignalRobotFile))
             {
                 var received = Record(driver);
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 Fire(machine, "GC1Inject");
                 Assert.Equal(PalPlusNotificationEvent.SignalRaised, received.Single().EventType);
 
@@ -117,7 +112,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
                 var received = Record(driver);
-                MachineOf(driver).LogPacket(new DataLoggingPacket(Guid.NewGuid(), DateTime.Now, "Unknown", SubscriptionTopics.SignalsOnly, true));
+                SimulationDriverTests.MachineOf(driver).LogPacket(new DataLoggingPacket(Guid.NewGuid(), DateTime.Now, "Unknown", SubscriptionTopics.SignalsOnly, true));
                 Assert.Empty(received);
             }
         }
@@ -128,7 +123,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
                 var received = Record(driver);
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 machine.AddObject("LC2Inject", "SignalDescription", null, Guid.Empty, null);
                 machine.AddObject("LC2", "LCDescription", null, Guid.Empty,
                                   new Dictionary<string, object> { { "Injected2", machine.GetObject("LC2Inject").GetReference() } });
@@ -147,7 +142,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             using (var driver = DirectFactory.CreateSimpleSimulationDriver(SignalRobotFile, null))
             {
                 var received = Record(driver);
-                var machine = MachineOf(driver);
+                var machine = SimulationDriverTests.MachineOf(driver);
                 var waiter = WaitFor(driver, machine, "Ready");
                 Assert.False(waiter.Wait(Short));
                 Fire(machine, "Ready");

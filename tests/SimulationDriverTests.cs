@@ -10,6 +10,7 @@ using Telbezo.Palplus.Integration.Driver.Helper;
 using Telbezo.Palplus.Integration.Driver.Implementation;
 using Telbezo.Palplus.Integration.Driver.Modules;
 using Telbezo.Palplus.Integration.Driver.Scheduled;
+using Telbezo.Palplus.PalPlusApi.Simulation;
 using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
@@ -20,6 +21,14 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
     public class SimulationDriverTests
     {
         internal static readonly string TestRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "TestRobot.xml");
+
+        /// <summary>
+        /// Gets the stand-in robot of a simulation driver, as a test bench reaches it.
+        /// </summary>
+        internal static Machine MachineOf(IPalPlusDriver driver)
+        {
+            return ((PalPlusDriver)driver).PalPlusServices.GetService<ISimulationService>().Machine;
+        }
 
         [Fact]
         public void DirectDriverFromFileAnswersFromTheConfiguration()
