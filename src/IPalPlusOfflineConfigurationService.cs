@@ -1,5 +1,3 @@
-using System.IO;
-
 namespace Telbezo.Palplus.Integration.Driver
 {
     /// <summary>
@@ -8,10 +6,5 @@ namespace Telbezo.Palplus.Integration.Driver
     /// </summary>
     public interface IPalPlusOfflineConfigurationService : IPalPlusConfigurationService
     {
-        /// <summary>
-        /// Reads a configuration into the offline machine and loads its modules.
-        /// </summary>
-        /// <param name="configurationStream">The configuration; it stays open.</param>
-        void LoadConfiguration(Stream configurationStream);
     }
 }

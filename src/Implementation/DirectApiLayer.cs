@@ -12,10 +12,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
 
         internal DirectApiLayer(PalPlusDriver driver)
         {
-            Driver = driver;
         }
-
-        internal PalPlusDriver Driver { get; private set; }
 
         internal PalPlusDriverDirectService DirectService { get; set; }
 

@@ -287,7 +287,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         /// </summary>
         public void Dispose()
         {
-            foreach (var service in ServiceLocator.Services.Reverse().OfType<IDisposable>().ToList())
+            foreach (var service in ServiceLocator.Services.Reverse().OfType<IDisposable>())
             {
                 service.Dispose();
             }

@@ -11,12 +11,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
     {
         internal ScriptApiLayer(PalPlusDriver driver, IEnumerable<IScriptExtensionProvider> scriptExtensions)
         {
-            Driver = driver;
             ScriptExtensions = scriptExtensions == null ? new IScriptExtensionProvider[0] : scriptExtensions.ToArray();
             Locking = new ScriptLocking();
         }
-
-        internal PalPlusDriver Driver { get; private set; }
 
         internal PalPlusDriverScheduledService SchedulerService { get; set; }
 

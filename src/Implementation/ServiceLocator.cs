@@ -20,10 +20,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         internal void RegisterService(Type serviceType, object service)
         {
             services[serviceType] = service;
-            if (!registrationOrder.Contains(service))
-            {
-                registrationOrder.Add(service);
-            }
+            registrationOrder.Add(service);
         }
 
         /// <summary>

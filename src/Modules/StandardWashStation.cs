@@ -12,7 +12,7 @@ namespace Telbezo.Palplus.Integration.Driver.Modules
         /// Initializes a new instance of the <see cref="StandardWashStation"/> class.
         /// </summary>
         /// <param name="dataObject">The machine object of the module.</param>
-        /// <param name="manager">The manager that caches the module, or null.</param>
+        /// <param name="manager">The manager that caches the module.</param>
         internal StandardWashStation(IMachineObjectData dataObject, ModuleManager manager)
             : base(dataObject, manager)
         {

@@ -8,6 +8,8 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
     /// </summary>
     public abstract class ControlDataCollector
     {
+        private bool isActive;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="ControlDataCollector" /> class.
         /// </summary>
@@ -28,11 +30,6 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
         public event EventHandler<ControlDataEventArgs> DataCollected;
 
         /// <summary>
-        /// Gets whether the collector is active.
-        /// </summary>
-        public bool IsActive { get; private set; }
-
-        /// <summary>
         /// Gets the driver collected from.
         /// </summary>
         protected IPalPlusDriver Driver { get; private set; }
@@ -42,7 +39,7 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
         /// </summary>
         public virtual void Activate()
         {
-            IsActive = true;
+            isActive = true;
         }
 
         /// <summary>
@@ -50,7 +47,7 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
         /// </summary>
         public virtual void Deactivate()
         {
-            IsActive = false;
+            isActive = false;
         }
 
         /// <summary>
@@ -60,7 +57,7 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
         /// <param name="value">The value.</param>
         protected void Add(object key, object value)
         {
-            if (!IsActive)
+            if (!isActive)
             {
                 return;
             }

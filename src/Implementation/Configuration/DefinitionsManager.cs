@@ -15,21 +15,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         private readonly Dictionary<string, ModuleDefinition> definitions = new Dictionary<string, ModuleDefinition>();
 
         /// <summary>
-        /// Gets the definition with the given description name.
-        /// </summary>
-        /// <param name="descriptionName">The description name.</param>
-        /// <returns>The definition, or null if none is known.</returns>
-        internal ModuleDefinition GetDefinition(string descriptionName)
-        {
-            lock (sync)
-            {
-                ModuleDefinition definition;
-                definitions.TryGetValue(descriptionName, out definition);
-                return definition;
-            }
-        }
-
-        /// <summary>
         /// Gets the definition of a description, adding it when its name is not known yet.
         /// </summary>
         /// <param name="description">The description of a machine object.</param>

@@ -9,6 +9,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
     /// </summary>
     public class ModuleDefinition
     {
+        private readonly IMachineObjectDescriptionData description;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="ModuleDefinition"/> class.
         /// </summary>
@@ -20,7 +22,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                 throw new ArgumentNullException("description");
             }
 
-            Description = description;
+            this.description = description;
         }
 
         /// <summary>
@@ -28,13 +30,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// </summary>
         public string Name
         {
-            get { return Description.DescriptionName; }
+            get { return description.DescriptionName; }
         }
-
-        /// <summary>
-        /// Gets the description the definition is taken from.
-        /// </summary>
-        internal IMachineObjectDescriptionData Description { get; private set; }
 
         /// <summary>
         /// Tells whether modules of this definition have the given capability, e.g. "IStack".
@@ -42,7 +39,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// <param name="capability">The capability name.</param>
         public bool HasCapability(string capability)
         {
-            return Description.HasCapability(capability);
+            return description.HasCapability(capability);
         }
     }
 }

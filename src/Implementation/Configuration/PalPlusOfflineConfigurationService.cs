@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 
-using NLog;
-
-using Telbezo.Palplus.Integration.Driver.Configuration;
 using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.Offline;
@@ -13,17 +9,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 {
     /// <summary>
     /// A configuration service on its own offline machine, independent from the connected robot.
-    /// Its module cache is loaded when a configuration is loaded into that machine.
     /// </summary>
     internal class PalPlusOfflineConfigurationService : PalPlusConfigurationBaseService, IPalPlusOfflineConfigurationService
     {
-        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
-
-        /// <summary>
-        /// The offline machine that reads configurations.
-        /// </summary>
-        private readonly IMachineOfflineService offlineMachineService;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="PalPlusOfflineConfigurationService"/> class.
         /// </summary>
@@ -35,18 +23,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         internal PalPlusOfflineConfigurationService(PalPlusDriver driver, IMachineRemoteService machineRemoteService, IMachineDataService machineDataService, IMachineMaintenanceService machineMaintenanceService, IMachineOfflineService offlineMachineService)
             : base(driver, machineRemoteService, machineDataService, machineMaintenanceService)
         {
-            this.offlineMachineService = offlineMachineService;
-        }
-
-        /// <summary>
-        /// Reads a configuration into the offline machine and loads its modules.
-        /// </summary>
-        /// <param name="configurationStream">The configuration; it stays open.</param>
-        public void LoadConfiguration(Stream configurationStream)
-        {
-            logger.Debug("Loading offline configuration");
-            OfflineControlConfiguration.LoadMachineDataFromStream(offlineMachineService, configurationStream);
-            InitService();
         }
 
         /// <summary>

@@ -14,9 +14,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
     /// </summary>
     internal class PalPlusDriverDirectService : ServiceBase, IPalPlusDirectService
     {
-        private readonly DefinitionsManager definitionsManager;
-        private readonly IMachineDataService machineDataService;
-        private readonly IMachineExecutionService machineExecutionService;
         private readonly IMachineControlService machineControlService;
 
         /// <summary>
@@ -31,9 +28,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
                                             IMachineControlService machineControlService)
             : base(driver, machineRemoteService)
         {
-            this.definitionsManager = definitionsManager;
-            this.machineDataService = machineDataService;
-            this.machineExecutionService = machineExecutionService;
             this.machineControlService = machineControlService;
         }
 

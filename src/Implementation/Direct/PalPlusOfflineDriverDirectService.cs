@@ -11,11 +11,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
     /// </summary>
     internal class PalPlusOfflineDriverDirectService : ServiceBase, IPalPlusOfflineDirectService
     {
-        private readonly DefinitionsManager definitionsManager;
-        private readonly IMachineDataService machineDataService;
-        private readonly IMachineExecutionService machineExecutionService;
-        private readonly IMachineControlService machineControlService;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="PalPlusOfflineDriverDirectService" /> class.
         /// </summary>
@@ -28,10 +23,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
                                                    IMachineControlService machineControlService)
             : base(driver, machineRemoteService)
         {
-            this.definitionsManager = definitionsManager;
-            this.machineDataService = machineDataService;
-            this.machineExecutionService = machineExecutionService;
-            this.machineControlService = machineControlService;
         }
     }
 }

@@ -14,17 +14,17 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
         /// <summary>
         /// The capability of a container of trays.
         /// </summary>
-        internal const string ContainerCapability = "IContainer";
+        private const string ContainerCapability = "IContainer";
 
         /// <summary>
         /// The capability of a tray.
         /// </summary>
-        internal const string TrayCapability = "ITray";
+        private const string TrayCapability = "ITray";
 
         /// <summary>
         /// The capability of a slot of a container.
         /// </summary>
-        internal const string SlotCapability = "ISlot";
+        private const string SlotCapability = "ISlot";
 
         private readonly ModuleManager moduleManager;
 

@@ -24,18 +24,13 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
 
         private readonly Dictionary<ISample, JobInfo> runningJobs = new Dictionary<ISample, JobInfo>();
-        private readonly ISchedulerAdministrationService adminService;
         private readonly ISampleCreationService creationService;
         private readonly ISampleExecutionService executionService;
-        private readonly ISchedulerTestingService testingService;
-        private readonly IMachineDataService machineDataService;
         private readonly IMachineControlService machineControlService;
-        private readonly IMachineStatusService machineStatusService;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PalPlusDriverScheduledService" /> class.
         /// </summary>
-        /// <param name="testingService">May be null: not every scheduler offers testing.</param>
         internal PalPlusDriverScheduledService(PalPlusDriver driver,
                                                IMachineRemoteService machineRemoteService,
                                                ISchedulerAdministrationService adminService,
@@ -47,13 +42,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
                                                IMachineStatusService machineStatusService)
             : base(driver, machineRemoteService)
         {
-            this.adminService = adminService;
             this.creationService = creationService;
             this.executionService = executionService;
-            this.testingService = testingService;
-            this.machineDataService = machineDataService;
             this.machineControlService = machineControlService;
-            this.machineStatusService = machineStatusService;
             executionService.SampleStateChanged += OnSampleStateChanged;
             executionService.ScheduleExecutionEvent += OnScheduleExecutionEvent;
             executionService.StatusTextChanged += OnStatusTextChanged;

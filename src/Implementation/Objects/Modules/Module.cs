@@ -23,7 +23,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
         /// Initializes a new instance of the <see cref="Module"/> class.
         /// </summary>
         /// <param name="dataObject">The machine object of the module.</param>
-        /// <param name="manager">The manager that caches the module, or null for a module outside the cache.</param>
+        /// <param name="manager">The manager that caches the module.</param>
         internal Module(IMachineObjectData dataObject, ModuleManager manager)
         {
             if (dataObject == null)
@@ -106,7 +106,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
                 var reference = value as MachineObjectReference;
                 if (reference != null)
                 {
-                    return manager == null ? null : manager.GetCachedModule(reference.ObjectId);
+                    return manager.GetCachedModule(reference.ObjectId);
                 }
 
                 return value;
@@ -130,18 +130,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
             DataObject = dataObject;
 
             var description = dataObject.MachineObjectDescription;
-            if (description == null)
-            {
-                Definition = null;
-            }
-            else if (manager != null)
-            {
-                Definition = manager.DefinitionsManager.GetOrAddDefinition(description);
-            }
-            else
-            {
-                Definition = new ModuleDefinition(description);
-            }
+            Definition = description == null ? null : manager.DefinitionsManager.GetOrAddDefinition(description);
 
             parameters.Clear();
             parameters.SetPalPlusValues(dataObject.Parameters);

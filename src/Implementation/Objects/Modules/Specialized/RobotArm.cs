@@ -15,7 +15,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules.Spec
         /// Initializes a new instance of the <see cref="RobotArm"/> class.
         /// </summary>
         /// <param name="dataObject">The machine object of the arm.</param>
-        /// <param name="manager">The manager that caches the module, or null.</param>
+        /// <param name="manager">The manager that caches the module.</param>
         internal RobotArm(IMachineObjectData dataObject, ModuleManager manager)
             : base(dataObject, manager)
         {
