@@ -6,7 +6,7 @@ namespace Telbezo.Palplus.PalPlusApi
     /// <summary>
     /// A product version, compared and ordered by its <see cref="System.Version"/>.
     /// </summary>
-    public class PalVersion : IComparable<PalVersion>, IComparable
+    public class PalVersion : IComparable<PalVersion>
     {
         /// <summary>
         /// Initializes a new instance.
@@ -41,12 +41,6 @@ namespace Telbezo.Palplus.PalPlusApi
         public int CompareTo(PalVersion other)
         {
             return other == null ? 1 : Version.CompareTo(other.Version);
-        }
-
-        /// <inheritdoc/>
-        public int CompareTo(object obj)
-        {
-            return CompareTo(obj as PalVersion);
         }
 
         /// <inheritdoc/>

@@ -6,10 +6,15 @@ namespace Telbezo.Palplus.SampleLibrary
     /// </summary>
     public enum SampleState
     {
+        /// <summary>Waiting to run.</summary>
         Queued,
+        /// <summary>Being run by the robot.</summary>
         Running,
+        /// <summary>Finished without errors.</summary>
         Done,
+        /// <summary>Not accepted (unknown method or parameter).</summary>
         Refused,
+        /// <summary>Ended by a runtime error.</summary>
         Aborted
     }
 }

@@ -22,7 +22,6 @@ namespace Telbezo.Palplus.Scheduler
         private const string IndexParameter = "sampleIndex";
 
         private readonly IMachineDataService machineDataService;
-        private readonly IMachineStatusService machineStatusService;
         private readonly ISimulationService simulationService;
         private readonly object runSync = new object();
         private readonly Dictionary<ISample, SampleState> states = new Dictionary<ISample, SampleState>();
@@ -33,7 +32,6 @@ namespace Telbezo.Palplus.Scheduler
         public OfflineSchedulerService(IMachineDataService machineDataService, IMachineStatusService machineStatusService, ISimulationService simulationService)
         {
             this.machineDataService = machineDataService;
-            this.machineStatusService = machineStatusService;
             this.simulationService = simulationService;
             simulationService.Machine.StatusTextChanged += (sender, e) => StatusTextChanged?.Invoke(this, e);
         }

@@ -1,5 +1,4 @@
 // Stand-in for the System.Waf library: a command that calls delegates.
-using System;
 using System.Windows.Input;
 
 namespace System.Waf.Applications

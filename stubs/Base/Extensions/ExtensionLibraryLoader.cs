@@ -26,6 +26,10 @@ namespace Telbezo.Palplus.Base.Extensions
             }
         }
 
+        /// <summary>
+        /// Adds to the list an instance of each public, creatable type of <typeparamref name="T"/>
+        /// in the searched folders that the list does not hold yet.
+        /// </summary>
         public static void LoadExtensionLibraries<T>(List<T> extensions)
         {
             string[] folders;

@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
-using Telbezo.Palplus.Base;
 using Telbezo.Palplus.Base.Messaging;
 using Telbezo.Palplus.Base.Units;
 using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
@@ -101,8 +100,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                     MacAddress = (string)network.Attribute("macAddress")
                 };
             }
-            methods = robot.Elements("Method").ToDictionary(m => Required(m, "name"),
-                m => ((string)m.Attribute("parameters") ?? string.Empty).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0).ToArray());
+            methods = robot.Elements("Method").ToDictionary(m => Required(m, "name"), m => Items(m, "parameters"));
 
             var elements = new List<XElement>();
             var objects = new List<MachineObject>();
@@ -155,13 +153,10 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 {
                     throw new InvalidDataException("The id of object " + name + " is not a Guid.");
                 }
-                string capabilities = (string)element.Attribute("capabilities") ?? string.Empty;
-                var machineObject = new MachineObject(id, name, Required(element, "description"),
-                    capabilities.Split(',').Select(c => c.Trim()).Where(c => c.Length > 0),
+                var machineObject = new MachineObject(id, name, Required(element, "description"), Items(element, "capabilities"),
                     parentId, AddressBelow(parentAddress, name), new Dictionary<string, object>())
                 {
-                    RequiredChildren = ((string)element.Attribute("requires") ?? string.Empty).Split(',')
-                        .Select(c => c.Trim()).Where(c => c.Length > 0).ToArray(),
+                    RequiredChildren = Items(element, "requires"),
                     IsMissing = (bool?)element.Attribute("missing") ?? false
                 };
                 elements.Add(element);
@@ -219,6 +214,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 throw new InvalidDataException("The value " + value + " of " + attribute + " is not a " + typeof(T).Name + ".");
             }
             return result;
+        }
+
+        private static string[] Items(XElement element, string attribute)
+        {
+            return ((string)element.Attribute(attribute) ?? string.Empty).Split(',').Select(n => n.Trim()).Where(n => n.Length > 0).ToArray();
         }
 
         private static string Required(XElement element, string attribute)

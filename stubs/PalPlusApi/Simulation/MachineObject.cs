@@ -101,7 +101,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// </summary>
         internal MachineObject Copy()
         {
-            return new MachineObject(ObjectId, Name, DescriptionName, capabilities, ParentId, Address, Parameters);
+            return Copy(ParentId, Address);
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private readonly Machine machine;
         private readonly bool simulated;
         private TcpClient client;
-        private StreamReader reader;
         private StreamWriter writer;
         private BlockingCollection<string> answers;
 
@@ -67,23 +66,22 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 return;
             }
             var connection = Open(host, port);
+            StreamReader lines;
             try
             {
-                reader = new StreamReader(connection.GetStream(), RobotServer.Utf8);
-                writer = new StreamWriter(connection.GetStream(), RobotServer.Utf8) { AutoFlush = true, NewLine = "\n" };
-                var configuration = Request(reader.ReadLine, writer, "CONNECT " + ClientId + " " + role);
+                lines = RobotServer.LineReader(connection.GetStream());
+                writer = RobotServer.LineWriter(connection.GetStream());
+                var configuration = Request(lines.ReadLine, writer, "CONNECT " + ClientId + " " + role);
                 machine.ReadConfiguration(new MemoryStream(Convert.FromBase64String(configuration)));
             }
             catch
             {
                 connection.Close();
-                reader = null;
                 writer = null;
                 throw;
             }
             client = connection;
             connection.ReceiveTimeout = 0;
-            var lines = reader;
             var received = answers = new BlockingCollection<string>();
             new Thread(() => Listen(lines, received)) { IsBackground = true, Name = "MachineRemoteService" }.Start();
             ConnectionState = string.IsNullOrEmpty(role) ? ConnectionState.OpenNotRegistered : ConnectionState.OpenRegistered;
@@ -100,7 +98,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             {
                 try
                 {
-                    Request(Answer, writer, "BYE");
+                    Send("BYE");
                 }
                 catch (CommunicationException)
                 {
@@ -108,7 +106,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 }
                 client.Close();
                 client = null;
-                reader = null;
                 writer = null;
                 answers = null;
             }
@@ -136,7 +133,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         {
             if (client != null)
             {
-                Request(Answer, writer, "RECOVER " + clientId);
+                Send("RECOVER " + clientId);
             }
         }
 
@@ -180,7 +177,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             using (var connection = Open(host, port))
             {
                 var stream = connection.GetStream();
-                return Request(new StreamReader(stream, RobotServer.Utf8).ReadLine, new StreamWriter(stream, RobotServer.Utf8) { AutoFlush = true, NewLine = "\n" }, command);
+                return Request(RobotServer.LineReader(stream).ReadLine, RobotServer.LineWriter(stream), command);
             }
         }
 

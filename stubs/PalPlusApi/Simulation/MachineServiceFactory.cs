@@ -26,7 +26,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                                        TimeSpan? activityExecutionSimulationDelayTime, bool enableSimulatedNotificationUpdates)
         {
             Machine = machine;
-            ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
             machine.ActivityExecutionSimulationDelayTime = activityExecutionSimulationDelayTime;
             var remote = new MachineRemoteService(machine, clientId, simulated);
             services[typeof(IMachineRemoteService)] = remote;
@@ -47,11 +46,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// The robot the services work on.
         /// </summary>
         internal Machine Machine { get; }
-
-        /// <summary>
-        /// Constant time an activity takes in simulation; null for none.
-        /// </summary>
-        internal TimeSpan? ActivityExecutionSimulationDelayTime { get; }
 
         /// <inheritdoc/>
         public T GetService<T>()

@@ -25,7 +25,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     /// </summary>
     public class RobotServer : IDisposable
     {
-        internal static readonly Encoding Utf8 = new UTF8Encoding(false);
+        private static readonly Encoding Utf8 = new UTF8Encoding(false);
         private readonly string configuration;
         private readonly TcpListener listener;
         private readonly Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>> clients = new Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>>();
@@ -69,6 +69,22 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 }
                 clients.Clear();
             }
+        }
+
+        /// <summary>
+        /// Returns the reader of a connection's lines.
+        /// </summary>
+        internal static StreamReader LineReader(Stream stream)
+        {
+            return new StreamReader(stream, Utf8);
+        }
+
+        /// <summary>
+        /// Returns the writer of a connection's lines; each line goes out at once.
+        /// </summary>
+        internal static StreamWriter LineWriter(Stream stream)
+        {
+            return new StreamWriter(stream, Utf8) { AutoFlush = true, NewLine = "\n" };
         }
 
         /// <summary>
@@ -170,8 +186,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             try
             {
                 var stream = connection.GetStream();
-                var reader = new StreamReader(stream, Utf8);
-                var writer = new StreamWriter(stream, Utf8) { AutoFlush = true, NewLine = "\n" };
+                var reader = LineReader(stream);
+                var writer = LineWriter(stream);
                 Action<string> send = text =>
                 {
                     lock (writer)

@@ -43,13 +43,5 @@ namespace Telbezo.Palplus.PalPlusObjects.MachineObjects
         {
             return reference;
         }
-
-        /// <summary>
-        /// Returns the object name.
-        /// </summary>
-        public override string ToString()
-        {
-            return reference.ToString();
-        }
     }
 }

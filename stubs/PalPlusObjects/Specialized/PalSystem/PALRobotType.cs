@@ -8,10 +8,6 @@ namespace Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem
     {
         /// <summary>Not known.</summary>
         Unknown,
-        /// <summary>A robot with a short rail.</summary>
-        Compact,
-        /// <summary>A robot with a standard rail.</summary>
-        Standard,
         /// <summary>A robot with a long rail.</summary>
         Extended
     }
