@@ -65,12 +65,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 
         /// <summary>
         /// The description names the object's children must include; the object is an
-        /// incomplete composite while one is lacking. Not copied.
+        /// incomplete composite while one is lacking.
         /// </summary>
         internal string[] RequiredChildren { get; set; } = new string[0];
 
         /// <summary>
-        /// Whether the configured device is missing on the robot. Not copied.
+        /// Whether the configured device is missing on the robot.
         /// </summary>
         internal bool IsMissing { get; set; }
 
@@ -109,7 +109,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         /// </summary>
         internal MachineObject Copy(Guid parentId, Uri address)
         {
-            return new MachineObject(ObjectId, Name, DescriptionName, capabilities, parentId, address, Parameters);
+            return new MachineObject(ObjectId, Name, DescriptionName, capabilities, parentId, address, Parameters)
+            {
+                RequiredChildren = RequiredChildren,
+                IsMissing = IsMissing
+            };
         }
 
         /// <summary>
