@@ -178,6 +178,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.True(((PalPlusDriver)newer).Features.IsActive(ProtocolFeatures.HostResourceDownload));
                 Assert.Throws<DriverResourceNotAvaiableException>(
                     () => older.Services.GetService<IPalPlusAppsLauncherService>().StartDownloadAndInstallPALDesktopApps());
+
+                // A simulated robot has no address to download from.
+                newer.Services.GetService<IPalPlusAppsLauncherService>().StartDownloadAndInstallPALDesktopApps();
+                Assert.Equal(string.Format(ControlsResources.PalPlusAppsService_DownloadAppsCannotConnect, "simulation.invalid"),
+                             ((PalPlusDriver)newer).RobotInformationCenter.DesktopAppsModel.ErrorMessage);
             }
         }
 

@@ -144,17 +144,23 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             Assert.Same(Cached("ParkSlot1"), parked.Single().ParkSlot);
             Assert.Same(Cached("Tool1"), parked.Single().Tool);
             Assert.Same(Cached("ParkSlot1"), Cached("Tool1").ParentObject);
+            // The head lets go of the tool.
+            Assert.Null(onHead.Single().Tool);
+            Assert.Equal(Id("Controller1"), onHead.Single().ObjectId);
 
             machine.MoveTool(Id("Tool1"), Id("Controller1"), ToolHandlingTypes.AttachedToController);
-            Assert.Equal(PalPlusResourceType.Left, onHead.Single().Head);
-            Assert.Same(Cached("Tool1"), onHead.Single().Tool);
-            Assert.Equal(Id("Controller1"), onHead.Single().ObjectId);
+            Assert.Null(parked[1].Tool);
+            Assert.Same(Cached("ParkSlot1"), parked[1].ParkSlot);
+            Assert.Null(Cached("ParkSlot1")["Tool"]);
+            Assert.Equal(PalPlusResourceType.Left, onHead[1].Head);
+            Assert.Same(Cached("Tool1"), onHead[1].Tool);
+            Assert.Equal(Id("Controller1"), onHead[1].ObjectId);
 
             // Controller2 is below no arm: no head change, and no parameter update either.
             updates.Clear();
             machine.MoveTool(Id("Tool2"), Id("Controller2"), ToolHandlingTypes.AttachedToController);
-            Assert.Single(onHead);
-            Assert.Equal(new string[] { null }, updates.Select(u => u.ParameterName));
+            Assert.Equal(2, onHead.Count);
+            Assert.Equal(new[] { null, "Tool" }, updates.Select(u => u.ParameterName));
             Assert.Same(Cached("Tool2"), Cached("Controller2").Children.Single());
         }
 
@@ -228,16 +234,18 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             entries.Clear();
             machine.MoveTool(Id("Tool1"), Id("ParkSlot1"), ToolHandlingTypes.ParkedAtParkStation);
             machine.MoveTool(Id("Tool1"), Id("Controller1"), ToolHandlingTypes.AttachedToController);
-            var exchanged = (Dictionary<object, object>)entries[1].Key;
+            // The head that lets go of the tool reports no tool.
+            Assert.Equal(new object[] { null, null, null, null }, ((Dictionary<object, object>)entries[1].Key).Values);
+            var exchanged = (Dictionary<object, object>)entries[2].Key;
             Assert.Equal(Id("Controller1").ToString(), exchanged["ToolControlGUID"]);
             Assert.Equal(Id("Tool1").ToString(), exchanged["ToolGUID"]);
             Assert.True(((Dictionary<string, object>)exchanged["EditableDict"]).ContainsKey("Volume"));
-            var head = (Dictionary<object, object>)entries[2].Key;
+            var head = (Dictionary<object, object>)entries[3].Key;
             Assert.Equal("Tool1", ((IMachineObjectData)head["Tool"]).Name);
             Assert.Equal("Syringe1", ((IMachineObjectData)head["SmartObject"]).Name);
             Assert.Equal("SmartSyringeDescription", ((IMachineObjectDescriptionData)head["Description"]).DescriptionName);
             Assert.Equal("SyringeToolDescription", ((IMachineObjectDescriptionData)head["ToolDescription"]).DescriptionName);
-            Assert.Equal(3, entries.Count);
+            Assert.Equal(4, entries.Count);
 
             entries.Clear();
             foreach (var collector in new ControlDataCollector[] { temperature, valves, tools })

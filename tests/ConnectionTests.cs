@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using Telbezo.Palplus.Integration.Driver.Apps;
 using Telbezo.Palplus.Integration.Driver.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Implementation;
@@ -59,7 +60,7 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         [Fact]
         public void ScriptDriverConnectsWithARoleAndFreesItOnDisconnect()
         {
-            using (StartRobot())
+            using (var robot = StartRobot())
             using (var driver = ScriptingFactory.CreateDriver("connection test"))
             {
                 var palPlusDriver = (PalPlusDriver)driver;
@@ -76,9 +77,19 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 var launcher = (PalPlusAppsService)driver.Services.GetService<IPalPlusAppsLauncherService>();
                 Assert.Equal("2.4.2", launcher.RobotProductVersion.ToString());
 
-                remote.Disconnect();
-                Assert.False(remote.IsConnected);
-                Assert.False(remote.CheckAvailability(Host, ClientRole.Client));
+                // The robot goes away and comes back: the driver notices and connects again with its role.
+                remote.AutoReconnect = true;
+                robot.Dispose();
+                Assert.True(SpinWait.SpinUntil(() => !remote.IsConnected, Wait));
+                using (StartRobot())
+                {
+                    Assert.True(SpinWait.SpinUntil(() => remote.IsConnected, Wait));
+                    Assert.True(remote.CheckAvailability(Host, ClientRole.Client));
+
+                    remote.Disconnect();
+                    Assert.False(remote.IsConnected);
+                    Assert.False(remote.CheckAvailability(Host, ClientRole.Client));
+                }
                 Assert.Equal(Guid.Empty, palPlusDriver.RecoverClientId("ConnectionTests"));
                 Assert.Equal(new[] { "connect False", "disconnect" }, events);
             }
@@ -205,15 +216,17 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 machine.SetParameter(machine.GetObject("Agitator1").ObjectId, "ActualTemperature", new PalQuantity(45.5, "°C"));
 
                 var changes = new List<ModuleDataUpdateEventArgs>();
-                while (changes.Count < 4 && updates.TryTake(out var update, Wait))
+                while (changes.Count < 5 && updates.TryTake(out var update, Wait))
                 {
                     changes.Add(update);
                 }
-                Assert.Equal(new[] { "Created Wash2", "Modified Tool2", "Modified Controller2", "Modified Agitator1" },
+                Assert.Equal(new[] { "Created Wash2", "Modified Tool2", "Modified ParkSlot2", "Modified Controller2", "Modified Agitator1" },
                              changes.Select(u => u.ChangeType + " " + u.Module.Name));
                 Assert.Equal("Rack1", changes[0].Module.ParentObject.Name);
-                Assert.Equal("ActualTemperature", changes[3].ParameterName);
-                Assert.Equal("45.5 °C", ((Entities.Quantity)changes[3].NewValue).QuantityObject.ToString());
+                Assert.Equal("Tool", changes[2].ParameterName);
+                Assert.Null(changes[2].NewValue);
+                Assert.Equal("ActualTemperature", changes[4].ParameterName);
+                Assert.Equal("45.5 °C", ((Entities.Quantity)changes[4].NewValue).QuantityObject.ToString());
                 Assert.False(updates.TryTake(out _, 200));
             }
         }

@@ -124,8 +124,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.True(machine.LockResource(other, RobotResources.Scheduler));
                 Assert.Throws<DriverResourceNotAvaiableException>(() => scheduler.Lock());
                 Assert.False(scheduler.IsLocked);
+                machine.UnlockResource(other, RobotResources.Scheduler);
+                scheduler.Lock();
 
                 driver.Services.GetService<IRemoteService>().Disconnect();
+                Assert.False(scheduler.IsLocked);
                 Assert.Throws<DriverException>(() => direct.Lock());
                 Assert.Throws<DriverException>(() => scheduler.Unlock());
             }
@@ -147,6 +150,8 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 first.Services.GetService<IRemoteService>().Disconnect();
                 direct.Lock();
                 Assert.True(direct.IsLocked);
+                first.Services.GetService<IRemoteService>().Connect("localhost");
+                Assert.False(first.Services.GetDirectExecutionService().IsLocked);
             }
         }
 

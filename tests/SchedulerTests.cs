@@ -97,6 +97,9 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         {
             using (var driver = ScriptingFactory.CreateSimpleSimulationDriver(SimulationDriverTests.TestRobotFile))
             {
+                var scheduler = driver.Services.GetSchedulerService();
+                Assert.Throws<ArgumentNullException>(() => scheduler.RunJobs(null, new[] { Sample(driver, 1) }));
+                Assert.Throws<ArgumentException>(() => scheduler.RunJobs("Inject", new ParameterCollection[0]));
                 var unknownMethod = Run(driver, "Shake", Sample(driver, 1)).Single();
                 var withSpeed = Sample(driver, 1);
                 withSpeed.SetValue("Speed", 3);

@@ -57,6 +57,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.False(waiter.Wait(Short));
                 driver.Services.GetService<ISignalProcessor>().TestPulseSignal(machine.GetObject("Ready").ObjectId);
                 Assert.True(waiter.Wait(TimeSpan.FromSeconds(5)));
+
+                waiter = WaitFor(driver, machine, "Ready");
+                Assert.False(waiter.Wait(Short));
+                driver.Services.GetService<IRemoteService>().Disconnect();
+                Assert.True(waiter.Wait(TimeSpan.FromSeconds(5)));
             }
         }
 

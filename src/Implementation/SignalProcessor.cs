@@ -96,8 +96,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
             lock (signalInfo)
             {
-                // Only HandleSignalUpdate clears Blocked. The timeout bounds each single wait, and
-                // the loop waits again while the signal is still blocked.
+                // HandleSignalUpdate and Close clear Blocked. The timeout bounds each single wait,
+                // and the loop waits again while the signal is still blocked.
                 while (signalInfo.Blocked)
                 {
                     Monitor.Wait(signalInfo, timeout);
@@ -127,6 +127,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             {
                 lock (item)
                 {
+                    item.Blocked = false;
                     Monitor.PulseAll(item);
                 }
             }

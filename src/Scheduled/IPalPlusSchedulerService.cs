@@ -34,6 +34,8 @@ namespace Telbezo.Palplus.Integration.Driver.Scheduled
         /// The jobs follow through <see cref="JobUpdated"/> until <see cref="JobBatchCompleted"/>.
         /// </summary>
         /// <returns>The jobs, in the order of the samples.</returns>
+        /// <exception cref="ArgumentNullException">The method name is null.</exception>
+        /// <exception cref="ArgumentException">There are no samples.</exception>
         IList<IJobInfo> RunJobs(string methodName, IEnumerable<ParameterCollection> samples);
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Telbezo.Palplus.Scheduler
     /// <summary>
     /// The scheduler of a simulated robot; one instance serves all four scheduler interfaces.
     /// It runs the sequences one after the other on a worker thread, each sample taking the
-    /// machine's simulated delay, and raises its events there.
+    /// machine's simulated delay, and raises its events there, with times in the robot's clock.
     /// </summary>
     public class OfflineSchedulerService : ISchedulerAdministrationService, ISampleCreationService, ISampleExecutionService, ISchedulerTestingService
     {
@@ -110,10 +110,10 @@ namespace Telbezo.Palplus.Scheduler
                     }
                     else
                     {
-                        Change(sample, SampleState.Refused, error, null, DateTime.Now);
+                        Change(sample, SampleState.Refused, error, null, machine.Now);
                     }
                 }
-                var start = DateTime.Now;
+                var start = machine.Now;
                 for (int i = 0; i < queued.Count; i++)
                 {
                     Change(queued[i], SampleState.Queued, null, null, start + TimeSpan.FromTicks(delay.Ticks * (i + 1)));
@@ -125,7 +125,7 @@ namespace Telbezo.Palplus.Scheduler
                     var script = queued[i].Script;
                     var location = Location(script);
                     machine.StatusText = string.Format("Running {0} at {1} ({2}/{3})", script.MethodName, location ?? "?", i + 1, queued.Count);
-                    var end = DateTime.Now + delay;
+                    var end = machine.Now + delay;
                     ScheduleExecutionEvent?.Invoke(this, new ScheduleEventArgs(queued[i], end + TimeSpan.FromTicks(delay.Ticks * (queued.Count - i - 1))));
                     Change(queued[i], SampleState.Running, null, null, end);
                     Thread.Sleep(delay);
@@ -134,7 +134,7 @@ namespace Telbezo.Palplus.Scheduler
                     {
                         machine.StatusText = "Ready";
                     }
-                    Change(queued[i], log.Errors.Any() ? SampleState.Aborted : SampleState.Done, null, log, DateTime.Now);
+                    Change(queued[i], log.Errors.Any() ? SampleState.Aborted : SampleState.Done, null, log, machine.Now);
                 }
                 ScheduleUpdated?.Invoke(this, EventArgs.Empty);
             }

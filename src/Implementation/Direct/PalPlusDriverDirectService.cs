@@ -29,10 +29,11 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Direct
             : base(driver, machineRemoteService)
         {
             this.machineControlService = machineControlService;
+            driver.DisconnectDriver += (sender, e) => IsLocked = false;
         }
 
         /// <summary>
-        /// Gets whether this driver holds the direct execution lock.
+        /// Gets whether this driver holds the direct execution lock; a disconnect releases it, as the robot does.
         /// </summary>
         public bool IsLocked { get; private set; }
 

@@ -48,6 +48,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
             executionService.SampleStateChanged += OnSampleStateChanged;
             executionService.ScheduleExecutionEvent += OnScheduleExecutionEvent;
             executionService.StatusTextChanged += OnStatusTextChanged;
+            driver.DisconnectDriver += (sender, e) => IsLocked = false;
         }
 
         public event EventHandler<JobBatchEventArgs> JobBatchStarted;
@@ -60,6 +61,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 
         public IList<IJobInfo> RunJobs(string methodName, IEnumerable<ParameterCollection> samples)
         {
+            if (methodName == null)
+            {
+                throw new ArgumentNullException("methodName");
+            }
             CheckConnected();
             var maintenanceService = Driver.PalPlusServices.GetService<IMachineMaintenanceService>();
             var batch = new JobInfoBatch(new JobProcessor(DateTime.Now - (maintenanceService?.GetDateTime() ?? DateTime.Now)));
@@ -69,6 +74,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
                 configuration.Parameters = parameters;
                 var sample = configuration.Builder.Build(configuration.Parameters.ToPalPlusDictionaryValues());
                 batch.Jobs.Add(new JobInfo(Guid.NewGuid().ToString(), sample, configuration.Parameters.SampleLocation, batch.Processor, batch));
+            }
+            if (batch.Jobs.Count == 0)
+            {
+                throw new ArgumentException("A batch needs at least one sample.", "samples");
             }
             lock (runningJobs)
             {
@@ -81,7 +90,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
         }
 
         /// <summary>
-        /// Gets whether this driver holds the scheduler lock.
+        /// Gets whether this driver holds the scheduler lock; a disconnect releases it, as the robot does.
         /// </summary>
         public bool IsLocked { get; private set; }
 

@@ -26,7 +26,7 @@ namespace Telbezo.Palplus.PalPlusApi.Remote
         /// <summary>Whether a lost connection is made again.</summary>
         bool AutoReconnect { get; set; }
 
-        /// <summary>The address of the connected robot; null when not connected or simulated.</summary>
+        /// <summary>The address of the connected robot; null when not connected.</summary>
         Uri ConnectedEndpoint { get; }
 
         /// <summary>The id of this client.</summary>

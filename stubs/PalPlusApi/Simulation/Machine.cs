@@ -270,18 +270,20 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 
         /// <summary>
         /// Moves a tool, with the objects below it, below a park slot or a tool controller, as a tool
-        /// change of the robot does, and sets the target's "Tool" parameter to the tool's reference.
-        /// Raises <see cref="MachineObjectChanged"/> (Modified) for the tool, then
-        /// <see cref="DataLogReceived"/> with a tool handling data log about the target (Modified,
-        /// topic Parameter, parameter "Tool", the tool as child).
+        /// change of the robot does, clears the "Tool" parameter of its former holder and sets the
+        /// target's to the tool's reference. Raises <see cref="MachineObjectChanged"/> (Modified) for
+        /// the tool, then <see cref="DataLogReceived"/> with a tool handling data log (Modified, topic
+        /// Parameter, parameter "Tool", the tool as child) about the former holder, then the target.
         /// </summary>
         /// <exception cref="ArgumentException">An object does not exist or the target is below the tool.</exception>
         public void MoveTool(Guid toolId, Guid targetId, ToolHandlingTypes toolHandling)
         {
-            MachineObject tool, target;
+            MachineObject tool, target, holder;
             lock (sync)
             {
                 target = objects.FirstOrDefault(o => o.ObjectId == targetId);
+                var toolParentId = objects.FirstOrDefault(o => o.ObjectId == toolId)?.ParentId;
+                holder = objects.FirstOrDefault(o => o.ObjectId == toolParentId && o.ObjectId != targetId);
                 // The new addresses of the tool and the objects below it.
                 var addresses = new Dictionary<Guid, Uri>();
                 var moved = new List<MachineObject>();
@@ -310,8 +312,18 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 tool = objects.First(o => o.ObjectId == toolId).Copy();
                 target.Parameters["Tool"] = tool.GetReference();
                 target = target.Copy();
+                if (holder != null)
+                {
+                    holder.Parameters["Tool"] = null;
+                    holder = holder.Copy();
+                }
             }
             MachineObjectChanged?.Invoke(this, new MachineObjectEventArgs(tool, MachineObjectChangedType.Modified));
+            if (holder != null)
+            {
+                DataLogReceived?.Invoke(this, new DataLogToolHandlingMachineObjectEventArgs(holder, MachineObjectChangedType.Modified, "Tool", null, SubscriptionTopics.Parameter, tool,
+                    holder.Capabilities.Contains("IParkSlot") ? ToolHandlingTypes.ParkedAtParkStation : ToolHandlingTypes.AttachedToController));
+            }
             DataLogReceived?.Invoke(this, new DataLogToolHandlingMachineObjectEventArgs(target, MachineObjectChangedType.Modified, "Tool", tool.GetReference(),
                                                                                        SubscriptionTopics.Parameter, tool, toolHandling));
         }

@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.Threading;
 using Telbezo.Palplus.Base;
@@ -14,7 +15,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
     /// <summary>
     /// The connection of a client. Simulated, Connect only sets the states; remote, it talks to a
     /// <see cref="RobotServer"/>, loads the configuration it sends into the client's machine and applies
-    /// the changes the robot sends to it on a background thread.
+    /// the changes the robot sends to it on a background thread. A connection the robot ends closes
+    /// the state; with <see cref="AutoReconnect"/> it is made again until <see cref="Disconnect"/>.
     /// </summary>
     internal class MachineRemoteService : IMachineRemoteService
     {
@@ -23,6 +25,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private TcpClient client;
         private StreamWriter writer;
         private BlockingCollection<string> answers;
+        private Tuple<string, int, string> reconnectTarget;
 
         internal MachineRemoteService(Machine machine, Guid clientId, bool simulated)
         {
@@ -54,6 +57,7 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 
         /// <inheritdoc/>
         /// <exception cref="CommunicationException">No robot answers at host and port.</exception>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Connect(string host, int port, string role)
         {
             if (simulated)
@@ -61,7 +65,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 ConnectionState = ConnectionState.Simulation;
                 ChannelState = ChannelState.Opened;
                 IsConnected = true;
-                ConnectedEndpoint = null;
+                // A host under the reserved .invalid domain: the simulated robot has no address.
+                ConnectedEndpoint = new UriBuilder("net.tcp", "simulation.invalid", port).Uri;
                 ConnectionProgressUpdated?.Invoke(this, new ConnectionProgressEventArgs("Connected to the simulated robot.", 1, 1));
                 return;
             }
@@ -88,12 +93,15 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             ChannelState = ChannelState.Opened;
             IsConnected = true;
             ConnectedEndpoint = new UriBuilder("net.tcp", host, port).Uri;
+            reconnectTarget = Tuple.Create(host, port, role);
             RecentConnectionsHelper.AddHost(host);
         }
 
         /// <inheritdoc/>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Disconnect()
         {
+            reconnectTarget = null;
             if (client != null)
             {
                 try
@@ -212,6 +220,56 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             finally
             {
                 received.CompleteAdding();
+                Lost(received);
+            }
+        }
+
+        /// <summary>
+        /// Closes a connection that ended without <see cref="Disconnect"/>; with <see cref="AutoReconnect"/>,
+        /// connects again with the same host, port and role every second on a background thread.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        private void Lost(BlockingCollection<string> received)
+        {
+            if (answers != received)
+            {
+                return;
+            }
+            var target = reconnectTarget;
+            // Its "BYE" fails at once, as the answers are complete.
+            Disconnect();
+            if (AutoReconnect)
+            {
+                reconnectTarget = target;
+                new Thread(() =>
+                {
+                    do
+                    {
+                        Thread.Sleep(1000);
+                    }
+                    while (!ConnectAgain(target));
+                }) { IsBackground = true, Name = "MachineRemoteService reconnect" }.Start();
+            }
+        }
+
+        /// <summary>
+        /// Connects to the target unless it connected since or <see cref="Disconnect"/> was called;
+        /// false when the robot does not answer.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        private bool ConnectAgain(Tuple<string, int, string> target)
+        {
+            try
+            {
+                if (reconnectTarget == target)
+                {
+                    Connect(target.Item1, target.Item2, target.Item3);
+                }
+                return true;
+            }
+            catch (CommunicationException)
+            {
+                return false;
             }
         }
 

@@ -130,8 +130,9 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
 
         private static string DataLog(DataLogMachineObjectEventArgs e)
         {
+            // A former holder's release goes with the TOOL line of the move, which repeats it.
             return e is DataLogToolHandlingMachineObjectEventArgs tool
-                ? string.Join(" ", "TOOL", tool.Child.ObjectId, tool.ModifiedMachineObject.ObjectId, tool.ToolHandling)
+                ? (tool.Value == null ? null : string.Join(" ", "TOOL", tool.Child.ObjectId, tool.ModifiedMachineObject.ObjectId, tool.ToolHandling))
                 : string.Join(" ", "PARAMETER", e.ModifiedMachineObject.ObjectId, Uri.EscapeDataString(e.ParameterName), Encode(e.Value));
         }
 
