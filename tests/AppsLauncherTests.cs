@@ -19,11 +19,6 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// The desktop apps launcher, with installations and apps compiled by the tests: an installation is a folder
-    /// with a PalPlusDriver.dll of its product version and TestApp.exe, which writes its arguments to args.txt
-    /// beside itself and waits to be closed.
-    /// </summary>
     [Collection("StandInRobot")]
     public class AppsLauncherTests : IDisposable
     {

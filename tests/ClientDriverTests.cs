@@ -10,9 +10,6 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// Client drivers built from the configuration packet a server application hands its clients.
-    /// </summary>
     public class ClientDriverTests
     {
         private static UserControlDataPacket CreatePacket()

@@ -14,10 +14,6 @@ using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// The configuration service's module cache, the events the stand-in robot's changes raise, and
-    /// the collectors built on them.
-    /// </summary>
     public class ConfigurationModuleTests : IDisposable
     {
         internal static readonly string ModuleRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "ModuleRobot.xml");

@@ -17,9 +17,6 @@ using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// Drivers connecting to the stand-in robot server, started on port 64000 of this machine.
-    /// </summary>
     [Collection("StandInRobot")]
     public class ConnectionTests
     {

@@ -5,9 +5,6 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// The driver settings of the robot information center's panels.
-    /// </summary>
     public class DriverSettingsTests
     {
         [Fact]

@@ -14,10 +14,6 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// Configuration validation, backups, service locks, system and network information of the
-    /// maintenance robot's configuration.
-    /// </summary>
     [Collection("StandInRobot")]
     public class MaintenanceTests
     {

@@ -17,9 +17,6 @@ using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// Jobs run through the scheduler service of script drivers on the stand-in robot.
-    /// </summary>
     [Collection("StandInRobot")]
     public class SchedulerTests
     {
@@ -179,9 +176,6 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             }
         }
 
-        /// <summary>
-        /// Runs the jobs and waits for their batch to complete.
-        /// </summary>
         private static IList<IJobInfo> Run(IPalPlusDriver driver, string methodName, params ParameterCollection[] samples)
         {
             var scheduler = driver.Services.GetSchedulerService();
@@ -196,10 +190,6 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             }
         }
 
-        /// <summary>
-        /// Inject parameters at the vial of Tray1, located as a caller locates it (a position past
-        /// the tray's vials made up).
-        /// </summary>
         private static ParameterCollection Sample(IPalPlusDriver driver, int vial)
         {
             var configuration = driver.Services.GetConfigurationService();

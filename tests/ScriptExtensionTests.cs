@@ -6,16 +6,10 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// A script extension provider held by the test assembly.
-    /// </summary>
     public class TestScriptExtensionProvider : IScriptExtensionProvider
     {
     }
 
-    /// <summary>
-    /// Finding script extension providers and handing them to script drivers.
-    /// </summary>
     public class ScriptExtensionTests
     {
         [Fact]

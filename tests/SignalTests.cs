@@ -13,9 +13,6 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// Waiting for signals and the notifications of signal packets, on the signal robot's configuration.
-    /// </summary>
     public class SignalTests
     {
         internal static readonly string SignalRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "SignalRobot.xml");

@@ -15,16 +15,10 @@ using Xunit;
 
 namespace Telbezo.Palplus.Integration.Driver.Tests
 {
-    /// <summary>
-    /// The simulation drivers of both factories, created from the test robot's configuration.
-    /// </summary>
     public class SimulationDriverTests
     {
         internal static readonly string TestRobotFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configurations", "TestRobot.xml");
 
-        /// <summary>
-        /// Gets the stand-in robot of a simulation driver, as a test bench reaches it.
-        /// </summary>
         internal static Machine MachineOf(IPalPlusDriver driver)
         {
             return ((PalPlusDriver)driver).PalPlusServices.GetService<ISimulationService>().Machine;

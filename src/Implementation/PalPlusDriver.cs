@@ -22,9 +22,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
     {
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
 
-        /// <summary>
-        /// The registry key under which the client ids are stored by instance name.
-        /// </summary>
         private const string ClientIdsRegistryKey = @"Software\Telbezo\PalPlus\Driver\ClientIds";
 
         private readonly IMachineRemoteService machineRemoteService;
@@ -193,10 +190,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             CallInformationCenter(center => center.Connect());
         }
 
-        /// <summary>
-        /// Ends an earlier pre-connect run with <see cref="DisconnectDriver"/>, so that services which set
-        /// up on every <see cref="ConnectDriver"/> release before they set up again.
-        /// </summary>
         private void EndPreConnectRun()
         {
             if (preConnected)

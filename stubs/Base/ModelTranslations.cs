@@ -7,15 +7,8 @@ using System.Resources;
 
 namespace Telbezo.Palplus.Base
 {
-    /// <summary>
-    /// Resolves translated texts of model elements. The key of a text is
-    /// "prefix_element_attribute" (empty parts left out).
-    /// </summary>
     public static class ModelTranslations
     {
-        /// <summary>
-        /// Returns the text of the key from the resource set, or null when it has none.
-        /// </summary>
         public static string ResolveText(ResourceSet resourceSet, string prefix, string element, string attribute)
         {
             if (resourceSet == null)
@@ -25,9 +18,6 @@ namespace Telbezo.Palplus.Base
             return resourceSet.GetString(Key(prefix, element, attribute));
         }
 
-        /// <summary>
-        /// Returns the text of the key from the dictionary, or null when it has none.
-        /// </summary>
         public static string ResolveText(IDictionary<string, string> resources, string prefix, string element, string attribute)
         {
             if (resources == null)
@@ -38,10 +28,6 @@ namespace Telbezo.Palplus.Base
             return text;
         }
 
-        /// <summary>
-        /// Formats a message: the stand-in knows no translations, so the key itself is the
-        /// format string. Returns null for a null key, and the key when it does not fit the arguments.
-        /// </summary>
         public static string FormatMessage(string localizationKey, object[] localizationArguments)
         {
             if (localizationKey == null)

@@ -6,14 +6,8 @@ using System.Linq;
 
 namespace Telbezo.Palplus.Base
 {
-    /// <summary>
-    /// Keeps the file of recently connected hosts (one host per line, the latest first).
-    /// </summary>
     public static class RecentConnectionsHelper
     {
-        /// <summary>
-        /// The path of the file with the recently connected hosts.
-        /// </summary>
         public static string FileLocation
         {
             get
@@ -23,9 +17,6 @@ namespace Telbezo.Palplus.Base
             }
         }
 
-        /// <summary>
-        /// Returns the hosts listed in the file; none when it does not exist.
-        /// </summary>
         public static IEnumerable<string> GetRecentlyConnectedHosts()
         {
             if (!File.Exists(FileLocation))
@@ -35,9 +26,6 @@ namespace Telbezo.Palplus.Base
             return File.ReadAllLines(FileLocation).Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
         }
 
-        /// <summary>
-        /// Puts the host first in the file.
-        /// </summary>
         public static void AddHost(string host)
         {
             var hosts = new[] { host }.Concat(GetRecentlyConnectedHosts().Where(h => h != host)).ToList();

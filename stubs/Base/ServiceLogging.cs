@@ -4,14 +4,8 @@ using NLog;
 
 namespace Telbezo.Palplus.Base
 {
-    /// <summary>
-    /// Logs which component and version runs.
-    /// </summary>
     public static class ServiceLogging
     {
-        /// <summary>
-        /// Logs the component name with the assembly's version and location.
-        /// </summary>
         public static void LogComponentInformation(Logger logger, string componentName, Assembly assembly)
         {
             AssemblyName name = assembly.GetName();

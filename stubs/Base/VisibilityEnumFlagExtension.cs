@@ -3,14 +3,8 @@ using System;
 
 namespace Telbezo.Palplus.Base
 {
-    /// <summary>
-    /// Flag test for enum values.
-    /// </summary>
     public static class VisibilityEnumFlagExtension
     {
-        /// <summary>
-        /// Tells whether all bits of <paramref name="flag"/> are set in <paramref name="value"/>.
-        /// </summary>
         public static bool HasFlag(Enum value, Enum flag)
         {
             return value.HasFlag(flag);

@@ -3,14 +3,8 @@ using Telbezo.Palplus.Base;
 
 namespace Telbezo.Palplus.PalPlusApi
 {
-    /// <summary>
-    /// Event data of a data log: a parameter of a machine object got a new value.
-    /// </summary>
     public class DataLogMachineObjectEventArgs : MachineObjectEventArgs
     {
-        /// <summary>
-        /// Initializes a new instance.
-        /// </summary>
         public DataLogMachineObjectEventArgs(IMachineObjectData modifiedMachineObject, MachineObjectChangedType changedType,
                                              string parameterName, object value, SubscriptionTopics topic)
             : base(modifiedMachineObject, changedType)
@@ -20,13 +14,10 @@ namespace Telbezo.Palplus.PalPlusApi
             Topic = topic;
         }
 
-        /// <summary>The name of the changed parameter.</summary>
         public string ParameterName { get; }
 
-        /// <summary>The new value.</summary>
         public object Value { get; }
 
-        /// <summary>The topic of the data log.</summary>
         public SubscriptionTopics Topic { get; }
     }
 }

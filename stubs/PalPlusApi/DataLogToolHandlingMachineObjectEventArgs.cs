@@ -3,14 +3,8 @@ using Telbezo.Palplus.Base;
 
 namespace Telbezo.Palplus.PalPlusApi
 {
-    /// <summary>
-    /// Event data of a tool handling data log: a tool was parked or attached.
-    /// </summary>
     public class DataLogToolHandlingMachineObjectEventArgs : DataLogMachineObjectEventArgs
     {
-        /// <summary>
-        /// Initializes a new instance.
-        /// </summary>
         public DataLogToolHandlingMachineObjectEventArgs(IMachineObjectData modifiedMachineObject, MachineObjectChangedType changedType,
                                                          string parameterName, object value, SubscriptionTopics topic,
                                                          IMachineObjectData child, ToolHandlingTypes toolHandling)
@@ -20,10 +14,8 @@ namespace Telbezo.Palplus.PalPlusApi
             ToolHandling = toolHandling;
         }
 
-        /// <summary>The moved tool (child object), if any.</summary>
         public IMachineObjectData Child { get; }
 
-        /// <summary>What happened to the tool.</summary>
         public ToolHandlingTypes ToolHandling { get; }
     }
 }

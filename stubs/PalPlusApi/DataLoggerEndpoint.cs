@@ -3,9 +3,6 @@ using System;
 
 namespace Telbezo.Palplus.PalPlusApi
 {
-    /// <summary>
-    /// Where data logging packets of a subscription go.
-    /// </summary>
     public class DataLoggerEndpoint
     {
         private readonly Action<object> packetHandler;
@@ -15,17 +12,11 @@ namespace Telbezo.Palplus.PalPlusApi
             this.packetHandler = packetHandler;
         }
 
-        /// <summary>
-        /// Creates an endpoint in this process that hands each packet to the handler.
-        /// </summary>
         public static DataLoggerEndpoint CreateLocal(Action<object> packetHandler)
         {
             return new DataLoggerEndpoint(packetHandler ?? throw new ArgumentNullException("packetHandler"));
         }
 
-        /// <summary>
-        /// Hands a packet to the handler.
-        /// </summary>
         internal void Deliver(object packet)
         {
             packetHandler(packet);

@@ -3,19 +3,10 @@ using System;
 
 namespace Telbezo.Palplus.PalPlusApi
 {
-    /// <summary>
-    /// Manages the data logging subscriptions of the clients.
-    /// </summary>
     public interface IMachineStatusService
     {
-        /// <summary>
-        /// Subscribes to data logging packets; returns the subscription id (negative when refused).
-        /// </summary>
         int AddDataLoggingSubscription(Guid clientId, StatusSubscriptionData subscription);
 
-        /// <summary>
-        /// Ends a subscription.
-        /// </summary>
         void RemoveDataLoggingSubscription(int subscriptionId);
     }
 }

@@ -4,23 +4,14 @@ using System.Windows.Media.Imaging;
 
 namespace Telbezo.Palplus.Resources
 {
-    /// <summary>
-    /// Gives images by name as WPF bitmaps (blank placeholders).
-    /// </summary>
     public class ResourcesWpfMapper
     {
         private ResourcesWpfMapper()
         {
         }
 
-        /// <summary>
-        /// The images of the robot terminal.
-        /// </summary>
         public static ResourcesWpfMapper TerminalImages { get; } = new ResourcesWpfMapper();
 
-        /// <summary>
-        /// Returns the image with the name (a blank 16x16 bitmap).
-        /// </summary>
         public BitmapSource GetBitmapSource(string imageName)
         {
             var bitmap = BitmapSource.Create(16, 16, 96, 96, PixelFormats.Bgra32, null, new byte[16 * 16 * 4], 16 * 4);

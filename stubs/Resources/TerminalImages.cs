@@ -3,16 +3,10 @@ using System.Drawing;
 
 namespace Telbezo.Palplus.Resources
 {
-    /// <summary>
-    /// Icons of the robot terminal (blank placeholders).
-    /// </summary>
     public static class TerminalImages
     {
         private static Icon robotInformationCenter;
 
-        /// <summary>
-        /// The icon of the robot information center (a blank 16x16 icon).
-        /// </summary>
         public static Icon RobotInformationCenter
         {
             get

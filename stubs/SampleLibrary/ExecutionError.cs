@@ -1,14 +1,8 @@
 // Stand-in for the robot maker's platform: an error of a sample execution.
 namespace Telbezo.Palplus.SampleLibrary
 {
-    /// <summary>
-    /// An error of a sample execution.
-    /// </summary>
     public class ExecutionError
     {
-        /// <summary>
-        /// Initializes a new instance.
-        /// </summary>
         public ExecutionError(int code, string localizationKey, object[] localizationArguments)
         {
             Code = code;
@@ -16,13 +10,10 @@ namespace Telbezo.Palplus.SampleLibrary
             LocalizationArguments = localizationArguments;
         }
 
-        /// <summary>The error code.</summary>
         public int Code { get; }
 
-        /// <summary>The key of the message text.</summary>
         public string LocalizationKey { get; }
 
-        /// <summary>The arguments of the message text.</summary>
         public object[] LocalizationArguments { get; }
     }
 }

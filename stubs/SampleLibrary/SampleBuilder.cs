@@ -6,9 +6,6 @@ using Telbezo.Palplus.Base.Units;
 
 namespace Telbezo.Palplus.SampleLibrary
 {
-    /// <summary>
-    /// Builds samples of one method; a <see cref="Quantity"/> becomes a parameter with unit.
-    /// </summary>
     internal class SampleBuilder : ISampleBuilder
     {
         private readonly string methodName;
@@ -19,7 +16,6 @@ namespace Telbezo.Palplus.SampleLibrary
             this.methodName = methodName;
         }
 
-        /// <inheritdoc/>
         public ISample Build(IDictionary<string, object> parameters)
         {
             var listParameters = parameters.Select(p => p.Value is Quantity quantity

@@ -3,14 +3,8 @@ using Telbezo.Palplus.SampleLibrary;
 
 namespace Telbezo.Palplus.Scheduler
 {
-    /// <summary>
-    /// Creates samples.
-    /// </summary>
     public interface ISampleCreationService
     {
-        /// <summary>
-        /// Creates a builder for samples of the method.
-        /// </summary>
         ISampleBuilder CreateSampleBuilder(string methodName);
     }
 }

@@ -11,11 +11,6 @@ using Telbezo.Palplus.Scheduler.Implementation.V2.Sequences;
 
 namespace Telbezo.Palplus.Scheduler
 {
-    /// <summary>
-    /// The scheduler of a simulated robot; one instance serves all four scheduler interfaces.
-    /// It runs the sequences one after the other on a worker thread, each sample taking the
-    /// machine's simulated delay, and raises its events there, with times in the robot's clock.
-    /// </summary>
     public class OfflineSchedulerService : ISchedulerAdministrationService, ISampleCreationService, ISampleExecutionService, ISchedulerTestingService
     {
         private const string RackParameter = "sampleRack";
@@ -26,9 +21,6 @@ namespace Telbezo.Palplus.Scheduler
         private readonly object runSync = new object();
         private readonly Dictionary<ISample, SampleState> states = new Dictionary<ISample, SampleState>();
 
-        /// <summary>
-        /// Initializes a new instance over the services of the simulated robot.
-        /// </summary>
         public OfflineSchedulerService(IMachineDataService machineDataService, IMachineStatusService machineStatusService, ISimulationService simulationService)
         {
             this.machineDataService = machineDataService;
@@ -36,27 +28,19 @@ namespace Telbezo.Palplus.Scheduler
             simulationService.Machine.StatusTextChanged += (sender, e) => StatusTextChanged?.Invoke(this, e);
         }
 
-        /// <inheritdoc/>
         public event EventHandler ScheduleUpdated;
 
-        /// <inheritdoc/>
         public event EventHandler<ScheduleEventArgs> ScheduleExecutionEvent;
 
-        /// <inheritdoc/>
         public event EventHandler<SampleStateChangedEventArgs> SampleStateChanged;
 
-        /// <inheritdoc/>
         public event EventHandler StatusTextChanged;
 
-        /// <inheritdoc/>
         public string StatusText
         {
             get { return simulationService.Machine.StatusText; }
         }
 
-        /// <summary>
-        /// Returns the samples started so far (a list of <see cref="ISample"/>).
-        /// </summary>
         public object ReadEntireSchedule()
         {
             lock (states)
@@ -65,9 +49,6 @@ namespace Telbezo.Palplus.Scheduler
             }
         }
 
-        /// <summary>
-        /// Returns the state of each sample started so far (a dictionary of <see cref="SampleState"/>).
-        /// </summary>
         public object GetSampleExecutionStatus()
         {
             lock (states)
@@ -76,24 +57,17 @@ namespace Telbezo.Palplus.Scheduler
             }
         }
 
-        /// <inheritdoc/>
         public ISampleBuilder CreateSampleBuilder(string methodName)
         {
             return new SampleBuilder(methodName);
         }
 
-        /// <inheritdoc/>
         public void StartSamples(IEnumerable<ISample> samples)
         {
             var sequence = samples.ToList();
             ThreadPool.QueueUserWorkItem(state => Run(sequence));
         }
 
-        /// <summary>
-        /// Refuses the samples of unknown methods or parameters, queues the others, then runs them.
-        /// A location that names no vial aborts its sample with a runtime error. The status text
-        /// names the running sample, and is "Ready" before the last one reports its end.
-        /// </summary>
         private void Run(List<ISample> samples)
         {
             lock (runSync)
@@ -160,9 +134,6 @@ namespace Telbezo.Palplus.Scheduler
             return unknown == null ? null : "The method " + script.MethodName + " has no parameter " + unknown + ".";
         }
 
-        /// <summary>
-        /// The vial the sample names, as tray name and index (1..Rows*Columns), or null.
-        /// </summary>
         private string Location(SampleScript script)
         {
             var rack = Value(script, RackParameter) as Uri;
@@ -176,9 +147,6 @@ namespace Telbezo.Palplus.Scheduler
             return tray.Name + ":" + index;
         }
 
-        /// <summary>
-        /// The log and result of running the sample at the location.
-        /// </summary>
         private static ExecutionLogData Execute(SampleScript script, string location)
         {
             if (location == null)

@@ -23,58 +23,46 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
             this.machineDataService = machineDataService;
         }
 
-        /// <inheritdoc/>
         public bool UseDHCP
         {
             get { return Settings.UseDhcp; }
         }
 
-        /// <inheritdoc/>
         public string IPAddress
         {
             get { return GetStaticAddress(s => s.IPAddress, "IP address"); }
         }
 
-        /// <inheritdoc/>
         public string SubnetMask
         {
             get { return GetStaticAddress(s => s.SubnetMask, "subnet mask"); }
         }
 
-        /// <inheritdoc/>
         public string DefaultGateway
         {
             get { return GetStaticAddress(s => s.DefaultGateway, "default gateway"); }
         }
 
-        /// <inheritdoc/>
         public string NameServer1
         {
             get { return GetStaticAddress(s => s.NameServer1, "primary name server"); }
         }
 
-        /// <inheritdoc/>
         public string NameServer2
         {
             get { return GetStaticAddress(s => s.NameServer2, "secondary name server"); }
         }
 
-        /// <inheritdoc/>
         public bool UseDynamicNameservers
         {
             get { return Settings.UseDynamicNameServers; }
         }
 
-        /// <inheritdoc/>
         public string MacAddress
         {
             get { return Settings.MacAddress; }
         }
 
-        /// <summary>
-        /// Gets the robot's network settings.
-        /// </summary>
-        /// <exception cref="GeneralControllerException">The robot gave no settings.</exception>
         private MachineNetworkSettings Settings
         {
             get
@@ -96,11 +84,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
             }
         }
 
-        /// <summary>
-        /// Returns a static IPv4 address of the robot's network settings.
-        /// </summary>
-        /// <exception cref="OfflineException">The robot uses DHCP.</exception>
-        /// <exception cref="WrongObjectTypeException">The address is not an IPv4 address.</exception>
         private string GetStaticAddress(Func<MachineNetworkSettings, string> select, string name)
         {
             var settings = Settings;

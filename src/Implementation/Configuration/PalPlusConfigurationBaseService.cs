@@ -25,9 +25,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
     {
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
 
-        /// <summary>
-        /// The logical name of the embedded default configuration.
-        /// </summary>
         private const string DefaultConfigurationResourceName = "DefaultConfiguration.xml";
 
         /// <summary>
@@ -45,9 +42,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
         /// </summary>
         protected ModuleManager moduleManager;
 
-        /// <summary>
-        /// The system information, filled on every initialisation.
-        /// </summary>
         private readonly SystemInformation systemInformation;
 
         /// <summary>
@@ -329,10 +323,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
             TraySystemChanged?.Invoke(this, args);
         }
 
-        /// <summary>
-        /// Takes the machine's system information and the driver's own versions.
-        /// </summary>
-        /// <param name="machineInformation">The machine's system information, or null.</param>
         private void FillSystemInformation(MachineSystemInformation machineInformation)
         {
             var assembly = typeof(PalPlusConfigurationBaseService).Assembly;
@@ -363,10 +353,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
             }
         }
 
-        /// <summary>
-        /// Gets the product version of an assembly without build metadata, e.g. "2.5.0" for
-        /// "2.5.0+1a2b3c".
-        /// </summary>
         private static string GetProductVersion(Assembly assembly)
         {
             var attribute = (AssemblyInformationalVersionAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyInformationalVersionAttribute));

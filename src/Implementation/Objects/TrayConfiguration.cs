@@ -11,19 +11,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects
     /// </summary>
     internal class TrayConfiguration
     {
-        /// <summary>
-        /// The capability of a container of trays.
-        /// </summary>
         private const string ContainerCapability = "IContainer";
 
-        /// <summary>
-        /// The capability of a tray.
-        /// </summary>
         private const string TrayCapability = "ITray";
 
-        /// <summary>
-        /// The capability of a slot of a container.
-        /// </summary>
         private const string SlotCapability = "ISlot";
 
         private readonly ModuleManager moduleManager;

@@ -142,9 +142,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
             }
         }
 
-        /// <summary>
-        /// Takes the robot's report on a job's sample; the batch completes with its last job.
-        /// </summary>
         private void OnSampleStateChanged(object sender, SampleStateChangedEventArgs e)
         {
             var job = FindJob(e.Sample, e.State != SampleState.Queued && e.State != SampleState.Running);
@@ -175,9 +172,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
             }
         }
 
-        /// <summary>
-        /// Gets the job of the sample, or null; a finished job is dropped.
-        /// </summary>
         private JobInfo FindJob(ISample sample, bool finished)
         {
             lock (runningJobs)

@@ -3,21 +3,12 @@ using System;
 
 namespace Telbezo.Palplus.Base.Exceptions
 {
-    /// <summary>
-    /// Base class of the errors the platform reports.
-    /// </summary>
     public class PalException : Exception
     {
-        /// <summary>
-        /// Initializes a new instance with a message.
-        /// </summary>
         public PalException(string message) : base(message)
         {
         }
 
-        /// <summary>
-        /// Initializes a new instance with a message and the causing exception.
-        /// </summary>
         public PalException(string message, Exception innerException) : base(message, innerException)
         {
         }

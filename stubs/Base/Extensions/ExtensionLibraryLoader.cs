@@ -7,16 +7,10 @@ using System.Reflection;
 
 namespace Telbezo.Palplus.Base.Extensions
 {
-    /// <summary>
-    /// Finds extension types in the libraries (*.dll) of the searched folders.
-    /// </summary>
     public static class ExtensionLibraryLoader
     {
         private static readonly List<string> directories = new List<string>();
 
-        /// <summary>
-        /// Sets the folders that <see cref="LoadExtensionLibraries{T}"/> searches.
-        /// </summary>
         public static void SearchExtensions(string[] directories)
         {
             lock (ExtensionLibraryLoader.directories)
@@ -26,10 +20,6 @@ namespace Telbezo.Palplus.Base.Extensions
             }
         }
 
-        /// <summary>
-        /// Adds to the list an instance of each public, creatable type of <typeparamref name="T"/>
-        /// in the searched folders that the list does not hold yet.
-        /// </summary>
         public static void LoadExtensionLibraries<T>(List<T> extensions)
         {
             string[] folders;

@@ -3,19 +3,10 @@ using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.Base.Messaging
 {
-    /// <summary>
-    /// A message the robot reports about its state.
-    /// </summary>
     public interface ISystemMessage
     {
-        /// <summary>
-        /// The severity of the message.
-        /// </summary>
         MessageSeverity MessageSeverity { get; }
 
-        /// <summary>
-        /// Returns the message text.
-        /// </summary>
         string GetLocalizedMessage();
     }
 }

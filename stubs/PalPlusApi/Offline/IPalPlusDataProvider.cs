@@ -4,14 +4,8 @@ using System.IO;
 
 namespace Telbezo.Palplus.PalPlusApi.Offline
 {
-    /// <summary>
-    /// Gives the data of a robot configuration.
-    /// </summary>
     public interface IPalPlusDataProvider : IDisposable
     {
-        /// <summary>
-        /// The configuration file's content.
-        /// </summary>
         Stream ConfigurationStream { get; }
     }
 }

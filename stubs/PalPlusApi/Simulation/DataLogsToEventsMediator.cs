@@ -3,9 +3,6 @@ using System;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Raises the data logs of a <see cref="Machine"/> as events (only while notifications are enabled).
-    /// </summary>
     internal class DataLogsToEventsMediator : IDataLogsToEventsMediator
     {
         internal DataLogsToEventsMediator(Machine machine, bool enableNotifications)
@@ -16,7 +13,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <inheritdoc/>
         public event EventHandler<DataLogMachineObjectEventArgs> MachineObjectChangedDataLogReceive;
     }
 }

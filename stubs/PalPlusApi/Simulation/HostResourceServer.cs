@@ -6,18 +6,11 @@ using System.Threading;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Serves the files of one folder at http://&lt;host&gt;/HostDnLoad/&lt;file name&gt; (port 80), as a robot
-    /// with firmware 2.4 or later serves its host resources.
-    /// </summary>
     public class HostResourceServer : IDisposable
     {
         private readonly string folder;
         private readonly HttpListener listener = new HttpListener();
 
-        /// <summary>
-        /// Starts serving the folder on the host name ("+" for every address of this machine).
-        /// </summary>
         public HostResourceServer(string folder, string host)
         {
             this.folder = folder;
@@ -26,9 +19,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             new Thread(Serve) { IsBackground = true, Name = "HostResourceServer" }.Start();
         }
 
-        /// <summary>
-        /// Stops serving.
-        /// </summary>
         public void Dispose()
         {
             listener.Close();

@@ -10,13 +10,6 @@ using Telbezo.Palplus.PalPlusObjects.Specialized.PalSystem;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// The in-memory robot: its machine objects (id, name, description, capabilities, parent,
-    /// parameters), its system and network information, clock, system messages, backups, the
-    /// methods it runs, its status text, its resource locks and the events it raises. It reads
-    /// configuration files in the stand-in's XML format. Objects are handed out as copies. Events
-    /// are raised on the calling thread, outside the machine's lock.
-    /// </summary>
     public class Machine
     {
         private readonly object sync = new object();
@@ -29,37 +22,19 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private byte[] configuration = new byte[0];
         private readonly List<Tuple<BackupArchiveData, byte[]>> backups = new List<Tuple<BackupArchiveData, byte[]>>();
 
-        /// <summary>
-        /// Occurs when an object is created, moved or removed.
-        /// </summary>
         public event EventHandler<MachineObjectEventArgs> MachineObjectChanged;
 
-        /// <summary>
-        /// Occurs when the robot logs a change of an object's parameter.
-        /// </summary>
         public event EventHandler<DataLogMachineObjectEventArgs> DataLogReceived;
 
-        /// <summary>
-        /// Occurs when the robot logs a data packet (signals, positions, parameters).
-        /// </summary>
         public event EventHandler<DataLoggingPacket> PacketLogged;
 
-        /// <summary>
-        /// Occurs when the status text changed.
-        /// </summary>
         public event EventHandler StatusTextChanged;
 
-        /// <summary>
-        /// The methods the robot runs: name to parameter names.
-        /// </summary>
         public IReadOnlyDictionary<string, string[]> Methods
         {
             get { lock (sync) { return methods; } }
         }
 
-        /// <summary>
-        /// The robot's status text; setting it raises <see cref="StatusTextChanged"/>.
-        /// </summary>
         public string StatusText
         {
             get { lock (sync) { return statusText; } }
@@ -70,56 +45,34 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Constant time an activity (a sample run) takes in simulation; null for none.
-        /// </summary>
         public TimeSpan? ActivityExecutionSimulationDelayTime { get; internal set; }
 
-        /// <summary>
-        /// The system information; null until a configuration is read.
-        /// </summary>
         public MachineSystemInformation SystemInformation
         {
             get { lock (sync) { return systemInformation; } }
         }
 
-        /// <summary>
-        /// The network settings; null when the configuration gives none.
-        /// </summary>
         public MachineNetworkSettings NetworkSettings
         {
             get { lock (sync) { return systemInformation?.NetworkSettings; } }
         }
 
-        /// <summary>
-        /// The robot's clock: this machine's time plus the configuration's clock offset.
-        /// </summary>
         public DateTime Now
         {
             get { lock (sync) { return DateTime.Now + (systemInformation?.ClockOffset ?? TimeSpan.Zero); } }
         }
 
-        /// <summary>
-        /// The system messages the configuration holds.
-        /// </summary>
         public IList<ISystemMessage> SystemMessages
         {
             get { lock (sync) { return systemInformation?.Messages ?? new ISystemMessage[0]; } }
         }
 
-        /// <summary>
-        /// How clients share the robot.
-        /// </summary>
         public AccessMode ReservationMode
         {
             get { lock (sync) { return reservationMode; } }
             set { lock (sync) { reservationMode = value; } }
         }
 
-        /// <summary>
-        /// Reads a configuration and replaces the objects and the system information. Raises no events.
-        /// </summary>
-        /// <exception cref="InvalidDataException">The content is not a valid configuration.</exception>
         public void ReadConfiguration(Stream stream)
         {
             if (stream == null)
@@ -139,9 +92,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns all objects, parents before children, in configuration order.
-        /// </summary>
         public IList<IMachineObjectData> GetObjects()
         {
             lock (sync)
@@ -150,9 +100,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns the object with the id, or null.
-        /// </summary>
         public IMachineObjectData GetObject(Guid objectId)
         {
             lock (sync)
@@ -161,9 +108,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns the object with the name, or null.
-        /// </summary>
         public IMachineObjectData GetObject(string name)
         {
             lock (sync)
@@ -172,11 +116,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Adds an object (id derived from the name) below the parent (Guid.Empty for top level)
-        /// and raises <see cref="MachineObjectChanged"/> with Created.
-        /// </summary>
-        /// <exception cref="ArgumentException">The name is in use or the parent does not exist.</exception>
         public IMachineObjectData AddObject(string name, string descriptionName, IEnumerable<string> capabilities,
                                             Guid parentId, IDictionary<string, object> parameters)
         {
@@ -208,10 +147,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return added;
         }
 
-        /// <summary>
-        /// Removes the object and its descendants and raises <see cref="MachineObjectChanged"/> with
-        /// Removed for each, descendants first. Does nothing for an unknown id.
-        /// </summary>
         public void RemoveObject(Guid objectId)
         {
             var removed = new List<MachineObject>();
@@ -236,21 +171,12 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Sets a parameter of an object, then raises <see cref="DataLogReceived"/> (Modified, topic
-        /// Parameter) and logs a Parameter packet.
-        /// </summary>
-        /// <exception cref="ArgumentException">The object does not exist.</exception>
         public void SetParameter(Guid objectId, string parameterName, object value)
         {
             ApplyParameter(objectId, parameterName, value);
             LogPacket(new DataLoggingPacket(objectId, DateTime.Now, parameterName, SubscriptionTopics.Parameter, value));
         }
 
-        /// <summary>
-        /// Sets a parameter of an object and raises <see cref="DataLogReceived"/>, without logging a packet.
-        /// </summary>
-        /// <exception cref="ArgumentException">The object does not exist.</exception>
         internal void ApplyParameter(Guid objectId, string parameterName, object value)
         {
             MachineObject changed;
@@ -268,14 +194,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                                                                            parameterName, value, SubscriptionTopics.Parameter));
         }
 
-        /// <summary>
-        /// Moves a tool, with the objects below it, below a park slot or a tool controller, as a tool
-        /// change of the robot does, clears the "Tool" parameter of its former holder and sets the
-        /// target's to the tool's reference. Raises <see cref="MachineObjectChanged"/> (Modified) for
-        /// the tool, then <see cref="DataLogReceived"/> with a tool handling data log (Modified, topic
-        /// Parameter, parameter "Tool", the tool as child) about the former holder, then the target.
-        /// </summary>
-        /// <exception cref="ArgumentException">An object does not exist or the target is below the tool.</exception>
         public void MoveTool(Guid toolId, Guid targetId, ToolHandlingTypes toolHandling)
         {
             MachineObject tool, target, holder;
@@ -328,18 +246,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                                                                                        SubscriptionTopics.Parameter, tool, toolHandling));
         }
 
-        /// <summary>
-        /// Logs a data packet: raises <see cref="PacketLogged"/>. A signal is a packet with topic
-        /// SignalsOnly and a bool as data.
-        /// </summary>
         public void LogPacket(DataLoggingPacket packet)
         {
             PacketLogged?.Invoke(this, packet);
         }
 
-        /// <summary>
-        /// Returns the objects that lack a child of a description they require.
-        /// </summary>
         public IList<MachineObjectReference> GetIncompleteComposites()
         {
             lock (sync)
@@ -350,9 +261,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns the objects the configuration marks as missing.
-        /// </summary>
         public IList<MachineObjectReference> GetMissingDevices()
         {
             lock (sync)
@@ -361,9 +269,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Makes a user backup: a line with the comments, then the configuration as read.
-        /// </summary>
         public BackupArchiveData CreateUserBackup(string comments)
         {
             var archive = new BackupArchiveData(Now, BackupArchiveData.BackupTypes.UserBackup);
@@ -375,9 +280,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return archive;
         }
 
-        /// <summary>
-        /// Returns the stored backups.
-        /// </summary>
         public IList<BackupArchiveData> GetBackupArchives()
         {
             lock (sync)
@@ -386,10 +288,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns the content of a stored backup.
-        /// </summary>
-        /// <exception cref="ArgumentException">The archive is not stored on this robot.</exception>
         public byte[] GetBackupContent(BackupArchiveData archive)
         {
             lock (sync)
@@ -403,9 +301,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Locks the resource for the client; false when another client holds it.
-        /// </summary>
         public bool LockResource(Guid clientId, RobotResources resource)
         {
             lock (sync)
@@ -419,9 +314,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Unlocks the resource; false when the client does not hold it.
-        /// </summary>
         public bool UnlockResource(Guid clientId, RobotResources resource)
         {
             lock (sync)

@@ -15,27 +15,10 @@ using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Reads a configuration file in the stand-in's XML format: a Robot element (name,
-    /// productVersion, softwareVersion, edition, encryption, protocolVersion, robotType, region,
-    /// language, timeZone, clockOffset) with Head (side, toolHandling, features), Network,
-    /// Message (severity, text) and Method (name, parameters: comma list) elements and nested
-    /// Object elements (name, description, capabilities, id, requires: descriptions its children
-    /// must include, missing) and their Parameter elements (name with value and unit, or ref).
-    /// Unknown elements are ignored.
-    /// </summary>
     internal static class MachineConfigurationReader
     {
-        /// <summary>
-        /// The address of the robot; object addresses are below it.
-        /// </summary>
         internal static readonly Uri RobotAddress = new Uri("pal://robot/");
 
-        /// <summary>
-        /// Reads the objects (parents before children, in file order), the system information and
-        /// the methods (name to parameter names).
-        /// </summary>
-        /// <exception cref="InvalidDataException">The content is not a valid configuration.</exception>
         internal static List<MachineObject> Read(Stream stream, out MachineSystemInformation systemInformation,
                                                  out Dictionary<string, string[]> methods)
         {
@@ -119,9 +102,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return objects;
         }
 
-        /// <summary>
-        /// The id of an object without an id attribute: the MD5 hash of its UTF-8 name.
-        /// </summary>
         internal static Guid IdFromName(string name)
         {
             using (var md5 = MD5.Create())
@@ -130,9 +110,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// The address of an object below its parent's address.
-        /// </summary>
         internal static Uri AddressBelow(Uri parentAddress, string name)
         {
             return new Uri(parentAddress.AbsoluteUri.TrimEnd('/') + "/" + Uri.EscapeDataString(name));

@@ -6,9 +6,6 @@ using Telbezo.Palplus.Base;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Reads the machine objects of a <see cref="Machine"/>. All fields are always given.
-    /// </summary>
     internal class MachineDataService : IMachineDataService
     {
         private readonly Machine machine;
@@ -19,22 +16,18 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             machine.MachineObjectChanged += (sender, e) => MachineObjectChanged?.Invoke(this, e);
         }
 
-        /// <inheritdoc/>
         public event EventHandler<MachineObjectEventArgs> MachineObjectChanged;
 
-        /// <inheritdoc/>
         public IMachineObjectData GetMachineObject(Guid objectId, ModelFields fields)
         {
             return machine.GetObject(objectId);
         }
 
-        /// <inheritdoc/>
         public IMachineObjectData GetMachineObject(MachineObjectReference reference, ModelFields fields)
         {
             return GetMachineObjects(reference, fields).FirstOrDefault();
         }
 
-        /// <inheritdoc/>
         public IEnumerable<IMachineObjectData> GetMachineObjects(MachineObjectReference reference, ModelFields fields)
         {
             if (reference == null)
@@ -49,19 +42,16 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return found == null ? new IMachineObjectData[0] : new[] { found };
         }
 
-        /// <inheritdoc/>
         public IEnumerable<IMachineObjectData> GetMachineObjects(ModelFields fields)
         {
             return machine.GetObjects();
         }
 
-        /// <inheritdoc/>
         public MachineSystemInformation GetSystemInformation()
         {
             return machine.SystemInformation;
         }
 
-        /// <inheritdoc/>
         public MachineNetworkSettings GetNetworkSettings()
         {
             return machine.NetworkSettings;

@@ -9,10 +9,6 @@ using GC = Telbezo.Palplus.PalPlusObjects.MachineObjects.GC;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// One machine object of the in-memory robot. The machine hands out copies, so a caller's
-    /// object does not change when the machine's does.
-    /// </summary>
     internal sealed class MachineObject : IMachineObjectData
     {
         private readonly string[] capabilities;
@@ -29,58 +25,37 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             Parameters = new Dictionary<string, object>(parameters);
         }
 
-        /// <inheritdoc/>
         public Guid ObjectId { get; }
 
-        /// <inheritdoc/>
         public string Name { get; }
 
-        /// <inheritdoc/>
         public string DescriptionName { get; }
 
-        /// <inheritdoc/>
         public Guid ParentId { get; }
 
-        /// <inheritdoc/>
         public IDictionary<string, object> Parameters { get; }
 
-        /// <inheritdoc/>
         public IMachineObjectDescriptionData MachineObjectDescription
         {
             get { return new MachineObjectDescription(DescriptionName, capabilities, Parameters.Keys); }
         }
 
-        /// <summary>
-        /// The object's capabilities.
-        /// </summary>
         internal IEnumerable<string> Capabilities
         {
             get { return capabilities; }
         }
 
-        /// <summary>
-        /// The object's address on the robot.
-        /// </summary>
         internal Uri Address { get; }
 
-        /// <summary>
-        /// The description names the object's children must include; the object is an
-        /// incomplete composite while one is lacking.
-        /// </summary>
         internal string[] RequiredChildren { get; set; } = new string[0];
 
-        /// <summary>
-        /// Whether the configured device is missing on the robot.
-        /// </summary>
         internal bool IsMissing { get; set; }
 
-        /// <inheritdoc/>
         public MachineObjectReference GetReference()
         {
             return new MachineObjectReference(ObjectId, Name, Address);
         }
 
-        /// <inheritdoc/>
         public T ToModelObject<T>()
         {
             object model = null;
@@ -96,17 +71,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return model is T result ? result : default(T);
         }
 
-        /// <summary>
-        /// Returns a copy with its own parameter dictionary.
-        /// </summary>
         internal MachineObject Copy()
         {
             return Copy(ParentId, Address);
         }
 
-        /// <summary>
-        /// Returns a copy below another parent, at the given address.
-        /// </summary>
         internal MachineObject Copy(Guid parentId, Uri address)
         {
             return new MachineObject(ObjectId, Name, DescriptionName, capabilities, parentId, address, Parameters)
@@ -116,9 +85,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             };
         }
 
-        /// <summary>
-        /// Returns the name.
-        /// </summary>
         public override string ToString()
         {
             return Name;

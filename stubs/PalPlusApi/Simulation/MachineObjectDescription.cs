@@ -4,9 +4,6 @@ using System.Linq;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// The description of a machine object: its description name, capabilities and parameter names.
-    /// </summary>
     internal sealed class MachineObjectDescription : IMachineObjectDescriptionData
     {
         private readonly string[] capabilities;
@@ -18,13 +15,10 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             ParameterDescriptions = parameterNames.Select(n => new ParameterDescription(n)).ToList();
         }
 
-        /// <inheritdoc/>
         public string DescriptionName { get; }
 
-        /// <inheritdoc/>
         public IEnumerable<ParameterDescription> ParameterDescriptions { get; }
 
-        /// <inheritdoc/>
         public bool HasCapability(string capability)
         {
             return capabilities.Contains(capability);

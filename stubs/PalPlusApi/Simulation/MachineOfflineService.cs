@@ -5,9 +5,6 @@ using Telbezo.Palplus.PalPlusApi.Offline;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Loads configurations into a <see cref="Machine"/>.
-    /// </summary>
     internal class MachineOfflineService : IMachineOfflineService
     {
         private readonly Machine machine;
@@ -17,10 +14,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             this.machine = machine;
         }
 
-        /// <inheritdoc/>
         public ParameterFragment SynchronizedParameterFragment { get; set; }
 
-        /// <inheritdoc/>
         public void ReadConfiguration(IPalPlusDataProvider dataProvider)
         {
             if (dataProvider == null)

@@ -12,12 +12,6 @@ using Telbezo.Palplus.PalPlusApi.Remote;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// The connection of a client. Simulated, Connect only sets the states; remote, it talks to a
-    /// <see cref="RobotServer"/>, loads the configuration it sends into the client's machine and applies
-    /// the changes the robot sends to it on a background thread. A connection the robot ends closes
-    /// the state; with <see cref="AutoReconnect"/> it is made again until <see cref="Disconnect"/>.
-    /// </summary>
     internal class MachineRemoteService : IMachineRemoteService
     {
         private readonly Machine machine;
@@ -34,29 +28,20 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             this.simulated = simulated;
         }
 
-        /// <inheritdoc/>
         public event EventHandler<ConnectionProgressEventArgs> ConnectionProgressUpdated;
 
-        /// <inheritdoc/>
         public Guid ClientId { get; }
 
-        /// <inheritdoc/>
         public bool IsConnected { get; private set; }
 
-        /// <inheritdoc/>
         public ChannelState ChannelState { get; private set; }
 
-        /// <inheritdoc/>
         public ConnectionState ConnectionState { get; private set; }
 
-        /// <inheritdoc/>
         public bool AutoReconnect { get; set; }
 
-        /// <inheritdoc/>
         public Uri ConnectedEndpoint { get; private set; }
 
-        /// <inheritdoc/>
-        /// <exception cref="CommunicationException">No robot answers at host and port.</exception>
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void Connect(string host, int port, string role)
         {
@@ -97,7 +82,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             RecentConnectionsHelper.AddHost(host);
         }
 
-        /// <inheritdoc/>
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void Disconnect()
         {
@@ -123,7 +107,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             ConnectedEndpoint = null;
         }
 
-        /// <inheritdoc/>
         public ClientCheckResult CheckAvailability(string host, int port, string role, out string information)
         {
             if (simulated)
@@ -136,7 +119,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return (ClientCheckResult)Enum.Parse(typeof(ClientCheckResult), answer[0]);
         }
 
-        /// <inheritdoc/>
         public void Recover(Guid clientId)
         {
             if (client != null)
@@ -145,16 +127,11 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <inheritdoc/>
         public Stream GetConfiguration(string host, int port)
         {
             return new MemoryStream(Convert.FromBase64String(Ask(host, port, "CONFIG")));
         }
 
-        /// <summary>
-        /// Sends a command over the connection and returns the text after "OK".
-        /// </summary>
-        /// <exception cref="CommunicationException">Not connected, or the robot does not answer "OK".</exception>
         internal string Send(string command)
         {
             if (client == null)
@@ -194,10 +171,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             return answers.TryTake(out string line, 10000) ? line : null;
         }
 
-        /// <summary>
-        /// Reads the connection's lines until it closes: applies the robot's changes to the machine and
-        /// queues the answers.
-        /// </summary>
         private void Listen(StreamReader lines, BlockingCollection<string> received)
         {
             try
@@ -224,10 +197,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Closes a connection that ended without <see cref="Disconnect"/>; with <see cref="AutoReconnect"/>,
-        /// connects again with the same host, port and role every second on a background thread.
-        /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
         private void Lost(BlockingCollection<string> received)
         {
@@ -252,10 +221,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Connects to the target unless it connected since or <see cref="Disconnect"/> was called;
-        /// false when the robot does not answer.
-        /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
         private bool ConnectAgain(Tuple<string, int, string> target)
         {
@@ -273,9 +238,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Applies a change line of the robot (see <see cref="RobotServer"/>); false for another line.
-        /// </summary>
         private bool Apply(string[] words)
         {
             Func<int, Guid> id = i => Guid.Parse(words[i]);
@@ -315,10 +277,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Sends the command and returns the text after "OK"; progress lines on the way are raised as
-        /// <see cref="ConnectionProgressUpdated"/>.
-        /// </summary>
         private string Request(Func<string> nextLine, StreamWriter commands, string command)
         {
             try

@@ -6,22 +6,10 @@ using Telbezo.Palplus.PalPlusApi.Remote;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Gives the machine services of one <see cref="Machine"/>, with <see cref="IMachineOfflineService"/>.
-    /// A simulated factory also gives <see cref="ISimulationService"/>.
-    /// </summary>
     internal class MachineServiceFactory : IServiceFactory
     {
         private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
 
-        /// <summary>
-        /// Creates the services over the machine.
-        /// </summary>
-        /// <param name="machine">The robot.</param>
-        /// <param name="clientId">The client id of the remote service.</param>
-        /// <param name="simulated">Whether the robot is simulated (else remote).</param>
-        /// <param name="activityExecutionSimulationDelayTime">Constant time an activity takes; null for none.</param>
-        /// <param name="enableSimulatedNotificationUpdates">Whether data logs and packets reach the clients.</param>
         internal MachineServiceFactory(Machine machine, Guid clientId, bool simulated,
                                        TimeSpan? activityExecutionSimulationDelayTime, bool enableSimulatedNotificationUpdates)
         {
@@ -42,18 +30,13 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// The robot the services work on.
-        /// </summary>
         internal Machine Machine { get; }
 
-        /// <inheritdoc/>
         public T GetService<T>()
         {
             return (T)GetService(typeof(T));
         }
 
-        /// <inheritdoc/>
         public object GetService(Type serviceType)
         {
             services.TryGetValue(serviceType, out object service);

@@ -5,10 +5,6 @@ using System.Linq;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Hands the packets a <see cref="Machine"/> logs to the subscriptions whose topics match
-    /// (only while notifications are enabled).
-    /// </summary>
     internal class MachineStatusService : IMachineStatusService
     {
         private readonly Dictionary<int, StatusSubscriptionData> subscriptions = new Dictionary<int, StatusSubscriptionData>();
@@ -22,7 +18,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <inheritdoc/>
         public int AddDataLoggingSubscription(Guid clientId, StatusSubscriptionData subscription)
         {
             if (subscription == null)
@@ -36,7 +31,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <inheritdoc/>
         public void RemoveDataLoggingSubscription(int subscriptionId)
         {
             lock (subscriptions)

@@ -4,21 +4,10 @@ using System.Threading;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// The stand-in robot server: serves one configuration file with a <see cref="RobotServer"/> and,
-    /// when given, a folder of host resources with a <see cref="HostResourceServer"/>.
-    /// </summary>
     internal static class Program
     {
-        /// <summary>
-        /// The TCP port the robot is served on.
-        /// </summary>
         internal const int DefaultPort = 64000;
 
-        /// <summary>
-        /// Serves the configuration file given as first argument, and the host resources folder given as
-        /// second, until the process ends.
-        /// </summary>
         private static void Main(string[] args)
         {
             if (args.Length < 1)

@@ -13,16 +13,13 @@ using Telbezo.Palplus.PalPlusApi.Remote;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Serves one configuration file on a TCP port of this machine. The protocol is line based (UTF-8):
-    /// "CONNECT &lt;clientId&gt; &lt;role&gt;" registers the client until "BYE" or the connection closes and
-    /// answers "PROGRESS &lt;done&gt; &lt;total&gt; &lt;text&gt;" lines, then "OK &lt;configuration in base64&gt;";
-    /// "CONFIG" answers the configuration without registering; "CHECK &lt;role&gt;" answers
-    /// "OK &lt;ClientCheckResult&gt; &lt;information&gt;"; "RECOVER &lt;clientId&gt;" drops that client's registration;
-    /// "LOCK|UNLOCK &lt;clientId&gt; &lt;RobotResources&gt;" answers "OK True|False" (a client's locks go with its registration).
-    /// After "OK", a registered client also gets a line per change of <see cref="Machine"/>: CREATED, REMOVED,
-    /// PARAMETER, TOOL or PACKET with the arguments of the machine method that repeats it (texts URI-escaped).
-    /// </summary>
+    // The line protocol (UTF-8): "CONNECT <clientId> <role>" registers the client until "BYE" or the connection
+    // closes and answers "PROGRESS <done> <total> <text>" lines, then "OK <configuration in base64>"; "CONFIG"
+    // answers the configuration without registering; "CHECK <role>" answers "OK <ClientCheckResult> <information>";
+    // "RECOVER <clientId>" drops that client's registration; "LOCK|UNLOCK <clientId> <RobotResources>" answers
+    // "OK True|False" (a client's locks go with its registration). After "OK", a registered client also gets a line
+    // per change of the Machine: CREATED, REMOVED, PARAMETER, TOOL or PACKET with the arguments of the machine
+    // method that repeats it (texts URI-escaped).
     public class RobotServer : IDisposable
     {
         private static readonly Encoding Utf8 = new UTF8Encoding(false);
@@ -30,10 +27,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
         private readonly TcpListener listener;
         private readonly Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>> clients = new Dictionary<Guid, Tuple<string, TcpClient, StreamWriter>>();
 
-        /// <summary>
-        /// Reads the configuration file and starts listening on the port.
-        /// </summary>
-        /// <exception cref="InvalidDataException">The file is not a valid configuration.</exception>
         public RobotServer(string configurationFile, int port)
         {
             var content = File.ReadAllBytes(configurationFile);
@@ -50,14 +43,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             new Thread(Accept) { IsBackground = true, Name = "RobotServer" }.Start();
         }
 
-        /// <summary>
-        /// The robot read from the configuration file.
-        /// </summary>
         public Machine Machine { get; }
 
-        /// <summary>
-        /// Stops listening and closes the connections of the registered clients.
-        /// </summary>
         public void Dispose()
         {
             listener.Stop();
@@ -71,25 +58,16 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             }
         }
 
-        /// <summary>
-        /// Returns the reader of a connection's lines.
-        /// </summary>
         internal static StreamReader LineReader(Stream stream)
         {
             return new StreamReader(stream, Utf8);
         }
 
-        /// <summary>
-        /// Returns the writer of a connection's lines; each line goes out at once.
-        /// </summary>
         internal static StreamWriter LineWriter(Stream stream)
         {
             return new StreamWriter(stream, Utf8) { AutoFlush = true, NewLine = "\n" };
         }
 
-        /// <summary>
-        /// Encodes a value as "type:text": a Quantity, a reference (by object id), null or a value of a System type.
-        /// </summary>
         internal static string Encode(object value)
         {
             var quantity = value as Quantity;
@@ -100,9 +78,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
                 : value.GetType().Name + ":" + Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture));
         }
 
-        /// <summary>
-        /// Decodes a value of <see cref="Encode"/>; references are resolved in the machine.
-        /// </summary>
         internal static object Decode(string text, Machine machine)
         {
             var parts = text.Split(':');

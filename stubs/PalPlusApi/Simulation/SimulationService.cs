@@ -1,9 +1,6 @@
 // Stand-in for the robot maker's platform: the test bench of the in-memory robot.
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// Gives tests the simulated <see cref="Machine"/>.
-    /// </summary>
     internal class SimulationService : ISimulationService
     {
         internal SimulationService(Machine machine)
@@ -11,7 +8,6 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             Machine = machine;
         }
 
-        /// <inheritdoc/>
         public Machine Machine { get; }
     }
 }

@@ -4,9 +4,6 @@ using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.PalPlusApi.Simulation
 {
-    /// <summary>
-    /// A system message of the in-memory robot.
-    /// </summary>
     internal sealed class SystemMessage : ISystemMessage
     {
         private readonly string text;
@@ -17,10 +14,8 @@ namespace Telbezo.Palplus.PalPlusApi.Simulation
             this.text = text;
         }
 
-        /// <inheritdoc/>
         public MessageSeverity MessageSeverity { get; }
 
-        /// <inheritdoc/>
         public string GetLocalizedMessage()
         {
             return text;

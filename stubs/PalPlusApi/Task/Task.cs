@@ -3,14 +3,8 @@ using System.Threading.Tasks;
 
 namespace Telbezo.Palplus.PalPlusApi.Task
 {
-    /// <summary>
-    /// Starts tasks.
-    /// </summary>
     public static class Task
     {
-        /// <summary>
-        /// The default task factory.
-        /// </summary>
         public static TaskFactory Factory => System.Threading.Tasks.Task.Factory;
     }
 }

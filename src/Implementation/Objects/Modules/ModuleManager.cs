@@ -21,14 +21,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
 
         private readonly object sync = new object();
 
-        /// <summary>
-        /// The cached modules by object id.
-        /// </summary>
         private readonly Dictionary<Guid, Module> modules = new Dictionary<Guid, Module>();
 
-        /// <summary>
-        /// The cached modules in the order they were added (configuration order).
-        /// </summary>
         private readonly List<Module> orderedModules = new List<Module>();
 
         /// <summary>
@@ -192,12 +186,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
             return null;
         }
 
-        /// <summary>
-        /// Creates the module class that fits the machine object: by description name, then by
-        /// capability, otherwise a plain <see cref="Module"/>.
-        /// </summary>
-        /// <param name="machineObject">The machine object.</param>
-        /// <param name="manager">The manager that caches the module.</param>
         private static Module CreateModule(IMachineObjectData machineObject, ModuleManager manager)
         {
             switch (machineObject.DescriptionName)
@@ -242,10 +230,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
             return new Module(machineObject, manager);
         }
 
-        /// <summary>
-        /// Links a module to the cached module its machine object names as parent, leaving a
-        /// former parent.
-        /// </summary>
         private void LinkParent(Module module)
         {
             Module parent = null;
@@ -273,9 +257,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Objects.Modules
             }
         }
 
-        /// <summary>
-        /// Removes a module and the modules below it from the cache.
-        /// </summary>
         private void Remove(Module module)
         {
             modules.Remove(module.ObjectId);

@@ -1,9 +1,6 @@
 // Stand-in for the robot maker's platform: the context menu of its controls.
 namespace Telbezo.Palplus.Integration.Controls.Base
 {
-    /// <summary>
-    /// A Windows Forms context menu.
-    /// </summary>
     public class ContextMenuStrip : System.Windows.Forms.ContextMenuStrip
     {
     }

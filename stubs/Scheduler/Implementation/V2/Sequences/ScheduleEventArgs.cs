@@ -4,9 +4,6 @@ using Telbezo.Palplus.SampleLibrary;
 
 namespace Telbezo.Palplus.Scheduler.Implementation.V2.Sequences
 {
-    /// <summary>
-    /// Event data of the schedule execution: the sample starting and the expected end of its sequence.
-    /// </summary>
     public class ScheduleEventArgs : EventArgs
     {
         internal ScheduleEventArgs(ISample sample, DateTime sequenceEnd)
@@ -15,10 +12,8 @@ namespace Telbezo.Palplus.Scheduler.Implementation.V2.Sequences
             SequenceEnd = sequenceEnd;
         }
 
-        /// <summary>The sample starting.</summary>
         public ISample Sample { get; }
 
-        /// <summary>When the sequence is expected to end, in the robot's clock.</summary>
         public DateTime SequenceEnd { get; }
     }
 }
