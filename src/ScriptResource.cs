@@ -43,10 +43,10 @@ namespace Telbezo.Palplus.Integration.Driver
             if (assembly == null)
                 yield break;
             // GetTypes throws ReflectionTypeLoadException if some types fail to load. Each
-            // matching type needs a public parameterless constructor for CreateInstance.
+            // matching concrete type needs a public parameterless constructor for CreateInstance.
             var types = assembly.GetTypes ();
             foreach (var t in types) {
-                if (t.GetInterface (typeof (IScriptExtensionProvider).Name) == null)
+                if (t.IsAbstract || t.GetInterface (typeof (IScriptExtensionProvider).Name) == null)
                     continue;
                 // searching types by name is not very save!
                 yield return (IScriptExtensionProvider)Activator.CreateInstance (t);

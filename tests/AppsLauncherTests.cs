@@ -224,13 +224,17 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 apps.StartDownloadAndInstallPALDesktopApps();
                 Assert.Equal(string.Format(ControlsResources.PalPlusAppsService_DownloadAppsCannotConnect, "localhost"), model.ErrorMessage);
 
+                // A file of the user's own under the setup's name stays as it is.
+                File.WriteAllText(DownloadFile, "mine");
                 using (new HostResourceServer(resources, "localhost"))
                 {
                     Compile(setup, setupSource(1));
                     apps.StartDownloadAndInstallPALDesktopApps();
                     Assert.Equal("ran", File.ReadAllText(ran));
                     Assert.Equal(ControlsResources.PalPlusAppsService_DownloadAppsInstallCanceled, model.StatusMessage);
-                    Assert.False(File.Exists(DownloadFile));
+                    Assert.Equal("mine", File.ReadAllText(DownloadFile));
+                    Assert.Single(Directory.GetFiles(Path.GetTempPath(), "*DesktopIntegrationSetup.exe"));
+                    File.Delete(DownloadFile);
 
                     Compile(setup, setupSource(0));
                     apps.StartDownloadAndInstallPALDesktopApps();

@@ -243,6 +243,13 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             Assert.Equal("SyringeToolDescription", ((IMachineObjectDescriptionData)head["ToolDescription"]).DescriptionName);
             Assert.Equal(4, entries.Count);
 
+            // A smart SPME chip is the tool itself, held by its controller.
+            entries.Clear();
+            var spme = machine.AddObject("Spme1", "SmartSpmeDescription", null, Id("Controller2"), null);
+            var chip = (Dictionary<object, object>)entries.Single().Key;
+            Assert.Equal(spme.ObjectId.ToString(), chip["ToolGUID"]);
+            Assert.Equal(Id("Controller2").ToString(), chip["ToolControlGUID"]);
+
             entries.Clear();
             foreach (var collector in new ControlDataCollector[] { temperature, valves, tools })
             {

@@ -12,6 +12,7 @@ using Telbezo.Palplus.Integration.Driver.Implementation.Scheduler;
 using Telbezo.Palplus.Integration.Driver.Scheduled;
 using Telbezo.Palplus.PalPlusApi.Simulation;
 using Telbezo.Palplus.SampleLibrary;
+using Telbezo.Palplus.Scheduler;
 using Xunit;
 using PalQuantity = Telbezo.Palplus.Base.Units.Quantity;
 
@@ -49,6 +50,9 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 Assert.Equal(TimeSpan.Zero, job.RemainingTime);
                 Assert.Equal(new[] { "Running Inject at Tray1:3 (1/2)", "Running Inject at Tray1:4 (2/2)", "Ready" }, statusTexts);
                 Assert.Equal("Ready", driver.StatusMessageText);
+
+                var creation = ((PalPlusDriver)driver).PalPlusServices.GetService<ISampleCreationService>();
+                Assert.False(new MethodConfiguration(new Scheduler.MethodDefinition("Inject", creation)).IsDirty);
             }
         }
 
@@ -123,12 +127,13 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
         public void JobInfoRules()
         {
             var job = new JobInfo("1");
+            Assert.Null(job.MethodName);
             job.ProcessingError = "processing";
             Assert.Equal("processing", job.ErrorMessage);
             job.ValidationError = "validation";
             Assert.Equal("validation", job.ErrorMessage);
             job.SetExecutionLog(Log(false, -5));
-            Assert.Equal("error -5", job.ErrorMessage);
+            Assert.Equal("validation", job.ErrorMessage);
             Assert.Empty(job.Errors);
 
             job.JobState = PalPlusSampleState.Running;
@@ -143,6 +148,9 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
             Assert.True(refused.HasError);
             Assert.Equal(PalPlusSampleResult.Failed, refused.JobResult);
             Assert.Equal(PalPlusSampleResult.Success, new JobInfo("3") { JobState = PalPlusSampleState.Done }.JobResult);
+            var negative = new JobInfo("4") { JobState = PalPlusSampleState.Done };
+            negative.SetExecutionLog(Log(false, -5));
+            Assert.Equal(PalPlusSampleResult.Success, negative.JobResult);
         }
 
         [Fact]

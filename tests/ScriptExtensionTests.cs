@@ -10,6 +10,10 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
     {
     }
 
+    public abstract class AbstractScriptExtensionProvider : IScriptExtensionProvider
+    {
+    }
+
     public class ScriptExtensionTests
     {
         [Fact]

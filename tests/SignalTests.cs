@@ -55,10 +55,11 @@ namespace Telbezo.Palplus.Integration.Driver.Tests
                 driver.Services.GetService<ISignalProcessor>().TestPulseSignal(machine.GetObject("Ready").ObjectId);
                 Assert.True(waiter.Wait(TimeSpan.FromSeconds(5)));
 
-                waiter = WaitFor(driver, machine, "Ready");
-                Assert.False(waiter.Wait(Short));
+                // A disconnect releases every waiter of the signal.
+                var waiters = new[] { WaitFor(driver, machine, "Ready"), WaitFor(driver, machine, "Ready") };
+                Assert.False(Task.WaitAll(waiters, Short));
                 driver.Services.GetService<IRemoteService>().Disconnect();
-                Assert.True(waiter.Wait(TimeSpan.FromSeconds(5)));
+                Assert.True(Task.WaitAll(waiters, TimeSpan.FromSeconds(5)));
             }
         }
 

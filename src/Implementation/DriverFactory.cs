@@ -337,10 +337,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         {
             ServiceLogging.LogComponentInformation(logger, "PALplus Integration Driver", GetType().Assembly);
 
-            logger.Info("Created Driver [{0}] InformationCenter:{1} {2} ({3})",
+            logger.Info("Created Driver [{0}] InformationCenter:{1} AppsLauncher:{2} ({3})",
                                 this.Type,
                                 this.ShowDesktopInformationCenter,
-                                "AppsLauncher",
+                                this.HasAppsLauncherService,
                                 description);
 
             // CreateDriver always returns a PalPlusDriver, so the cast holds. The icon mode is

@@ -332,10 +332,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
                     }
                     var host = endpoint.Host;
                     // Resolves the host on every read and takes its first IPv4 address. A DNS
-                    // SocketException yields null.
+                    // SocketException or a host without an IPv4 address yields null.
                     var address = System.Net.Dns.GetHostAddresses(host).
                         FirstOrDefault(candidate => candidate.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
-                    return new System.Net.IPEndPoint(address, endpoint.Port);
+                    return address == null ? null : new System.Net.IPEndPoint(address, endpoint.Port);
                 }
                 catch (SocketException) { }
                 return null;

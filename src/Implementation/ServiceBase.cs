@@ -84,9 +84,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
 
         protected static DriverException RaiseDriverOperationFailed(string message, Exception exception)
         {
-            // The message argument is only logged. The thrown exception's text comes from the
-            // inner exception alone.
-            var driverException = new DriverOperationFailedException(DriverException.GetMessage(exception), exception);
+            // The thrown exception's text is the message followed by the inner exception's.
+            var driverException = new DriverOperationFailedException(DriverException.GetMessage(message, exception), exception);
             logger.ErrorException(message, driverException);
             throw driverException;
         }

@@ -115,9 +115,12 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             _subscriptionId = int.MinValue;
 
 
-            _injectSignalList.Clear();
-            _signals.Clear();
-            
+            // Under the rebuild's lock, so a running rebuild ends before the caches are cleared.
+            lock (_injectSignalList)
+            {
+                _injectSignalList.Clear();
+                _signals.Clear();
+            }
         }
 
         private void MachineDataService_MachineObjectChanged(object sender, MachineObjectEventArgs e)
@@ -148,10 +151,17 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
                 var packet = (DataLoggingPacket)packetObject;
 
                 MachineObjectReference objectReference;
+                bool cached;
+                // The caches are shared with the rebuild's worker task and Detach, so they are read
+                // and written under the lock on _injectSignalList.
+                lock (_injectSignalList)
+                {
+                    cached = _signals.TryGetValue(packet.ObjectId, out objectReference);
+                }
                 // The first packet for an id costs a lookup on the data service, and the reference
                 // is then cached until Detach. Ids that are not found are not cached, so they are
                 // looked up again on every packet.
-                if (!_signals.TryGetValue(packet.ObjectId, out objectReference))
+                if (!cached)
                 {
                     var signalObject = machineDataService.GetMachineObject(packet.ObjectId, ModelFields.Empty);
                     if (signalObject == null)
@@ -161,16 +171,23 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
                     }
 
                     objectReference = signalObject.GetReference();
-                    _signals[packet.ObjectId] = objectReference;
+                    lock (_injectSignalList)
+                    {
+                        _signals[packet.ObjectId] = objectReference;
+                    }
                 }
 
                 // Data that is not a bool gives a null raw state.
                 var rawState = packet.Data as bool?;
 
                 // Matched by ObjectId, not by reference equality.
-                var eventType = _injectSignalList.Any(s => s.ObjectId == packet.ObjectId)
-                       ? PalPlusNotificationEvent.InjectSignalRaised
-                       : PalPlusNotificationEvent.SignalRaised;
+                PalPlusNotificationEvent eventType;
+                lock (_injectSignalList)
+                {
+                    eventType = _injectSignalList.Any(s => s.ObjectId == packet.ObjectId)
+                           ? PalPlusNotificationEvent.InjectSignalRaised
+                           : PalPlusNotificationEvent.SignalRaised;
+                }
 
                 driver.FireNotificationReceived(new NotificationEventArgs(objectReference.Address, eventType, rawState, DateTime.Now));
                 if (eventType == PalPlusNotificationEvent.InjectSignalRaised)

@@ -27,6 +27,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             /// True while no packet has arrived since the last wait consumed one.
             /// </summary>
             internal bool Blocked;
+            /// <summary>
+            /// Set by Close: the entry is dropped, and its waiters return.
+            /// </summary>
+            internal bool Closed;
 
             public override int GetHashCode()
             {
@@ -96,9 +100,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
             lock (signalInfo)
             {
-                // HandleSignalUpdate and Close clear Blocked. The timeout bounds each single wait,
-                // and the loop waits again while the signal is still blocked.
-                while (signalInfo.Blocked)
+                // HandleSignalUpdate clears Blocked, Close sets Closed. The timeout bounds each
+                // single wait, and the loop waits again while the signal is still blocked.
+                while (signalInfo.Blocked && !signalInfo.Closed)
                 {
                     Monitor.Wait(signalInfo, timeout);
                 }
@@ -123,15 +127,18 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             }
             subscriptionId = int.MinValue;
 
-            foreach (var item in _signals.Values)
+            lock (_signals)
             {
-                lock (item)
+                foreach (var item in _signals.Values)
                 {
-                    item.Blocked = false;
-                    Monitor.PulseAll(item);
+                    lock (item)
+                    {
+                        item.Closed = true;
+                        Monitor.PulseAll(item);
+                    }
                 }
+                _signals.Clear();
             }
-            _signals.Clear();
             
         }
 

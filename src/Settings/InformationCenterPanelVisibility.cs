@@ -16,7 +16,7 @@ namespace Telbezo.Palplus.Integration.Driver.Settings
         AutoManaged,
 
         /// <summary>
-        /// Pops up only for critical issues.
+        /// Pops up only for critical issues and errors.
         /// </summary>
         AutoManagedIfCriticalOrError,
 

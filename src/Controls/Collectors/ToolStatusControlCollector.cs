@@ -163,11 +163,11 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
                     //     => toolControlGUID = module.ParentObject.ObjectId;
                     var dict = new Dictionary<object, object>();
                     // && binds tighter than ||, so this branch takes every SmartSpmeDescription,
-                    // but SmartSyringeDescription only with a grandparent. The ids come from one
-                    // level up: parent as tool, grandparent as tool control.
+                    // but SmartSyringeDescription only with a grandparent.
+                    var isSpme = description.DescriptionName.Equals("SmartSpmeDescription");
                     var editableDict = this.GetEditableDictionary(description, module);
-                    dict.Add("ToolGUID", Convert.ToString(module.ParentObject.ObjectId));
-                    dict.Add("ToolControlGUID", Convert.ToString(module.ParentObject.ParentObject.ObjectId));
+                    dict.Add("ToolGUID", Convert.ToString(isSpme ? module.ObjectId : module.ParentObject.ObjectId));
+                    dict.Add("ToolControlGUID", Convert.ToString(isSpme ? module.ParentObject.ObjectId : module.ParentObject.ParentObject.ObjectId));
                     dict.Add("EditableDict", editableDict);
 
                     this.Add(dict, "ConfigurationService_ModuleDataUpdated");

@@ -274,7 +274,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
       var driverUrl = $"http://{palEndPoint.Host}/HostDnLoad/DesktopIntegrationSetup.exe";
 
       var downloadFile = Path.Combine(Path.GetTempPath(),
-        "DesktopIntegrationSetup.exe");
+        Guid.NewGuid() + "-DesktopIntegrationSetup.exe");
       var logModel = Driver.RobotInformationCenter.DesktopAppsModel;
       logModel.StatusMessage = string.Format(ControlsResources.PalPlusAppsService_DownloadApps, RobotProductVersion);
       try
@@ -346,6 +346,11 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
       {
         logModel.ErrorMessage = "Installation failed! " + e.Message;
         logger.Error("StartDownloadAndInstallPALDesktopApps:Installation failed! " + e.Message);
+      }
+      finally
+      {
+        setupProc.Dispose();
+        waitHandler.Dispose();
       }
     }
 

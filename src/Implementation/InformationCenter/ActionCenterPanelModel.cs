@@ -47,7 +47,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter
         if (_panelVisibility == InformationCenterPanelVisibility.AutoManaged)
           return true;
         if (_panelVisibility == InformationCenterPanelVisibility.AutoManagedIfCriticalOrError)
-          return ValidationMessages.Any(x => x.Severity == MessageSeverity.Critical);
+          return ValidationMessages.Any(x => x.Severity == MessageSeverity.Critical || x.Severity == MessageSeverity.Error);
         //Never
         return false;
       }

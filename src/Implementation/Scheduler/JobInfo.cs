@@ -76,8 +76,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 		{
 			get
 			{
-				// Needs a job object; returns null when the sample has no script.
-				return JobObject.Script == null ? null : JobObject.Script.MethodName;
+				// Returns null when there is no job object or the sample has no script.
+				return JobObject?.Script == null ? null : JobObject.Script.MethodName;
 			}
 		}
 
@@ -253,9 +253,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 		{
 			get
 			{
-				// Takes the first error whatever its code, so a negative-code error can show here
-				// and in ErrorMessage while Errors skips it.
-				var runtimeError = logData != null && logData.Errors != null ? logData.Errors.FirstOrDefault() : null;
+				// Takes the first error with a reportable code; as in Errors, negative codes are skipped.
+				var runtimeError = logData != null && logData.Errors != null ? logData.Errors.FirstOrDefault(error => error.Code >= 0) : null;
 				if (runtimeError != null)
 				{
 					return ModelTranslations.FormatMessage(runtimeError.LocalizationKey, runtimeError.LocalizationArguments) ?? runtimeError.LocalizationKey;

@@ -15,10 +15,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Scheduler
 		private readonly ParameterCollection parameters = new ParameterCollection();
 
 		/// <summary>
-		/// Starts true, so a new configuration counts as modified; nothing in this class sets it
-		/// back to false.
+		/// Starts false; setting or updating the parameters sets it.
 		/// </summary>
-		private bool isDirty = true;
+		private bool isDirty;
 
 		/// <summary>
 		///     Initializes a new instance of the <see cref="MethodConfiguration" /> class.
