@@ -3,7 +3,7 @@ using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Integration.Driver;
 using Telbezo.Palplus.PalPlusApi;
 using Telbezo.Palplus.PalPlusApi.AutomatedActions;
-using Telbezo.Palplus.PalPlusApi.Task;
+using System.Threading.Tasks;
 using Telbezo.Palplus.PalPlusObjects;
 using Telbezo.Palplus.PalPlusObjects.MachineObjects;
 using NLog;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Telbezo.Palplus.Base.Exceptions;
 using Telbezo.Palplus.Integration.Driver.Implementation;
 using Telbezo.Palplus.PalPlusApi;
-using Telbezo.Palplus.PalPlusApi.Task;
+using System.Threading.Tasks;
 using Telbezo.Palplus.Scheduler;
 using Telbezo.Palplus.Scheduler.Implementation;
 using Telbezo.Palplus.Scheduler.Implementation.V2;

@@ -4,7 +4,7 @@ using Telbezo.Palplus.Integration.Driver.Apps;
 using Telbezo.Palplus.Integration.Driver.Implementation.Apps;
 using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter.WPF;
 using Telbezo.Palplus.PalPlusApi;
-using Telbezo.Palplus.PalPlusApi.Task;
+using System.Threading.Tasks;
 using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter.WPF;
-using Telbezo.Palplus.PalPlusApi.Task;
+using System.Threading.Tasks;
 using Telbezo.Palplus.Resources;
 
 namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter
