@@ -20,8 +20,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
         private string _instanceName;
 
-        internal PalPlusDriver Driver => base.Driver;
-
         public PalPlusRemoteService(PalPlusDriver driver, Telbezo.Palplus.PalPlusApi.Remote.IMachineRemoteService machineRemoteService) : base(driver, machineRemoteService)
         {
             machineRemoteService.ConnectionProgressUpdated += machineRemoteService_ConnectionProgressUpdated;

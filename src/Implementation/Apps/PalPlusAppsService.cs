@@ -29,7 +29,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
     private const string DriverName = "PalPlusDriver.dll";
     private readonly RemoteAddress remoteAddress;
 
-    internal PalPlusDriver Driver { get { return base.Driver; } }
     internal PalPlusAppsService(PalPlusDriver driver, IMachineRemoteService machineRemoteService, PalRemoteAddress remoteAddress) :
       this(driver, machineRemoteService)
     {
