@@ -25,8 +25,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter
       ValidateCommand = new DelegateCommand(() =>
       {
         Validate(false);
-      }, () => _showInstallButton);
-      _showInstallButton = true;
+      }, () => _showValidateButton);
+      _showValidateButton = true;
       _isVisible = true;
       _panelVisibility = InformationCenterPanelVisibility.AutoManaged;
     }
@@ -90,14 +90,14 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter
     }
 
 
-    bool _showInstallButton;
+    bool _showValidateButton;
 
     public bool ShowValidateButton
     {
-      get => _showInstallButton;
+      get => _showValidateButton;
       set
       {
-        _showInstallButton = value;        
+        _showValidateButton = value;        
         OnPropertyChanged(() => ShowValidateButton);
         Center.Invoke(() => ValidateCommand.RaiseCanExecuteChanged());
         

@@ -18,8 +18,8 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter
         private readonly ObservableCollection<IValidationMessage> _messages = new ObservableCollection<IValidationMessage>();
         public ObservableCollection<IValidationMessage> Messages { get { return _messages; } }
 
-        internal PendingMessagesCenterPanelModel(RobotInformationCenter driver)
-            : base(driver)
+        internal PendingMessagesCenterPanelModel(RobotInformationCenter center)
+            : base(center)
         {
             Title = ControlsResources.RobotInformationCenter_ConfigurationValidation_Title;
         }
