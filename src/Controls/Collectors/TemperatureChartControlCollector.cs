@@ -63,32 +63,30 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
         {
             // The definition name must contain "Description". For example, "AgitatorDescription"
             // is cut to "Agitator". Without it, IndexOf returns -1 and Substring throws.
-            string row = "ROW";
-
             // temperature references giving preference to a complete description
-            string syringe = module.Definition.Name.Substring(0, module.Definition.Name.IndexOf("Description"));
+            string prefix = module.Definition.Name.Substring(0, module.Definition.Name.IndexOf("Description"));
             var syringeList = new[] { "SyringeHeater", "TrapHeater" };
             var spmeList = new[] { "FiberConditioningStation", "SPMEArrowCond" };
             var agitatorList = new[] { "Agitator", "HeatexStirrerHeater", "GSTCooledAgitator", "GSTStirredAgitator" };
             var rowList = new[] { "HeatModule, TemperatureControlEvent", "GSTmVAP" };
 
             // The lists are checked in this order, so a prefix found in an earlier list wins.
-            if (spmeList.Contains(syringe))
+            if (spmeList.Contains(prefix))
             {
                 return "SPME";
             }
 
-            if (agitatorList.Contains(syringe))
+            if (agitatorList.Contains(prefix))
             {
                 return "Agitator";
             }
 
-            if (syringeList.Contains(syringe))
+            if (syringeList.Contains(prefix))
             {
                 return "Syringe";
             }
 
-            if (rowList.Contains(syringe))
+            if (rowList.Contains(prefix))
             {
                 return "ROW";
             }
@@ -100,7 +98,7 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
                 return "Stack";
             }
 
-            return row;
+            return "ROW";
         }
 
         public override void Deactivate()

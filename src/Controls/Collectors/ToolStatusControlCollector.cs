@@ -41,14 +41,14 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
             var module = e.Tool as Module;
             if (module == null)
             {
-                var dict0 = new Dictionary<object, object>
+                var emptyDict = new Dictionary<object, object>
                 {
                     { "Tool", null },
                     { "SmartObject", null },
                     { "Description", null },
                     { "ToolDescription", null }
                 };
-                this.Add(dict0, "ConfigurationService_ToolOnHeadToolStatusChanged");
+                this.Add(emptyDict, "ConfigurationService_ToolOnHeadToolStatusChanged");
                 return;
             }
 
@@ -129,7 +129,7 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
 
             // Smart-interface tools with children report their own id as both GUID and ToolGUID,
             // and their parent as the tool control.
-            if (((Module)module).Children.Any() && description.HasCapability("IToolWithSmartInterface"))
+            if (module.Children.Any() && description.HasCapability("IToolWithSmartInterface"))
             {
                 // a tool was exchanged, otherwise there would be no tool description
                 var guid = Convert.ToString(module.ObjectId);
@@ -212,11 +212,11 @@ namespace Telbezo.Palplus.Integration.Driver.Controls.Collectors
                                 // For "x name=ABC#y", the start lands just after "name=" and the
                                 // result is "ABC". If "name=" is missing, IndexOf gives -1, so the
                                 // start is 4.
-                                int valueindex0 = parametervalue.IndexOf("name=", StringComparison.Ordinal) + 5;
-                                int valueindex1 = parametervalue.IndexOf("#", StringComparison.Ordinal);
+                                int valueStart = parametervalue.IndexOf("name=", StringComparison.Ordinal) + 5;
+                                int valueEnd = parametervalue.IndexOf("#", StringComparison.Ordinal);
                                 // If "#" is missing or comes before the start, the length is
                                 // negative and Substring throws; the catch below then stores null.
-                                value = parametervalue.Substring(valueindex0, valueindex1 - valueindex0);
+                                value = parametervalue.Substring(valueStart, valueEnd - valueStart);
                             }
                         }
                         catch (Exception)
