@@ -258,14 +258,14 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                                     parkStationName = persistedModule.ParentObject.Name;
                                 }
                                 Modules.ITool tool = (Modules.ITool) persistedModule["Tool"];
-                                var args1 = new ParkStationToolChangeEventArgs()
+                                var args = new ParkStationToolChangeEventArgs()
                                 {
                                     ObjectId = persistedModule.ObjectId,
                                     ParkStation = parkStationName,
                                     Tool = tool,
                                     ParkSlot = (Modules.IParkSlot) persistedModule
                                 };
-                                FireToolOnParkStationChanged(args1);
+                                FireToolOnParkStationChanged(args);
                             }
                             // Park-station updates leave the switch here, so the valve checks
                             // below never apply to them.
@@ -292,13 +292,13 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                                 {
                                     return; //can't fire because we do not know the related arm
                                 }
-                                var args1 = new HeadToolChangeEventArgs
+                                var args = new HeadToolChangeEventArgs
                                 {
                                     ObjectId = toolOrController.ObjectId,
                                     Head = arm.Orientation,
                                     Tool = (Modules.ITool)arm.DriverToolModule
                                 };
-                                FireToolOnHeadChanged(args1);
+                                FireToolOnHeadChanged(args);
                             }
                             break;
                         }
@@ -387,7 +387,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 					machineExecutionService.ExecutePlausibilityChecks();
 				}   
 
-				List<IValidationMessage> matchingSession = new List<IValidationMessage>();
+				List<IValidationMessage> validationMessages = new List<IValidationMessage>();
 
 				//Incomplete composites
 				try
@@ -398,7 +398,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 						ValidationMessage m = new ValidationMessage("IncompleteComposite", "IncompleteComposite",
 							string.Format(CultureInfo.InvariantCulture, TerminalResources.Task_IncompleteModule, mor.ObjectName),
 							MessageSeverity.Error);
-						matchingSession.Add(m);
+						validationMessages.Add(m);
 					}
 				}
 				catch (Exception e)
@@ -414,7 +414,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 						ValidationMessage m = new ValidationMessage("MissingDevice", "MissingDevice",
 							string.Format(CultureInfo.InvariantCulture, TerminalResources.Task_MissingModule, mor.ObjectName),
 							MessageSeverity.Warning);
-						matchingSession.Add(m);
+						validationMessages.Add(m);
 					}
 				}
 				catch (Exception e)
@@ -427,14 +427,14 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 				foreach (ISystemMessage sysMsg in systemMessages)
 				{
 					ValidationMessage m = new ValidationMessage(null, null, sysMsg.GetLocalizedMessage(), sysMsg.MessageSeverity);
-					matchingSession.Add(m);
+					validationMessages.Add(m);
 				}
 
 				// Reached only when every step above completed; early returns and exceptions never
 				// call it.
-				Driver.CallInformationCenter(center => center.PendingMessagesModel.SetValidationResult(matchingSession));
+				Driver.CallInformationCenter(center => center.PendingMessagesModel.SetValidationResult(validationMessages));
 
-				return matchingSession;
+				return validationMessages;
 			}
 			catch (PalException e)
 			{
@@ -519,10 +519,10 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
             var chunks = machineMaintenanceService.GetNumberOfChunksForBackup(this.Driver.ClientId, backupArchiveData);
             var ms = new MemoryStream();
 
-            for (var Loop = 0; Loop < chunks; Loop++)
+            for (var chunk = 0; chunk < chunks; chunk++)
             {
-                logger.Trace("GetBackupFromPAL:Aquiring Backup Chunk {0} from PAL: {1}", Loop, backupArchiveData);
-                var bytes = machineMaintenanceService.GetBackup(this.Driver.ClientId, backupArchiveData, Loop);
+                logger.Trace("GetBackupFromPAL:Aquiring Backup Chunk {0} from PAL: {1}", chunk, backupArchiveData);
+                var bytes = machineMaintenanceService.GetBackup(this.Driver.ClientId, backupArchiveData, chunk);
                 ms.Write(bytes, 0, bytes.Length);
             }
             return ms.ToArray();
@@ -549,7 +549,6 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
                         machineControlService.SetExclusiveAccess(this.Driver.ClientId);
                     }
                     machineControlService.EnterActivityExecutionMode(this.Driver.ClientId);
-                    maintenanceModeStarted = true;
                 }
             }
             catch (PalAccessDeniedException pae)
