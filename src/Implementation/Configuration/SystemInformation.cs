@@ -73,8 +73,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 
 	            // Robot time is current PC time minus the cached offset. If the PC clock is
 	            // changed after caching, the reported robot time shifts by the same amount.
-	            var resultDt = DateTime.Now;
-	            return resultDt.Subtract(palTimeOffSet.Value);
+	            return DateTime.Now.Subtract(palTimeOffSet.Value);
 	        }
 	        catch (Exception e)
 	        {
@@ -230,7 +229,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Configuration
 			    // yields an empty string.
 			    if (ToolHandlingBehaviorLeft != ToolHandlingBehavior.SatamNone && ToolHandlingBehaviorRight != ToolHandlingBehavior.SatamNone)
 			    {
-			        return string.Format("Dual Head", 0);
+			        return "Dual Head";
 			    }
 
 				switch (ToolHandlingBehaviorLeft)
