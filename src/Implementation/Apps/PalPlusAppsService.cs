@@ -40,7 +40,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
     }
     private readonly Dictionary<string, PalPlusAppInfo> runningApps = new Dictionary<string, PalPlusAppInfo>();
     private readonly List<string> customLookupLocations = new List<string>();
-    private readonly Dictionary<Version, HashSet<Version>> _allowedSubSDkVersionsForFirmware = new Dictionary<Version, HashSet<Version>>();
+    private readonly Dictionary<Version, HashSet<Version>> _allowedSdkVersionsForFirmware = new Dictionary<Version, HashSet<Version>>();
 
     /// <summary>
     /// Apps launcher service
@@ -61,16 +61,16 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
     
     private void MapForwardCompatibilitySdkVersion(string sdkVersion, string firmwareVersion)
     {
-      var dev = new Version(firmwareVersion);
-      var devKey = new Version(dev.Major, dev.Minor, dev.Build, 0);
-      dev = new Version(sdkVersion);
-      var devValue = new Version(dev.Major, dev.Minor, dev.Build, 0);
+      var version = new Version(firmwareVersion);
+      var firmwareKey = new Version(version.Major, version.Minor, version.Build, 0);
+      version = new Version(sdkVersion);
+      var sdkValue = new Version(version.Major, version.Minor, version.Build, 0);
       HashSet<Version> hashVersion;
-      if (!_allowedSubSDkVersionsForFirmware.TryGetValue(devKey, out hashVersion))
+      if (!_allowedSdkVersionsForFirmware.TryGetValue(firmwareKey, out hashVersion))
       {
-        hashVersion = _allowedSubSDkVersionsForFirmware[devKey] = new HashSet<Version>();
+        hashVersion = _allowedSdkVersionsForFirmware[firmwareKey] = new HashSet<Version>();
       }
-      hashVersion.Add(devValue);
+      hashVersion.Add(sdkValue);
     }
 
     private bool IsFirmwareForwardCompatible(Version firmwareVersion, Version sdkVersion)
@@ -79,7 +79,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
       sdkVersion = new Version(sdkVersion.Major, sdkVersion.Minor, sdkVersion.Build, 0);
 
       HashSet<Version> hashVersion;
-      if (_allowedSubSDkVersionsForFirmware.TryGetValue(firmwareVersion, out hashVersion))
+      if (_allowedSdkVersionsForFirmware.TryGetValue(firmwareVersion, out hashVersion))
       {
         return hashVersion.Contains(sdkVersion);
       }
@@ -155,11 +155,11 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
         if (!dirInfo.Exists) continue;
         var candidateDriver = Path.Combine(loc, DriverName);
         if (!File.Exists(candidateDriver)) continue;
-        var vStr = FileVersionInfo.GetVersionInfo(candidateDriver);
+        var versionInfo = FileVersionInfo.GetVersionInfo(candidateDriver);
         yield return new AppsInstallLocation
         {
           Path = dirInfo.FullName,
-          Version = PalVersion.Parse(vStr.ProductVersion)
+          Version = PalVersion.Parse(versionInfo.ProductVersion)
         };
       }
       
@@ -167,9 +167,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
       if (rkey == null)
         yield break;
 
-      foreach (var vv in rkey.GetValueNames())
+      foreach (var versionName in rkey.GetValueNames())
       {
-        var path = (string)rkey.GetValue(vv);
+        var path = (string)rkey.GetValue(versionName);
         if (string.IsNullOrEmpty(path) || !Directory.Exists(path))
           continue;
         var dirInfo = new DirectoryInfo(path);
@@ -179,7 +179,7 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
         yield return new AppsInstallLocation
         {
           Path = dirInfo.FullName,
-          Version = PalVersion.Parse(vv)
+          Version = PalVersion.Parse(versionName)
         };
       }
     }
@@ -191,9 +191,9 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
       {
         
         var cfg = Driver.Services.GetConfigurationService();
-        var cr = cfg.SystemInformation;
-        DriverProductVersion = PalVersion.Parse(cr.DriverProductVersion);
-        RobotProductVersion = PalVersion.Parse(cr.AutosamplerProductVersion);
+        var systemInformation = cfg.SystemInformation;
+        DriverProductVersion = PalVersion.Parse(systemInformation.DriverProductVersion);
+        RobotProductVersion = PalVersion.Parse(systemInformation.AutosamplerProductVersion);
         
         //Now look on all the possible target installations
         var installedAppsEnum = EnumerateInstalledApps().ToList();
@@ -227,16 +227,16 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation.Apps
     {
       logger.Debug("Search for installed matching apps robot={0}", robotProductVersion);
       var orderedEnum = installedAppsEnum.OrderBy(f => f.Version);
-      var v = orderedEnum.Where(a => a.Version.Version.Major == robotProductVersion.Version.Major &&
-                                     a.Version.Version.Minor == robotProductVersion.Version.Minor).ToList();
-      foreach (var a in v)
+      var sameMinor = orderedEnum.Where(a => a.Version.Version.Major == robotProductVersion.Version.Major &&
+                                             a.Version.Version.Minor == robotProductVersion.Version.Minor).ToList();
+      foreach (var a in sameMinor)
       {
         if (a.Version.Equals(robotProductVersion))
         {
           return a;
         }
       }
-      return v.LastOrDefault();
+      return sameMinor.LastOrDefault();
     }
 
     ///<summary>
