@@ -10,11 +10,11 @@ namespace Telbezo.Palplus.Integration.Driver.Scheduled
     /// </summary>
     public class BatchTimingStatus
     {
-        private readonly Implementation.Scheduler.JobEndTimeCaclulator _totalRemianTime;
+        private readonly Implementation.Scheduler.JobEndTimeCaclulator _remainingTimeCalculator;
 
         internal BatchTimingStatus (TimeSpan palOffset, DateTime sequenceEnd, JobTimingStatus currentSample, JobTimingStatus nextSample)
         {
-            _totalRemianTime = new Implementation.Scheduler.JobEndTimeCaclulator (palOffset, sequenceEnd);
+            _remainingTimeCalculator = new Implementation.Scheduler.JobEndTimeCaclulator (palOffset, sequenceEnd);
             CurrentJobTiming = currentSample;
             NextJobTiming = nextSample;
         }
@@ -24,7 +24,7 @@ namespace Telbezo.Palplus.Integration.Driver.Scheduled
         /// </summary>
         public TimeSpan RemainingTime {
             get {
-                return _totalRemianTime.RemainingTime;
+                return _remainingTimeCalculator.RemainingTime;
             }
         }
 
