@@ -145,14 +145,14 @@ namespace Telbezo.Palplus.Integration.Driver.Implementation
             {
                 // One OfflineSchedulerService instance is registered under all four scheduler
                 // interfaces, so every scheduler call shares its state.
-                var sService = new OfflineSchedulerService(simulationFactory.GetService<IMachineDataService>(),
-                                                           simulationFactory.GetService<IMachineStatusService>(),
-                                                           simulationFactory.GetService<PalPlusApi.Simulation.ISimulationService>());
+                var offlineScheduler = new OfflineSchedulerService(simulationFactory.GetService<IMachineDataService>(),
+                                                                   simulationFactory.GetService<IMachineStatusService>(),
+                                                                   simulationFactory.GetService<PalPlusApi.Simulation.ISimulationService>());
 
-                mutableFactory.RegisterService(typeof(ISchedulerAdministrationService), sService);
-                mutableFactory.RegisterService(typeof(ISampleCreationService), sService);
-                mutableFactory.RegisterService(typeof(ISampleExecutionService), sService);
-                mutableFactory.RegisterService(typeof(ISchedulerTestingService), sService);
+                mutableFactory.RegisterService(typeof(ISchedulerAdministrationService), offlineScheduler);
+                mutableFactory.RegisterService(typeof(ISampleCreationService), offlineScheduler);
+                mutableFactory.RegisterService(typeof(ISampleExecutionService), offlineScheduler);
+                mutableFactory.RegisterService(typeof(ISchedulerTestingService), offlineScheduler);
             }
 
             return mutableFactory;
