@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using Telbezo.Palplus.Integration.Driver.Controls;
 using Telbezo.Palplus.Integration.Driver.Implementation.InformationCenter.Forms;
 using Telbezo.Palplus.PalPlusApi;
-using System.Threading.Tasks;
 using Telbezo.Palplus.Resources;
 using IContainer = System.ComponentModel.IContainer;
 using ContextMenuStrip = Telbezo.Palplus.Integration.Controls.Base.ContextMenuStrip;
